@@ -1,0 +1,45 @@
+/*
+ * Logs connection events from the network layer and forwards a successful connect as
+ * NetEventType.Connected, so other code can react to it. Failure and timeout only write a log
+ * line.
+ */
+using Contract.Common;
+using Contract.Communication;
+using Contract.Gateway;
+using Contract.Hall;
+using CustomRoomService;
+using UnityEngine;
+
+public class ConnectMgr : SingletonManager<ConnectMgr>
+{
+    public override void OnInit()
+    {
+        #region 超时或者连接失败
+        // The handlers are heard only after OnInit has registered these ids.
+        Main.NetworkManager.AddListener(10001, OnTimeOut);
+        Main.NetworkManager.AddListener(10002, OnConnected);
+        Main.NetworkManager.AddListener(1003, OnConnectedFail);
+        #endregion
+
+        base.OnInit();
+    }
+
+    void OnConnectedFail(Contract.Common.ServerType type, int key, ByteBuffer buffer)
+    {
+        Util.Log("连接失败!");
+    }
+
+    void OnConnected(Contract.Common.ServerType type, int key, ByteBuffer buffer)
+    {
+        Util.Log("连接成功!");
+        // Broadcast through the event system rather than the UI channel.
+        Singleton<EventManager>.instance.NotifyEvent(NetEventType.Connected);
+    }
+
+    void OnTimeOut(Contract.Common.ServerType type, int key, ByteBuffer buffer)
+    {
+        // Logs whatever key the network layer passes along with the timeout.
+        string str = "消息" + key + "超时了!";
+        Util.Log(str);
+    }
+}

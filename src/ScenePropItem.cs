@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ScenePropItem : MonoBehaviour {
+
+    public ScenePropItem()
+    {
+      
+
+    }
+}
