@@ -4,8 +4,8 @@
  * run first, because it binds each reply id to its handler. A leaderboard is fetched once per
  * activity and kept in a public rank list together with that activity's top score. The Eat event
  * tracks its state from server replies, the card draw remembers the paid type until its reply
- * arrives, and the four score games check strength locally and raise OnActivityEnd only when the
- * server accepts the score.
+ * arrives, and the four score games check strength locally and raise OnActivityEnd when the server
+ * answers the score (with a failure text when it refuses it).
  */
 using Contract.Entity;
 using Contract.Hall;
@@ -75,17 +75,17 @@ public class ActivityMgr : SingletonManager<ActivityMgr>
     public void ReqGetActRank(int id)
     {
         //1：吃年糕，2：翻神龛（服务器数据暂时传这两个值会返回错误）
-        if (id == (int)ActivityType.Eat || id == (int)ActivityType.Draw)
+        if (id == (int)ActivityType.Eat + 1 || id == (int)ActivityType.Draw + 1)
             return;
         // A non-empty cached board is reused, so each board is requested at most once while its
         // list stays filled.
-        if (id == (int)ActivityType.Flap && FlapRank.Count > 0)
+        if (id == (int)ActivityType.Flap + 1 && FlapRank.Count > 0)
             return;
-        if (id == (int)ActivityType.Pick && PickRank.Count > 0)
+        if (id == (int)ActivityType.Pick + 1 && PickRank.Count > 0)
             return;
-        if (id == (int)ActivityType.Search && SearchRank.Count > 0)
+        if (id == (int)ActivityType.Search + 1 && SearchRank.Count > 0)
             return;
-        if (id == (int)ActivityType.Feed && FeedRank.Count > 0)
+        if (id == (int)ActivityType.Feed + 1 && FeedRank.Count > 0)
             return;
         // Flap, Pick, Search, Feed and any other id that passes the checks above reach this
         // request.
@@ -102,19 +102,19 @@ public class ActivityMgr : SingletonManager<ActivityMgr>
         List<ActRankData> currRank = null;
         switch (c.ActivityID)
         {
-            case (int)ActivityType.Flap:
+            case (int)ActivityType.Flap + 1:
                 m_flapMaxScore = c.Score;
                 currRank = FlapRank;
                 break;
-            case (int)ActivityType.Pick:
+            case (int)ActivityType.Pick + 1:
                 m_pickMaxScore = c.Score;
                 currRank = PickRank;
                 break;
-            case (int)ActivityType.Search:
+            case (int)ActivityType.Search + 1:
                 m_searchMaxScore = c.Score;
                 currRank = SearchRank;
                 break;
-            case (int)ActivityType.Feed:
+            case (int)ActivityType.Feed + 1:
                 m_feedMaxScore=c.Score;
                 currRank = FeedRank;
                 break;
@@ -230,6 +230,7 @@ public class ActivityMgr : SingletonManager<ActivityMgr>
                 break;
             case 1:
                 SingletonWindow<FloatTipWindow>.instance.Show("获取体力失败");
+                Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.OnActivityEnd, ActivityType.Eat, "获取体力失败");
                 break;
         }
 
@@ -386,7 +387,7 @@ public class ActivityMgr : SingletonManager<ActivityMgr>
     {
         WaterPipeOverContract c = new WaterPipeOverContract();
         c.Score = score;
-        // The score is the client's own count. Whether the end event fires depends on the server's
+        // The score is the client's own count. What the end event shows depends on the server's
         // Result in ResultWaterPipeOver.
         Main.NetworkManager.SendMsg<Contract.Hall.WaterPipeOverContract>((int)ProtocolHall.SC_WaterPipeOver, c);
     }
@@ -401,10 +402,15 @@ public class ActivityMgr : SingletonManager<ActivityMgr>
     public void ResultWaterPipeOver(ServerType type, int key, ByteBuffer buffer)
     {
         var c = Main.NetworkManager.Deserialize<ResultWaterPipeOverContract>(buffer);
-        // Only an accepted score (Result 0) raises OnActivityEnd. Other results raise no event.
+        // An accepted score (Result 0) raises OnActivityEnd with the game's rewards; a refused one raises
+        // it with the failure as the reward text, so the result panel still opens.
         if (c.Result == 0)
         {
             Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.OnActivityEnd,ActivityType.Flap);
+        }
+        else
+        {
+            Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.OnActivityEnd, ActivityType.Flap, "成绩提交失败");
         }
     }
 
@@ -450,10 +456,14 @@ public class ActivityMgr : SingletonManager<ActivityMgr>
     public void ResultVegetablesOver(ServerType type, int key, ByteBuffer buffer)
     {
         var c = Main.NetworkManager.Deserialize<ResultVegetablesOverContract>(buffer);
-        // Only Result 0 raises the Pick end event.
+        // Result 0 raises the Pick end event with its rewards, others with the failure text.
         if (c.Result == 0)
         {
             Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.OnActivityEnd,ActivityType.Pick);
+        }
+        else
+        {
+            Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.OnActivityEnd, ActivityType.Pick, "成绩提交失败");
         }
     }
     #endregion
@@ -498,10 +508,14 @@ public class ActivityMgr : SingletonManager<ActivityMgr>
     public void ResultRabbitOver(ServerType type, int key, ByteBuffer buffer)
     {
         var c = Main.NetworkManager.Deserialize<ResultRabbitOverContract>(buffer);
-        // Only Result 0 raises the Search end event.
+        // Result 0 raises the Search end event with its rewards, others with the failure text.
         if (c.Result == 0)
         {
             Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.OnActivityEnd,ActivityType.Search);
+        }
+        else
+        {
+            Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.OnActivityEnd, ActivityType.Search, "成绩提交失败");
         }
     }
     #endregion
@@ -546,10 +560,14 @@ public class ActivityMgr : SingletonManager<ActivityMgr>
     public void ResultFeedAnimalOver(ServerType type, int key, ByteBuffer buffer)
     {
         var c = Main.NetworkManager.Deserialize<ResultFeedAnimalOverContract>(buffer);
-        // Only Result 0 raises the Feed end event.
+        // Result 0 raises the Feed end event with its rewards, others with the failure text.
         if (c.Result == 0)
         {
             Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.OnActivityEnd,ActivityType.Feed);
+        }
+        else
+        {
+            Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.OnActivityEnd, ActivityType.Feed, "成绩提交失败");
         }
     }
     #endregion

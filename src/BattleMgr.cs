@@ -103,12 +103,12 @@ public class BattleMgr : SingletonManager<BattleMgr>
                 HurdleLevelBase level = Singleton<HurdleLevelBaseManager>.instance.Find(LevelID, -1, -1, -1);
                 if (m_propPrice > 0)
                 {
-                    // The analytics key is built from the level's type and Lv. Type 0 at Lv 5
+                    // The analytics key is built from the level's type and Lv. Type 1 at Lv 5
                     // gives "BuyProp_Normal_5", and any other type gives "BuyProp_Elite_5". The
                     // mission name below uses the same suffix.
-                    Util.AnalyzeGoldConsume("BuyProp_" + (level.Type == 0 ? "Normal_" : "Elite_") + level.Lv, m_propPrice);
+                    Util.AnalyzeGoldConsume("BuyProp_" + (level.Type == 1 ? "Normal_" : "Elite_") + level.Lv, m_propPrice);
                 }
-                TDGAMission.OnBegin((level.Type == 0 ? "Normal_" : "Elite_") + level.Lv);
+                TDGAMission.OnBegin((level.Type == 1 ? "Normal_" : "Elite_") + level.Lv);
                 Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.OnEnterBattle);
                 SingletonManager<UserMgr>.instance.RefreshUserInfo();
                 break;
@@ -117,7 +117,7 @@ public class BattleMgr : SingletonManager<BattleMgr>
                 SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("NotEnoughGold"));
                 break;
             case 2:
-                SingletonWindow<FloatTipWindow>.instance.Show("NotEnoughStrength");
+                SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("NotEnoughStrength"));
                 break;
             case 3:
                 SingletonWindow<FloatTipWindow>.instance.Show("关卡未开启");
@@ -141,21 +141,21 @@ public class BattleMgr : SingletonManager<BattleMgr>
                 // Nothing is logged when there is no gain.
                 if (c.UserInfo.GoldCoin - SingletonManager<UserMgr>.instance.Gold > 0)
                 {
-                    Util.AnalyzeGoldGain("PassLevel_" + (level.Type == 0 ? "Normal_" : "Elite_") + level.Lv, c.UserInfo.GoldCoin - SingletonManager<UserMgr>.instance.Gold);
+                    Util.AnalyzeGoldGain("PassLevel_" + (level.Type == 1 ? "Normal_" : "Elite_") + level.Lv, c.UserInfo.GoldCoin - SingletonManager<UserMgr>.instance.Gold);
                 }
                 if (m_result)
                 {
-                    TDGAMission.OnCompleted((level.Type == 0 ? "Normal_" : "Elite_") + level.Lv);
+                    TDGAMission.OnCompleted((level.Type == 1 ? "Normal_" : "Elite_") + level.Lv);
                 }
                 else
                 {
-                    TDGAMission.OnFailed((level.Type == 0 ? "Normal_" : "Elite_") + level.Lv, "too weak");
+                    TDGAMission.OnFailed((level.Type == 1 ? "Normal_" : "Elite_") + level.Lv, "too weak");
                 }
                 // The prop list is cleared once the level ends. The new UserInfo is then shown
                 // through OnGameOver.
                 m_usedProps = string.Empty;
                 SingletonManager<UserMgr>.instance.UserInfo = c.UserInfo;
-                Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.OnGameOver, true);
+                Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.OnGameOver, m_result);
                 break;
         }
     }

@@ -917,14 +917,14 @@ public class BattleWindow : SingletonWindow<BattleWindow>
     {
         Util.Log("战斗中断网了,登出到登录界面");
         HurdleLevelBase hb = Singleton<HurdleLevelBaseManager>.instance.Find(SceneManager.instance.CurStoryID, -1, -1, -1);
-        TDGAMission.OnFailed((hb.Type == 0 ? "Normal_" : "Elite_") + hb.Lv, "Lost Connect");
+        TDGAMission.OnFailed((hb.Type == 1 ? "Normal_" : "Elite_") + hb.Lv, "Lost Connect");
     }
 
     private void OnApplicationQuit(object[] param)
     {
         Util.Log("战斗中关闭游戏!");
         HurdleLevelBase hb = Singleton<HurdleLevelBaseManager>.instance.Find(SceneManager.instance.CurStoryID, -1, -1, -1);
-        TDGAMission.OnFailed((hb.Type == 0 ? "Normal_" : "Elite_") + hb.Lv, "Close App");
+        TDGAMission.OnFailed((hb.Type == 1 ? "Normal_" : "Elite_") + hb.Lv, "Close App");
     }
 
 

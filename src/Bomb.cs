@@ -235,6 +235,7 @@ public class Bomb
             case SkillID.WUKONG1:
                 Singleton<EffectManager>.instance.playEffect(m_data.EffectID, Vector3.zero, true);
                 m_skillBlock.SetActive(true);
+                m_damageValue = Convert.ToInt32(strs[2]);
                 // Tweens the radius from 0 to the configured value over half a second, so monsters
                 // are caught as the circle widens.
                 DOVirtual.Float(0, Convert.ToInt32(strs[1]), 0.5f, (value) =>

@@ -5,7 +5,6 @@
  * creates the list, so it must run before any Add call. OnDestory empties the log.
  */
 using Contract.Entity;
-using Contract.UnionSys;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

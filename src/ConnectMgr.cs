@@ -4,10 +4,7 @@
  * line.
  */
 using Contract.Common;
-using Contract.Communication;
-using Contract.Gateway;
 using Contract.Hall;
-using CustomRoomService;
 using UnityEngine;
 
 public class ConnectMgr : SingletonManager<ConnectMgr>

@@ -53,7 +53,7 @@ public class EffectManager : Singleton<EffectManager>
         {
             if (m_lowSortingOrder == 0)
             {
-                m_lowSortingOrder = Singleton<SceneManager>.instance.GetBulletParent().GetComponent<Canvas>().sortingOrder;
+                m_lowSortingOrder = Singleton<SceneManager>.instance.GetBulletParent(false).GetComponent<Canvas>().sortingOrder;
             }
             return m_lowSortingOrder;
         }
@@ -179,7 +179,7 @@ public class EffectManager : Singleton<EffectManager>
     /// </summary>
     void OnLoadEffect(Object[] objs)
     {
-        GameObject go = Instantiate(objs[0]) as GameObject;
+        GameObject go = Object.Instantiate(objs[0]) as GameObject;
 
         Effect effect = go.GetComponent<Effect>();
         // Stripping the clone suffix makes the name equal the prefab name, which both the ID

@@ -690,6 +690,7 @@ public class FeedWindow : SingletonWindow<FeedWindow>, IActivity
     #region IActivity接口方法
     public void Start(object[] args)
     {
+        SingletonManager<ActivityMgr>.instance.ReqFeedStart();
         m_score = -1;
         m_pathwayList = new List<Pathway>();
         m_vector2IndexPath = new Dictionary<Vector2, Pathway>();

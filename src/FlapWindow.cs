@@ -323,6 +323,7 @@ public class FlapWindow : SingletonWindow<FlapWindow>, IActivity {
 	public void Start(object[] args)
 	{
 		this.m_reliveNum = 0;
+		SingletonManager<ActivityMgr>.instance.ReqFlapStart();
 		Main.AudioManager.StopBgm();
 		this.OnClickStart(null, null);
 	}

@@ -19,6 +19,17 @@ public class GuideBase
 	public readonly List<int> Pos; // "点击区域
 	public readonly int IsTips; // "是否使用提示 1是 0否
 	public readonly string ActionTag; // "通过角色名来查找游戏中存在的对象 用此数值进行绑定
+	public readonly int ID;
+	public readonly int Force;
+	public readonly float ButtonPosX;
+	public readonly float ButtonPosY;
+	public readonly string TipContent;
+	public readonly float TipPosX;
+	public readonly float TipPosY;
+	public readonly string ButtonName;
+	public readonly float Delay;
+	public readonly int NextStep;
+	public readonly int BossSkill;
 }
 
 public class GuideBaseManager: Singleton<GuideBaseManager>

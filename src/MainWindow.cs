@@ -140,7 +140,7 @@ public class MainWindow : SingletonWindow<MainWindow>
 
         RegistEvent(UIEventType.OnRankRedPointChange, delegate(object[] param)
         {
-            Find("Rank/Point").SetActive(SingletonManager<RankMgr>.instance.IsUnionRankChange() || SingletonManager<RankMgr>.instance.IsUnionRankChange());
+            Find("Rank/Point").SetActive(SingletonManager<RankMgr>.instance.IsUserRankChange() || SingletonManager<RankMgr>.instance.IsUnionRankChange());
         });
 
         RegistEvent(UIEventType.OnRefreshUnionRedPoint, delegate(object[] param)
@@ -310,7 +310,7 @@ public class MainWindow : SingletonWindow<MainWindow>
         Find("Info/Icon/Point").SetActive(m_showBuyRolePoint && (SingletonManager<RoleMgr>.instance.CheapestMainRolePriceD <= SingletonManager<UserMgr>.instance.Diamond || (!(SingletonManager<RoleMgr>.instance.CheapestMainRolePriceG > SingletonManager<UserMgr>.instance.Gold))));
         Find("Btns/Skill/Point").SetActive(m_showSkillRedPoint && SingletonManager<SkillMgr>.instance.RedPoint);
         Find("Btns/Mission/Point").SetActive(SingletonManager<MissionMgr>.instance.CheckHasReward());
-        Find("Rank/Point").SetActive(SingletonManager<RankMgr>.instance.IsUnionRankChange() || SingletonManager<RankMgr>.instance.IsUnionRankChange());
+        Find("Rank/Point").SetActive(SingletonManager<RankMgr>.instance.IsUserRankChange() || SingletonManager<RankMgr>.instance.IsUnionRankChange());
         Find("Union/Point").SetActive(SingletonManager<UnionMgr>.instance.IsMainWindowShowRedPoint());
         Find("Activity/Point").SetActive(SingletonManager<ActivityMgr>.instance.CanEat || SingletonManager<ActivityMgr>.instance.CanDraw || SingletonManager<ActivityMgr>.instance.CanFlap || SingletonManager<ActivityMgr>.instance.CanPick || SingletonManager<ActivityMgr>.instance.CanSearch || SingletonManager<ActivityMgr>.instance.CanFeed);
     }

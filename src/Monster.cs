@@ -224,10 +224,10 @@ public class Monster : Character
                 return;
             }
         }
-        MonsterStateBase nextStateMonster = Singleton<MonsterManager>.instance.GetCurMonsterState(m_curStateIndex+1);
-        if (nextStateMonster != null)
+        if (Singleton<MonsterManager>.instance.m_monsterStateList.ContainsKey(m_curStateIndex + 1))
         {
             Singleton<MonsterManager>.instance.SwicthState();
+            MonsterStateBase nextStateMonster = Singleton<MonsterManager>.instance.GetCurMonsterState(m_curStateIndex + 1);
             if (nextStateMonster.bossID != this.ID)
             {
                 Singleton<SceneManager>.instance.Destory(this);

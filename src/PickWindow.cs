@@ -365,6 +365,7 @@ public class PickWindow : SingletonWindow<PickWindow>, IActivity
     public void Start(object[] args)
     {
         m_reliveNum = 0;
+        SingletonManager<ActivityMgr>.instance.ReqPickStart();
         Main.AudioManager.StopBgm();
         OnStart();
     }

@@ -936,7 +936,7 @@ public class SceneManager : Singleton<SceneManager>
             ExitDyingState();
         }
 
-        Singleton<WindowManager>.instance.CloseAllWIndows();
+        Singleton<WindowManager>.instance.CloseAllWindows();
 
         // The counter goes back and then forward, so i stays 0; each pass destroys the first
         // object, which Destory removes, until the list is empty.

@@ -74,6 +74,7 @@ public class SceneMgr : Singleton<SceneMgr>
         InitBackground();
         InitMiddleground();
         InitFrontground();
+        Singleton<SceneSkillMgr>.instance.LoadFrontBackground(sceneBase.SceneSkill);
 
         Main.AudioManager.StopBgm();
         Main.AudioManager.Play(sceneBase.SoundID, true);

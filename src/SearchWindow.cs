@@ -258,6 +258,7 @@ public class SearchWindow : SingletonWindow<SearchWindow>, IActivity
 
     public void Start(object[] args)
     {
+        SingletonManager<ActivityMgr>.instance.ReqSearchStart();
         Find("TotalRound").SetActive(true);
         int ran = UnityEngine.Random.Range(0, 3);
         m_imgIdxLst.Add(ran);

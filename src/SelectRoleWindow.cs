@@ -77,7 +77,7 @@ public class SelectRoleWindow : SingletonWindow<SelectRoleWindow>
     {
         Register(Find("Close"), true).onClick = OnClickClose;
         RegistEvent(UIEventType.OnSelectedRole, OnSelectedRole);
-        RegistEvent(UIEventType.OnUserDataChanged, OnBoughtRole);
+        RegistEvent(UIEventType.OnBoughtRole, OnBoughtRole);
 
         Register(Find("ConfirmPanel/Btns/cancleBtn"), true).onClick = OnCloseConfirm;
         Register(Find("ConfirmPanel/Btns/buyByGoldBtn"), true).onClick = OnBuy;
@@ -332,8 +332,7 @@ public class SelectRoleWindow : SingletonWindow<SelectRoleWindow>
     public void OnRole(GameObject go, PointerEventData data)
     {
         var oldSelect = m_selected;
-        if (m_selected == 0)
-            m_selected = Convert.ToInt32(go.name);
+        m_selected = Convert.ToInt32(go.name);
 
         //先判断角色是否被解锁
         if (!SingletonManager<UserMgr>.instance.IsRoleUnlock(m_selected))

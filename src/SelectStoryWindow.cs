@@ -60,10 +60,10 @@ public class SelectStoryWindow : SingletonWindow<SelectStoryWindow>
         string[] items = props.Split('|');
         for (int i = 0; i < items.Length; i++)
         {
-            int propid = Convert.ToInt32(items[i]);
-            if (m_itemParent.Find(propid.ToString()))
+            PropBase prop = Singleton<PropBaseManager>.instance.Find(Convert.ToInt32(items[i]), -1, -1, -1);
+            if (prop != null && m_itemParent.Find(prop.FuncType.ToString()))
             {
-                var obj = m_itemParent.Find(propid.ToString()).gameObject;
+                var obj = m_itemParent.Find(prop.FuncType.ToString()).gameObject;
                 if (obj.GetComponent<Toggle>().isOn)
                 {
                     //引导结束
@@ -136,6 +136,7 @@ public class SelectStoryWindow : SingletonWindow<SelectStoryWindow>
         Find("Next").SetActive(SingletonManager<StoryMgr>.instance.IsStoryOpen(nextID));
 
         m_itemsPrice.Clear();
+        m_totalUsedGold = 0;
         int[] target = new int[] { 0, m_data.StandardGoldCoin, m_data.StandardTime / 60 };
         var passState = SingletonManager<StoryMgr>.instance.GetStoryPassedConditions(m_selectID);
         for (int i = 0; i < 3; i++)
@@ -153,7 +154,7 @@ public class SelectStoryWindow : SingletonWindow<SelectStoryWindow>
         }
 
         Find("Panel/Mode/Elite/Point").SetActive(false);
-        if (m_data.Type == 0 && m_selectID != 0)
+        if (m_data.Type == 1 && m_selectID != 0)
         {
             int eliteID = SingletonManager<StoryMgr>.instance.GetEliteID(m_selectID);
             if (SingletonManager<StoryMgr>.instance.IsStoryOpen(eliteID))
@@ -316,6 +317,11 @@ public class SelectStoryWindow : SingletonWindow<SelectStoryWindow>
         if (m_selectID == 0)
         {
             SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("SelectStory_Tip3"));
+            return;
+        }
+        if (!SingletonManager<StoryMgr>.instance.IsStoryOpen(SingletonManager<StoryMgr>.instance.GetEliteID(m_selectID)))
+        {
+            SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("SelectStory_Tip1"));
             return;
         }
         m_selectMode = Mode.Elite;

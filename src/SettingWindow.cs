@@ -85,7 +85,7 @@ public class SettingWindow : SingletonWindow<SettingWindow>
     {
         Singleton<WindowFactory>.instance.CreateWindow(WindowType.ChangeNameWindow, (objs) =>
         {
-            SingletonWindow<ChangeNameWindow>.instance.changeNameType = ChangeNameType.UserName;
+            SingletonWindow<ChangeNameWindow>.instance.changeNameType = ChangeNameType.RoleName;
         });
     }
 

@@ -23,7 +23,7 @@ public class SkillManager : Singleton<SkillManager>
     /// 场景技能
     /// </summary>
     /// <param name="skillID"></param>
-    public void CastSceneSkill(int skillID, Action<Skill> func)
+    public void CastSceneSkill(int skillID, Action<Skill> func = null)
     {
         if(Singleton<SceneManager>.instance.Monster!=null)
         CastSkill(skillID, Singleton<SceneManager>.instance.Monster, false, func ,SkillType.SceneSkill);
@@ -64,9 +64,9 @@ public class SkillManager : Singleton<SkillManager>
             {
                 skillObj.OnInitAction = func;
             }
-            skillObj.OnInit();
             skillObj.owner = owner;
             skillObj.m_skillType = type;
+            skillObj.OnInit();
             skillObj.Fire();         
             usingSkillList.Add(skillObj);
         }
@@ -89,7 +89,7 @@ public class SkillManager : Singleton<SkillManager>
                 cacheInitfunc.Add(skillId, new List<Action<Skill>>());
             }
             cacheInitfunc[skillId].Add(func);
-            LoadSkill(skillId, isActionTrigger);
+            LoadSkill(skillId, isActionTrigger, type);
         
         }
        
@@ -102,7 +102,7 @@ public class SkillManager : Singleton<SkillManager>
     /// </summary>
     /// <param name="key"></param>
     /// <param name="isTrigger"></param>
-    private void LoadSkill(int key, bool isTrigger = true)
+    private void LoadSkill(int key, bool isTrigger, SkillType type)
     {
          GameObject skillPrefab = new GameObject(key.ToString());
          var skillData = m_skillinitData.GetSkillData(key);
@@ -165,7 +165,7 @@ public class SkillManager : Singleton<SkillManager>
                 }
                 break;
         }
-
+        skillPrefab.GetComponent<Skill>().m_skillType = type;
 
             if (isTrigger) OnLoadTriggerSkill(new UnityEngine.Object[] { skillPrefab });
             else

@@ -7,23 +7,6 @@ using System;
 using System.Collections.Generic;
 
 
-//技能升级配置表
-public class SkillUpgradeBase
-{
-    /// <summary>
-    /// Set by reflection, so each field name must match an entry in the table's name list, and its
-    /// type must match the value read for it.
-    /// </summary>
-    public readonly string ItemID;//技能升级ID
-    public readonly string Job;//职业
-    public readonly string SkillList;//可升级技能的ID
-    public readonly string DefaultSkill;//默认技能
-    public readonly string AwakenSkill;//小技能替换
-    public readonly int MinLV;
-    public readonly int ChangeCost;
-    
-}
-
 
 public class SkillUpgradeBaseManager : Singleton<SkillUpgradeBaseManager>
 {

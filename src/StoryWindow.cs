@@ -289,7 +289,7 @@ public class StoryWindow : SingletonWindow<StoryWindow>
         }
     }
 
-    void OnStory(GameObject go, PointerEventData data)
+    void OnStory(GameObject go, PointerEventData eventData)
     {
         Util.Log("OnStory" + go.name);
         int id = SingletonManager<StoryMgr>.instance.GetNormalStoryIDByLv(Convert.ToInt32(go.name));

@@ -34,7 +34,7 @@ public class TimerManager : MonoBehaviour
                     // Example: with interval 0.5 and deltaTime 0.3, the time goes to 0.2 and then
                     // -0.1, so it fires at 0.6 s and restarts at 0.5. The overshoot is dropped, so
                     // fire times drift later rather than catching up.
-                    m_timerList[i].m_curTime -= Time.deltaTime;
+                    m_timerList[i].m_curTime -= m_timerList[i].unscaled ? Time.unscaledDeltaTime : Time.deltaTime;
                     if (m_timerList[i].m_curTime <= 0)
                     {
                         if (m_timerList[i].m_callbackAction != null)
@@ -204,6 +204,8 @@ public class Timer
     private int loopCount;
     public float m_interval;
     public float m_curTime;
+    /// <summary>Counts real time, so the timer runs on while the game is paused (timeScale 0).</summary>
+    public bool unscaled;
 
     public Timer(float interval1, int loopCount1, Action callback, Action finishCallbakcFunc = null)
     {

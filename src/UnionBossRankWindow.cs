@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Data.Config;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using System.Collections;
 using DG.Tweening;
-using Data;
 using Contract.Entity;
 
 public class UnionBossRankWindow : SingletonWindow<UnionBossRankWindow>

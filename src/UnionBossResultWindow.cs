@@ -1,11 +1,9 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Data.Config;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using DG.Tweening;
-using Data;
 public class UnionBossResultWindow : SingletonWindow<UnionBossResultWindow>
 {  
 

@@ -447,6 +447,7 @@ public class UnionMgr : SingletonManager<UnionMgr> {
             //拉取自己工会boss数据
             ReqUnionActivity();
             m_unionMemberInfo.Sort(SortUnionMemberByActicity);
+            UnionBossBattleTime = UnionWarBattleTime = 0;
             for (int j = 0; j < m_unionMemberInfo.Count; j++)
             {
                 if (m_unionMemberInfo[j].BossFightCount != 0)
@@ -637,6 +638,7 @@ public class UnionMgr : SingletonManager<UnionMgr> {
         ResultGetGuildActivityContract data = Main.NetworkManager.Deserialize<ResultGetGuildActivityContract>(buffer);
         if (data.GuildBossList.Count > 0)
         {
+            m_unionBossList.Clear();
             for (int i = 0; i < data.GuildBossList.Count; i++)
             {
                 switch (data.GuildBossList[i].Type)
@@ -768,7 +770,7 @@ public class UnionMgr : SingletonManager<UnionMgr> {
             MineUnionInfo.BossFightCount++;
             if (MineUnionInfo.BossFightCount == 2)
             {
-                PropBaseEntity prop = Singleton<PropBaseManager>.instance.Find(108);
+                PropBase prop = Singleton<PropBaseManager>.instance.Find(108);
                 TDGAItem.OnPurchase("ResetBossFight", 1, prop.Diamond);
             }
             GuildBossEntity boss = GetCurUnionBoss(); 
@@ -806,7 +808,7 @@ public class UnionMgr : SingletonManager<UnionMgr> {
             MineUnionInfo.GuildFightCount++;
             if (MineUnionInfo.GuildFightCount == 2)
             {
-                PropBaseEntity prop = Singleton<PropBaseManager>.instance.Find(109);
+                PropBase prop = Singleton<PropBaseManager>.instance.Find(109);
                 TDGAItem.OnPurchase("ResetGuildFight", 1, prop.Diamond);
             }
             Singleton<SceneManager>.instance.EnterBattle(m_enemyBoss.HurdleLevelID, null, BattleModel.UnionFight);

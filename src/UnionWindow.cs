@@ -122,7 +122,7 @@ public class UnionWindow : SingletonWindow<UnionWindow>
         base.OnShow(param);
         SingletonManager<UserMgr>.instance.SeeTaskItem(5);
         SingletonManager<UnionMgr>.instance.ReqUnionInfo();
-        var timer = new Timer(0.06f, 1, () =>
+        Singleton<EventManager>.instance.RegistEvent(NetEventType.OnGetUnionData, this, (a) =>
         {
             m_unionNameTxt.text = SingletonManager<UnionMgr>.instance.UserUnionInfo.Name;
             m_unionActivityTxt.text = SingletonManager<UnionMgr>.instance.GetUnionTotalActivity().ToString();
@@ -143,7 +143,6 @@ public class UnionWindow : SingletonWindow<UnionWindow>
             ShowGiftCount(null);
             RefreshUnionRedPoint(null);
         });
-        timer.Start();
 
         //新手引导
         m_guideObj.SetActive(false);

@@ -1,0 +1,9 @@
+/// <summary>
+/// Kind of battle: a story stage, a guild boss or a guild fight.
+/// </summary>
+public enum BattleModel
+{
+    Dungeon,
+    UnionBoss,
+    UnionFight
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// ConstConfig key of the guide boss whose skills raise OnBossSkillGuide (the same key DyingControl reads as 20).
+/// </summary>
+public enum ConstConfigType
+{
+    BossID = 20
+}

@@ -1,0 +1,51 @@
+using System;
+using System.ComponentModel;
+
+using ProtoBuf;
+
+namespace Contract.Hall
+{
+    [Serializable]
+    [ProtoContract(Name="BroadBossDamageValueContract")]
+    public class BroadBossDamageValueContract : IExtensible
+    {
+        private string _UserID = string.Empty;
+        private int _DamageValue;
+        private int _ID;
+        private int _BossHP;
+        private IExtension extensionObject;
+
+        [ProtoMember(1, IsRequired = false, Name="UserID", DataFormat = DataFormat.Default)]
+        [DefaultValue("")]
+        public string UserID
+        {
+            get { return _UserID; }
+            set { _UserID = value; }
+        }
+        [ProtoMember(2, IsRequired = false, Name="DamageValue", DataFormat = DataFormat.ZigZag)]
+        [DefaultValue(0)]
+        public int DamageValue
+        {
+            get { return _DamageValue; }
+            set { _DamageValue = value; }
+        }
+        [ProtoMember(3, IsRequired = false, Name="ID", DataFormat = DataFormat.ZigZag)]
+        [DefaultValue(0)]
+        public int ID
+        {
+            get { return _ID; }
+            set { _ID = value; }
+        }
+        [ProtoMember(4, IsRequired = false, Name="BossHP", DataFormat = DataFormat.ZigZag)]
+        [DefaultValue(0)]
+        public int BossHP
+        {
+            get { return _BossHP; }
+            set { _BossHP = value; }
+        }
+        IExtension IExtensible.GetExtensionObject(bool createIfMissing)
+        {
+            return Extensible.GetExtensionObject(ref extensionObject, createIfMissing);
+        }
+    }
+}

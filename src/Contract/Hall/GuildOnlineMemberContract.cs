@@ -1,0 +1,35 @@
+using System;
+using System.ComponentModel;
+
+using ProtoBuf;
+
+namespace Contract.Hall
+{
+    [Serializable]
+    [ProtoContract(Name="GuildOnlineMemberContract")]
+    public class GuildOnlineMemberContract : IExtensible
+    {
+        private string _UsreID = string.Empty;
+        private int _Type;
+        private IExtension extensionObject;
+
+        [ProtoMember(1, IsRequired = false, Name="UsreID", DataFormat = DataFormat.Default)]
+        [DefaultValue("")]
+        public string UsreID
+        {
+            get { return _UsreID; }
+            set { _UsreID = value; }
+        }
+        [ProtoMember(2, IsRequired = false, Name="Type", DataFormat = DataFormat.ZigZag)]
+        [DefaultValue(0)]
+        public int Type
+        {
+            get { return _Type; }
+            set { _Type = value; }
+        }
+        IExtension IExtensible.GetExtensionObject(bool createIfMissing)
+        {
+            return Extensible.GetExtensionObject(ref extensionObject, createIfMissing);
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+using System.ComponentModel;
+
+using ProtoBuf;
+
+namespace Contract.Hall
+{
+    [Serializable]
+    [ProtoContract(Name="LuckDrawContract")]
+    public class LuckDrawContract : IExtensible
+    {
+        private int _Type;
+        private IExtension extensionObject;
+
+        [ProtoMember(1, IsRequired = false, Name="Type", DataFormat = DataFormat.ZigZag)]
+        [DefaultValue(0)]
+        public int Type
+        {
+            get { return _Type; }
+            set { _Type = value; }
+        }
+        IExtension IExtensible.GetExtensionObject(bool createIfMissing)
+        {
+            return Extensible.GetExtensionObject(ref extensionObject, createIfMissing);
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+using System.ComponentModel;
+
+using ProtoBuf;
+
+namespace Contract.Hall
+{
+    [Serializable]
+    [ProtoContract(Name="UpdateUserNameContract")]
+    public class UpdateUserNameContract : IExtensible
+    {
+        private string _Name = string.Empty;
+        private IExtension extensionObject;
+
+        [ProtoMember(1, IsRequired = false, Name="Name", DataFormat = DataFormat.Default)]
+        [DefaultValue("")]
+        public string Name
+        {
+            get { return _Name; }
+            set { _Name = value; }
+        }
+        IExtension IExtensible.GetExtensionObject(bool createIfMissing)
+        {
+            return Extensible.GetExtensionObject(ref extensionObject, createIfMissing);
+        }
+    }
+}

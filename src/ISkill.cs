@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks the pooled skill components that SkillManager casts.
+/// </summary>
+public interface ISkill
+{
+}
