@@ -2,7 +2,7 @@
  * Plays the sounds of the SoundConfig table by id: a row names the clip (in the "sound" bundle),
  * a delay before it starts and its volume. Ids from 10000 to 19999 are music: one plays at a time,
  * and StopBgm stops it. Other sounds each take a free AudioSource. onEnd runs when a sound that
- * does not loop has played to its end.
+ * does not loop has played to its end. Id 0 is no sound.
  */
 using System;
 using System.Collections.Generic;
@@ -25,6 +25,11 @@ public class AudioManager : MonoBehaviour
 
     public void Play(int id, bool loop = false, Action onEnd = null)
     {
+        // Table columns leave a sound id 0 where an object has no sound.
+        if (id == 0)
+        {
+            return;
+        }
         SoundConfigBase row = Singleton<SoundConfigBaseManager>.instance.Find(id);
         if (row == null)
         {

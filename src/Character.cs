@@ -167,10 +167,15 @@ public class Character : SceneObject
     }
 
     /// <summary>
-    /// Takes value off the health, which stays within 0..MaxHP; a negative value heals.
+    /// Takes value off the health, which stays within 0..MaxHP; a negative value heals. A hero in its
+    /// protection time after a hit takes no damage.
     /// </summary>
     public virtual void Damage(int value, DamageType type = DamageType.Bullet, bool isShine = true)
     {
+        if (value > 0 && this is Hero && (this as Hero).Protecting)
+        {
+            return;
+        }
         m_hp = Mathf.Max(0, Mathf.Min(m_maxHp, m_hp - value));
     }
 

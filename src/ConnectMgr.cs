@@ -17,6 +17,7 @@ public class ConnectMgr : SingletonManager<ConnectMgr>
         Main.NetworkManager.AddListener(10002, OnConnected);
         Main.NetworkManager.AddListener(1003, OnConnectedFail);
         #endregion
+        Singleton<ReconnectMgr>.instance.Regiser();
 
         base.OnInit();
     }

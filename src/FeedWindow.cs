@@ -530,7 +530,7 @@ public class FeedWindow : SingletonWindow<FeedWindow>, IActivity
         }
         for (int i = 0; i < m_moveSeq.Length; i++)
         {
-            m_moveSeq[i].Pause();
+            m_moveSeq[i]?.Pause();
         }
     }
     public void Resume()
@@ -546,7 +546,7 @@ public class FeedWindow : SingletonWindow<FeedWindow>, IActivity
         }
         for (int i = 0; i < m_moveSeq.Length; i++)
         {
-            m_moveSeq[i].Play();
+            m_moveSeq[i]?.Play();
         }
     }
     private void ClearAnimal()

@@ -188,6 +188,10 @@ public class NetworkManager
     {
         Close();
         Dispatch(ConnectFailKey, ConnectFailKey, new byte[0]);
+        if (SingletonManager<LoginMgr>.instance.IsEverLogin && !Singleton<ReconnectMgr>.instance.IsReconnect)
+        {
+            Singleton<ReconnectMgr>.instance.StartReconnect();
+        }
     }
 
     private void Raise(int key)

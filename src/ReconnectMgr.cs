@@ -56,6 +56,7 @@ public class ReconnectMgr : Singleton<ReconnectMgr>
             }
             Singleton<WindowFactory>.instance.CreateWindow(WindowType.ReconnectWindow);
         });
+        timer.unscaled = true;
 
         isReconnect = true;
         isReconnectFail = false;

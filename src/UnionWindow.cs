@@ -523,6 +523,10 @@ public class UnionWindow : SingletonWindow<UnionWindow>
         {
             ShowUnionBattle();
         });
+        RegistEvent(UIEventType.OnUnionBossChanged, (a) =>
+        {
+            ShowUnionBoss();
+        });
     }
 
     public void OnClickKickOutUnion(string ID, GameObject go)

@@ -96,7 +96,7 @@ public class Util
     /// <summary>
     /// A question with OK and Cancel buttons, each running its action.
     /// </summary>
-    public static void ShowConfirmAndCancleWindow(string content, Action okAction, Action cancleAction)
+    public static void ShowConfirmAndCancleWindow(string content, Action okAction, Action cancleAction = null)
     {
         Singleton<WindowFactory>.instance.CreateWindow<ConfirmWindow>(true).ShowConfirmWindow(1, content, okAction, cancleAction);
     }

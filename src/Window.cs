@@ -110,6 +110,8 @@ public class Window
         m_gameObject.transform.SetAsLastSibling();
         m_isShow = true;
         OnShow(args);
+        // Mission guidance goes on with the Forward paths under the window that just opened.
+        if (SingletonManager<MissionMgr>.instance.IsGuilding) SingletonManager<MissionMgr>.instance.Guild(m_gameObject.name);
     }
 
     public void Hide()

@@ -24,23 +24,24 @@ public sealed class GameHarness : IDisposable
     readonly Assembly m_game, m_engine;
     readonly object m_session;
     readonly MethodInfo m_run, m_step;
-    readonly bool m_ownData;
+    readonly bool m_ownData, m_ownServer;
 
     /// <summary>
     /// Starts the server and the game; prefs are PlayerPrefs the game finds at start (string or int values); dataFile
-    /// (kept afterwards) lets a second game find the accounts of the first.
+    /// (kept afterwards) lets a second game find the accounts of the first; server (left running) lets two games play at once.
     /// </summary>
-    public GameHarness(IDictionary<string, object> prefs = null, string dataFile = null)
+    public GameHarness(IDictionary<string, object> prefs = null, string dataFile = null, Server server = null)
     {
         m_ownData = dataFile == null;
+        m_ownServer = server == null;
         DataFile = dataFile ?? Path.GetTempFileName();
         if (m_ownData) File.Delete(DataFile);
         PrefsFile = Path.GetTempFileName();
         File.WriteAllText(PrefsFile, JsonSerializer.Serialize(prefs ?? new Dictionary<string, object>()));
         Environment.SetEnvironmentVariable("STREAMING_ASSETS", Path.Combine(Root, "StreamingAssets"));
         Environment.SetEnvironmentVariable("PLAYER_PREFS", PrefsFile);
-        Server = new Server(0, DataFile);
-        Server.Start();
+        Server = server ?? new Server(0, DataFile);
+        if (m_ownServer) Server.Start();
         Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1");
         Environment.SetEnvironmentVariable("GAME_SERVER_PORT", Server.Port.ToString());
 
@@ -113,7 +114,7 @@ public sealed class GameHarness : IDisposable
     /// <summary>Registers an account through the login screen's register panel; the game then logs in with it.</summary>
     public void Register(string account, string password)
     {
-        Assert.True(WaitFor("logPanel"), "the login screen is not shown");
+        Assert.True(WaitFor("logPanel"), "the login screen is not shown:\n" + Show() + Log);
         Do("click logPanel/Register");
         Do("type regPanel/AccountInput " + account);
         Do("type regPanel/PwdInput " + password);
@@ -125,7 +126,7 @@ public sealed class GameHarness : IDisposable
     /// <summary>Logs in through the login screen and waits until it has closed.</summary>
     public void Login(string account, string password)
     {
-        Assert.True(WaitFor("logPanel"), "the login screen is not shown");
+        Assert.True(WaitFor("logPanel"), "the login screen is not shown:\n" + Show() + Log);
         Do("type logPanel/AccountInput " + account);
         Do("type logPanel/PwdInput " + password);
         Do("click logPanel/loginBt");
@@ -135,7 +136,7 @@ public sealed class GameHarness : IDisposable
     public void Dispose()
     {
         m_engine.GetType("UnityEngine.Application").GetMethod("Quit").Invoke(null, null);
-        Server.Stop();
+        if (m_ownServer) Server.Stop();
         File.Delete(PrefsFile);
         if (m_ownData) File.Delete(DataFile);
     }

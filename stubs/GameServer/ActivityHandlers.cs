@@ -61,7 +61,7 @@ public partial class Server
             var a = s.Account;
             if (a == null) return;
             var reply = new ResultStartEatBunContract { Result = !BunTime(a) ? 2 : a.BunStarted ? 1 : 0 };
-            a.BunStarted = true;
+            if (reply.Result == 0) a.BunStarted = true;
             Send(s, (int)ProtocolHall.SC_StartEatBun + 1, reply);
         });
         // Adds the Eat row's strength and sets the next bun time; refused (1) before the bun time.

@@ -1,4 +1,4 @@
-// Stands in for the game server's account service: register, login, logout, names, user info and the top-up (billing is absent: always unpaid).
+// Stands in for the game server's account service: register, login, logout, names, user info, viewed task items and the top-up (billing is absent: always unpaid).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -67,6 +67,7 @@ public partial class Server
             if (s.Account == null) return;
             Send(s, (int)ToClientMsg.ResultUserInfo, new ResultRequestUserInfoContract { UserInfo = s.Account.ToUserEntity() });
         });
+        On<SeeTaskItemContract>((int)ToServerMsg.SeeTaskItem, (s, req) => TrackTask(s, "See" + req.Type));
         On<ChargeContract>((int)ToServerMsg.ReqCharge, (s, req) =>
         {
             if (s.Account == null) return;

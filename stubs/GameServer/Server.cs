@@ -42,6 +42,8 @@ public partial class Server
     /// <summary>The connected sessions, for broadcasts.</summary>
     public readonly List<Session> Sessions = new List<Session>();
     public Store Data;
+    /// <summary>Called (under Lock) when a logged-in session ends without logging out.</summary>
+    public Action<Session> Left;
 
     public Server(int port, string dataFile)
     {
@@ -178,7 +180,11 @@ public partial class Server
         {
             // the client left or the server stopped
         }
-        lock (Lock) Sessions.Remove(s);
+        lock (Lock)
+        {
+            if (s.Account != null && Left != null) Left(s);
+            Sessions.Remove(s);
+        }
         s.Client.Close();
     }
 }

@@ -10,12 +10,13 @@ public partial class Server
 {
     const int GuildMaxMember = 20, SignActiveValue = 10, SignGiftGold = 100, SignGiftDiamond = 20;
     /// <summary>Guild bosses in turn: stage (HurdleLevel), HP, reward gold, diamonds, strength; the last row is the fight boss.</summary>
-    static readonly int[][] GuildBosses = { new[] { 1001, 3000, 300, 20, 5 }, new[] { 1002, 6000, 600, 40, 10 }, new[] { 1002, 8000, 500, 30, 10 } };
+    static readonly int[][] GuildBosses = { new[] { 1001, 20000, 300, 20, 5 }, new[] { 1001, 40000, 600, 40, 10 }, new[] { 1001, 30000, 500, 30, 10 } };
 
     void RegisterUnion()
     {
         Hook((int)ToServerMsg.ReqLogin, null, s => Online(s, 1));
         Hook((int)ToServerMsg.DesLogin, s => Online(s, 0), null);
+        Left = s => Online(s, 0);
         Hook((int)ToServerMsg.ReqUpdateUserName, null, s =>
         {
             var g = s.Account == null ? null : GuildOf(s.Account);

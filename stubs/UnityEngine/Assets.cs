@@ -51,7 +51,7 @@ namespace UnityEngine
             return go;
         }
 
-        // { "tag": "T", "active": false, "localPosition": {"x":0,"y":0,"z":0} (any Transform/RectTransform member),
+        // { "tag": "T", "active": false, "placeholder": false (authored: Find no longer makes children), "localPosition": {"x":0,"y":0,"z":0} (any Transform/RectTransform member),
         //   "ComponentType": { "field": value, ... }, "children": { "name or a/b": { same form } } }
         static void Fill(GameObject go, string json)
         {
@@ -66,6 +66,7 @@ namespace UnityEngine
                 const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
                 if (entry.Name == "tag") go.tag = entry.Value.GetString();
                 else if (entry.Name == "active") go.m_activeSelf = entry.Value.GetBoolean();
+                else if (entry.Name == "placeholder") go.m_placeholder = entry.Value.GetBoolean();
                 else if (entry.Name == "children")
                     foreach (var child in entry.Value.EnumerateObject()) Fill(go.transform.Find(child.Name).gameObject, child.Value, options);
                 else if (typeof(RectTransform).GetProperty(entry.Name) is PropertyInfo p) p.SetValue(go.transform, entry.Value.Deserialize(p.PropertyType, options));

@@ -1,0 +1,56 @@
+// Issue 3: register, log in and name a new role through the game's own screens, against the server stand-in.
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class LoginTests
+{
+    [Fact]
+    public void RegisterThenLogIn()
+    {
+        string data;
+        using (var game = new GameHarness(dataFile: System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid() + ".json")))
+        {
+            data = game.DataFile;
+            game.Register("alice", "secret1");
+            Assert.True(game.WaitFor("CreateRolePanel"), game.Show() + game.Log);
+        }
+        // A second game on a restarted server (same data file) logs in with the account.
+        using (var game = new GameHarness(dataFile: data))
+        {
+            game.Login("alice", "secret1");
+            Assert.True(game.WaitFor("CreateRolePanel"), game.Show() + game.Log);
+            Assert.Equal("alice", (string)game.Instance("UserMgr").UserID);
+        }
+        System.IO.File.Delete(data);
+    }
+
+    [Fact]
+    public void WrongPasswordIsRefused()
+    {
+        using (var game = new GameHarness())
+        {
+            lock (game.Server.Lock) game.Server.Data.Accounts["bob"] = new Account { UserID = "bob", Pwd = "x" };
+            game.Do("type logPanel/AccountInput bob");
+            game.Do("type logPanel/PwdInput wrongpw");
+            game.Do("click logPanel/loginBt");
+            Assert.True(game.WaitFor("账号或密码错误"), game.Show() + game.Log);
+            Assert.Contains("LoginPanel", game.Show());
+        }
+    }
+
+    [Fact]
+    public void NewAccountNamesItsRole()
+    {
+        using (var game = new GameHarness())
+        {
+            game.Register("carol", "secret1");
+            var field = new Regex("InputField \\[InputField \"(.+)\"\\]");
+            Assert.True(game.WaitFor(() => field.IsMatch(game.Show("CreateRolePanel"))), game.Show() + game.Log);
+            string name = field.Match(game.Show("CreateRolePanel")).Groups[1].Value;
+            game.Do("click Panel/Enter");
+            Assert.True(game.WaitFor(() => !game.Show().Contains("CreateRolePanel")), game.Show() + game.Log);
+            Assert.Equal(name, (string)game.Instance("UserMgr").Name);
+            lock (game.Server.Lock) Assert.Equal(name, game.Server.Data.Accounts["carol"].Name);
+        }
+    }
+}

@@ -1,0 +1,132 @@
+// Skills, missions and rankings: the skill window, the task window and its guidance, the ranking window.
+using System;
+using System.Collections.Generic;
+using System.Security.Cryptography;
+using System.Text;
+using Contract.Entity;
+using Xunit;
+
+public class SkillMissionRankTests
+{
+    // A named account past the tutorial, logged in to the hall.
+    static GameHarness Hall(int gold = 1000, IDictionary<string, object> prefs = null)
+    {
+        var game = new GameHarness(prefs);
+        lock (game.Server.Lock)
+        {
+            string pwd = Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes("secret1"))).ToLower();
+            game.Server.Data.Accounts["monk"] = new Account { UserID = "monk", Pwd = pwd, Name = "唐僧", GuideStep = 2, GoldCoin = gold };
+        }
+        game.Login("monk", "secret1");
+        Assert.True(game.WaitFor(() => game.Instance("MissionMgr").taskInfo != null), game.Show() + game.Log);
+        return game;
+    }
+
+    static Account Monk(GameHarness game)
+    {
+        lock (game.Server.Lock) return game.Server.Data.Accounts["monk"];
+    }
+
+    static bool Shows(GameHarness game, string path, string text)
+    {
+        return game.WaitFor(() => game.Show(path).Contains(text));
+    }
+
+    [Fact]
+    public void SkillsAreUnlockedSelectedUpgradedAndBought()
+    {
+        using var game = Hall();
+        game.Do("click MainPanel/Btns/Skill");
+        Assert.True(Shows(game, "SkillPanel/Panel/Skills/2/Lv", "[Text \"未解锁\"]"), game.Show() + game.Log);
+        game.Do("click SkillPanel/Panel/Skills/2/Lock/Unlock");
+        Assert.True(Shows(game, "SkillPanel/Panel/Skills/2/Lv", "[Text \"0级\"]"), game.Show() + game.Log);
+        game.Do("click SkillPanel/Panel/Skills/2");
+        Assert.True(Shows(game, "SkillPanel/Panel/Skills/2", "Check"), game.Show() + game.Log);
+        game.Do("click SkillPanel/Panel/Skills/1/Upgrade/Upgrade");
+        Assert.True(Shows(game, "SkillPanel/Panel/Skills/1/Lv", "[Text \"1级\"]"), game.Show() + game.Log);
+        game.Do("click SkillPanel/Panel/BuyTime/Buy");
+        Assert.True(Shows(game, "SkillPanel/Panel/BuyTime/Tip", "1/2个"), game.Show() + game.Log);
+        game.Do("click SkillPanel/Close");
+        Assert.True(Shows(game, "MainPanel/Btns/Skill", "Num [Text \"1\"]"), game.Show() + game.Log);
+        Assert.Contains("[Image ChangeFly]", game.Show("MainPanel/Btns/Skill/Icon"));
+        Assert.True(Shows(game, "titlePanel", "金币:200"), game.Show() + game.Log); // 500 unlock, 100 upgrade, 200 a use
+        Assert.Equal(200, Monk(game).GoldCoin);
+    }
+
+    [Fact]
+    public void AnUpgradeWithoutTheGoldIsRefused()
+    {
+        using var game = Hall(gold: 50);
+        game.Do("click MainPanel/Btns/Skill");
+        Assert.True(Shows(game, "SkillPanel/Panel/Skills/1/Lv", "[Text \"0级\"]"), game.Show() + game.Log);
+        game.Do("click SkillPanel/Panel/Skills/1/Upgrade/Upgrade");
+        Assert.True(game.WaitFor("[Text \"金币不足\"]"), game.Show() + game.Log);
+        // The server refuses too when asked past the window's check.
+        game.Instance("SkillMgr").UpgradeSkill(50002, 1);
+        Assert.True(game.WaitFor(() => game.Show().Split("[Text \"金币不足\"]").Length == 3), game.Show() + game.Log);
+        Assert.Contains("[Text \"0级\"]", game.Show("SkillPanel/Panel/Skills/1/Lv"));
+        Assert.Equal(50, Monk(game).GoldCoin);
+    }
+
+    [Fact]
+    public void ATaskIsFollowedDoneAndRewarded()
+    {
+        using var game = Hall();
+        game.Do("click MainPanel/Btns/Mission");
+        Assert.True(Shows(game, "missionPanel/TaskItem", "[Text \"查看一次个人排行榜\"]"), game.Show() + game.Log);
+        Assert.Contains("NumTxt [Text \"0/1\"]", game.Show("missionPanel/TaskItem"));
+        game.Do("wait 1.2");
+        game.Do("click missionPanel/TaskItem/GotoBtn");
+        Assert.True(game.WaitFor("rankPanel"), game.Show() + game.Log);
+        Assert.DoesNotContain("missionPanel", game.Show());
+        Assert.True(game.WaitFor(() => game.Instance("MissionMgr").CheckHasReward()), game.Log);
+        game.Do("click rankPanel/TopContainer/ReturnBtn");
+        game.Do("click MainPanel/Btns/Mission");
+        game.Do("wait 1.2");
+        Assert.Contains("NumTxt [Text \"1/1\"]", game.Show("missionPanel/TaskItem"));
+        game.Do("click missionPanel/TaskItem/GetRewardBtn");
+        Assert.True(Shows(game, "titlePanel", "金币:1100"), game.Show() + game.Log);
+        Assert.True(Shows(game, "missionPanel/TaskItem", "[Text \"查看一次公会排行榜\"]"), game.Show() + game.Log);
+        Assert.Equal((2, 1100), (Monk(game).TaskID, Monk(game).GoldCoin));
+    }
+
+    [Fact]
+    public void AnAwardBeforeTheTaskIsDoneIsRefused()
+    {
+        using var game = Hall();
+        game.Do("click MainPanel/Btns/Mission");
+        game.Do("wait 1.2");
+        game.Do("key Y"); // the window's own key for the reward button
+        Assert.True(game.WaitFor("[Text \"任务奖励领取失败\"]"), game.Show() + game.Log);
+        Assert.True(Shows(game, "missionPanel/TaskItem", "NumTxt [Text \"0/1\"]"), game.Show() + game.Log);
+        Assert.Equal((1, 1000), (Monk(game).TaskID, Monk(game).GoldCoin));
+    }
+
+    [Fact]
+    public void TheRankingShowsTheUsersAndGuildsAndClearsItsPoint()
+    {
+        using var game = new GameHarness(new Dictionary<string, object> { ["localuserRank"] = 1 });
+        lock (game.Server.Lock)
+        {
+            string pwd = Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes("secret1"))).ToLower();
+            game.Server.Data.Accounts["monk"] = new Account { UserID = "monk", Pwd = pwd, Name = "唐僧", GuideStep = 2, StarsNum = 3 };
+            game.Server.Data.Accounts["wukong"] = new Account { UserID = "wukong", Name = "悟空", StarsNum = 9 };
+            game.Server.Data.Accounts["bajie"] = new Account { UserID = "bajie", Name = "八戒", StarsNum = 5 };
+            game.Server.Data.Guilds.Add(new Guild { Info = new GuildEntity { ID = 1, Name = "花果山", MaxMember = 30 } });
+            game.Server.Data.Guilds[0].Members.Add(new GuildMemberEntity { MemberID = "wukong", GuildID = 1, Type = 1 });
+        }
+        game.Login("monk", "secret1");
+        Assert.True(game.WaitFor(() => game.Instance("RankMgr").IsUserRankChange()), game.Log);
+        game.Instance("UserMgr").RefreshUserInfo(); // the hall's points are refreshed with the user's data
+        Assert.True(Shows(game, "MainPanel/Rank", "Point"), game.Show() + game.Log);
+        game.Do("click MainPanel/Rank");
+        Assert.True(Shows(game, "rankPanel/Container/PersonalRank", "[Text \"唐僧\"]"), game.Show() + game.Log);
+        string users = game.Show("rankPanel/Container/PersonalRank");
+        Assert.True(users.IndexOf("悟空") < users.IndexOf("八戒") && users.IndexOf("八戒") < users.IndexOf("唐僧"), users);
+        Assert.Contains("CurRankTxt [Text \"3\"]", users);
+        Assert.DoesNotContain("Point", game.Show("MainPanel/Rank"));
+        game.Do("click rankPanel/Container/TabPanel/UnionRankTabBtn");
+        Assert.True(Shows(game, "rankPanel/Container/UnionRank", "UnionNameTxt [Text \"花果山\"]"), game.Show() + game.Log);
+        Assert.Contains("UnionOwnerTxt [Text \"悟空\"]", game.Show("rankPanel/Container/UnionRank"));
+    }
+}
