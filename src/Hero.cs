@@ -422,7 +422,6 @@ public class Hero : Character
     /// <param name="dtV2">滑动的数值</param>
     public void MoveByDrag(Vector2 dtV2)
     {
-        Util.Log("DBG drag " + dtV2 + " " + m_border.TOP + " " + m_border.BOTTOM + " " + m_border.LEFT + " " + m_border.RIGHT);
         if (m_bomb.Prevent)
         {
             return;

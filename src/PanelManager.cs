@@ -17,6 +17,8 @@ public class PanelManager : Singleton<PanelManager>
             {
                 var root = new GameObject("UIRoot");
                 root.AddComponent<Canvas>();
+                // The scene's UI camera (SceneManager.Camera finds it by name).
+                new GameObject("GUICamera").AddComponent<Camera>().gameObject.hideFlags = HideFlags.HideInHierarchy;
                 m_parent = root.transform;
             }
             return m_parent;

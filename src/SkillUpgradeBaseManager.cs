@@ -6,8 +6,6 @@
 using System;
 using System.Collections.Generic;
 
-
-
 public class SkillUpgradeBaseManager : Singleton<SkillUpgradeBaseManager>
 {
     private Dictionary<string, SkillUpgradeBase> m_dataList = new Dictionary<string, SkillUpgradeBase>();

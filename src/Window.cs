@@ -1,12 +1,11 @@
 /*
  * Base of every window. WindowFactory builds a window from the prefab named by its bundle, places
- * it under the UI root (its root object is named after the bundle: bundle + "Panel", the form of
- * the paths that mission guidance clicks through), gives it the sorting order
- * of the SortingOrder table (OnInit may set another), runs OnInit and RegistEvents once, and Show
- * opens it. Close destroys the window and drops its event handlers; a window whose m_wndType is
- * TypeCache is only hidden instead. While a window is shown its OnUpdate, OnLateUpdate and
- * OnFixedUpdate run every frame through the WindowMono component on its root, which also runs its
- * coroutines (m_mono).
+ * it under the UI root (its root object is named bundle + "Panel", the form of the paths that
+ * mission guidance clicks through), gives it the sorting order of the SortingOrder table (OnInit
+ * may set another), runs OnInit and RegistEvents once, and Show opens it. Close destroys the
+ * window and drops its event handlers; a window whose m_wndType is TypeCache is only hidden
+ * instead. While a window is shown its OnUpdate, OnLateUpdate and OnFixedUpdate run every frame
+ * through the WindowMono component on its root, which also runs its coroutines (m_mono).
  */
 using UnityEngine;
 

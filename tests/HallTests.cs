@@ -120,6 +120,7 @@ public class HallTests
         Assert.True(game.WaitFor(() => game.Show("Content/10002").Contains("Check")), game.Show() + game.Log);
         Click(game, "SelectRolePanel/Close");
         Assert.Contains("Icon [Image 10002]", game.Show("MainPanel/Info"));
+        Assert.Contains("Icon [Image ChangeFly4]", game.Show("MainPanel/Btns/Skill"));
         lock (game.Server.Lock) Assert.Equal(10002, game.Server.Data.Accounts["hall"].SelectRole);
     }
 

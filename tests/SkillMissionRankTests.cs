@@ -88,6 +88,12 @@ public class SkillMissionRankTests
         Assert.True(Shows(game, "titlePanel", "金币:1100"), game.Show() + game.Log);
         Assert.True(Shows(game, "missionPanel/TaskItem", "[Text \"查看一次公会排行榜\"]"), game.Show() + game.Log);
         Assert.Equal((2, 1100), (Monk(game).TaskID, Monk(game).GoldCoin));
+        // The next task's way goes on inside the window it opens: the ranking, then its guild tab.
+        game.Do("wait 2.2"); // the window drops in again
+        game.Do("click ConfirmPanel/Frame/OKBtn");
+        game.Do("click missionPanel/TaskItem/GotoBtn");
+        Assert.True(game.WaitFor("EnptyUnionRank"), game.Show() + game.Log);
+        Assert.True(game.WaitFor(() => game.Instance("MissionMgr").CheckHasReward()), game.Log);
     }
 
     [Fact]
