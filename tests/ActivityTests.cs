@@ -185,7 +185,27 @@ public class ActivityTests
         Assert.True(game.WaitFor("你确定要离开吗?"), game.Show() + game.Log);
         game.Do("click Frame/CancleBtn");
         game.Do("click PausePanel/Resume");
-        // The animals run their roads (no rungs drawn) until one reaches the wrong food.
+        // The first round is solved with rungs drawn between the roads (each swaps the animals of two neighbouring
+        // roads); later rounds run as they are, until an animal reaches the wrong food.
+        string main = game.Show("feedPanel/Main");
+        var food = new System.Collections.Generic.Dictionary<string, string> { ["Cat"] = "Fish", ["Dog"] = "Bone", ["Pig"] = "Bun", ["Rabbit"] = "Carrot" };
+        var ends = new System.Collections.Generic.List<string>();
+        for (int j = 1; j <= 4; j++) ends.Add(Regex.Match(main, "End" + j + "\n    (\\w+)").Groups[1].Value);
+        var order = new int[4];
+        for (int i = 0; i < 4; i++)
+        {
+            order[i] = ends.IndexOf(food[Regex.Match(main, "Origin" + (i + 1) + "\n    (\\w+)").Groups[1].Value]);
+            ends[order[i]] = "";
+        }
+        int x = 340;
+        for (int pass = 0; pass < 3; pass++)
+            for (int k = 0; k < 3; k++)
+                if (order[k] > order[k + 1])
+                {
+                    (order[k], order[k + 1]) = (order[k + 1], order[k]);
+                    game.Do("drag " + x + " " + (540 - 100 * k) + " " + x + " " + (380 - 100 * k));
+                    x += 100;
+                }
         while (!Shown(game, "activityPanel/Result"))
         {
             Assert.True(game.WaitFor(() => Shown(game, "feedPanel/Go"), 10), game.Show() + game.Log);
@@ -193,6 +213,7 @@ public class ActivityTests
             game.WaitFor(() => Shown(game, "activityPanel/Result") || Shown(game, "feedPanel/Go"), 10);
         }
         int score = int.Parse(Regex.Match(game.Show("feedPanel/Score"), @"\d+").Value);
+        Assert.True(score > 0, game.Log);
         AssertScored(game, 6, score);
     }
 

@@ -1,6 +1,5 @@
 // Stands in for the game server's guild service: guilds and members, sign-in, rename, kick, chat, gifts, guild boss, guild fight, the guild ranking and turning guild.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using Contract;
 using Contract.Entity;
