@@ -1,0 +1,222 @@
+// The battle: from SelectStoryWindow's StartGame to the result (hero, boss, bullets, pickups, bomb, pause, relive, finale).
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
+using Contract.Entity;
+using Xunit;
+
+public class BattleTests
+{
+    // Logs "monk" in (past the tutorial), opens stage 1001 with the items clicked and starts it; returns once the fight is on.
+    static GameHarness Fight(int gold = 1000, int skillNum = 0, params int[] items)
+    {
+        var game = new GameHarness();
+        lock (game.Server.Lock)
+        {
+            string pwd = Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes("secret1"))).ToLower();
+            var monk = new Account { UserID = "monk", Pwd = pwd, Name = "唐僧", GuideStep = 2, GoldCoin = gold };
+            monk.RoleSkills.Add(new RoleSkillEntity { RoleID = 10001, SkillID = 50002, Num = skillNum, Selected = true });
+            game.Server.Data.Accounts["monk"] = monk;
+        }
+        game.Login("monk", "secret1");
+        Assert.True(game.WaitFor("MainPanel"), game.Show() + game.Log);
+        game.Do("click MainPanel/Pass");
+        Assert.True(game.WaitFor("StoryPanel"), game.Show() + game.Log);
+        game.Do("click StoryPanel/List/View/Content/1");
+        Assert.True(game.WaitFor("SelectStoryPanel"), game.Show() + game.Log);
+        foreach (int item in items) game.Do("click SelectStoryPanel/Panel/Items/" + item);
+        game.Do("click SelectStoryPanel/Panel/StartGame");
+        if (skillNum == 0) game.Do("click Frame/CancleBtn");
+        Assert.True(game.WaitFor(() => Scene(game).Fighting, 10), game.Show() + game.Log);
+        return game;
+    }
+
+    static dynamic Scene(GameHarness game) => game.Instance("SceneManager");
+    static dynamic Hero(GameHarness game) => Scene(game).Hero;
+    static int BossHp(GameHarness game) => game.Instance("MonsterManager").curHp;
+    static Account Monk(GameHarness game) { lock (game.Server.Lock) return game.Server.Data.Accounts["monk"]; }
+
+    static object Field(object o, string name)
+    {
+        for (var t = o.GetType(); t != null; t = t.BaseType)
+        {
+            var f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            if (f != null) return f.GetValue(o);
+        }
+        return null;
+    }
+
+    // The screen point (1280x720, origin bottom left) of a battle object's local position.
+    static string Screen(dynamic localPosition) => (int)(localPosition.x + 640) + " " + (int)(localPosition.y + 360);
+
+    // Moves the hero by dragging a finger from its place to the target (drags scale by 1.3 and go in steps of at most 150).
+    static void DragHeroTo(GameHarness game, float x, float y)
+    {
+        for (int i = 0; i < 20; i++)
+        {
+            var p = Hero(game).m_trans.localPosition;
+            float dx = (x - p.x) / 1.3f, dy = (y - p.y) / 1.3f;
+            if (Math.Abs(dx) < 5 && Math.Abs(dy) < 5) return;
+            float s = Math.Min(1, 150 / (float)Math.Sqrt(dx * dx + dy * dy));
+            game.Do($"drag 640 360 {(int)(640 + dx * s)} {(int)(360 + dy * s)}");
+        }
+    }
+
+    static dynamic Find(GameHarness game, string name) =>
+        game.GameType("Main").BaseType.Assembly.GetType("UnityEngine.GameObject").GetMethod("Find").Invoke(null, new object[] { name });
+
+    // Lets the hero run into the boss until it falls (each contact after the protection time costs the boss's RushDamage).
+    static void RunIntoBoss(GameHarness game)
+    {
+        for (int i = 0; i < 10 && !game.Show("BattlePanel/UI").Contains("Relive"); i++)
+        {
+            DragHeroTo(game, 250, 50);
+            DragHeroTo(game, 100, 50);
+            game.Step(100);
+        }
+        Assert.Contains("Relive", game.Show("BattlePanel/UI"));
+        Assert.Equal(0, (int)Hero(game).CurrentHP);
+    }
+
+    // Kills the boss with the hero's shots and waits for the tapping finale.
+    static void KillBoss(GameHarness game)
+    {
+        Assert.True(game.WaitFor(() => Scene(game).IsDyingState, 60), "boss hp " + BossHp(game) + game.Log);
+    }
+
+    [Fact]
+    public void TheBattleOpensAndBothSidesFight()
+    {
+        using var game = Fight();
+        string hud = game.Show("BattlePanel/UI");
+        Assert.Contains("Name [Text \"牛魔王\"]", hud);
+        Assert.Contains("GoldTxt [Text \"金币:0\"]", hud);
+        Assert.DoesNotContain("Loading", game.Show("BattlePanel"));
+        Assert.Equal(1f, (float)Field(game.Instance("BattleWindow"), "m_loadingSlider").value);
+        Assert.True(game.WaitFor(() => BossHp(game) < 1000 && Hero(game).CurrentHP < 100, 30), game.Log);
+        Assert.True((float)Field(game.Instance("BattleWindow"), "m_monsterHpImg").fillAmount < 1f);
+        Assert.NotEqual("00:00", (string)Field(game.Instance("BattleWindow"), "m_timeTxt").text);
+        Assert.Contains("[Skill] Casting Skill:2001", game.Log);
+    }
+
+    [Fact]
+    public void TheHeroIsDraggedAndPicksUpTheCoinsOfAHitGiftPackage()
+    {
+        using var game = Fight();
+        Assert.True(game.WaitFor(() => Find(game, "107(Clone)") != null, 20), game.Log);
+        var pkg = Find(game, "107(Clone)").transform.localPosition;
+        DragHeroTo(game, -560, pkg.y - Math.Sign(pkg.y) * 40);
+        Assert.True(Math.Abs(Hero(game).m_trans.localPosition.x + 560) < 10, "the hero did not follow the finger");
+        Assert.True(game.WaitFor(() => ((System.Collections.IList)Field(game.Instance("GoldManager"), "m_goldLst")).Count > 0, 20), game.Log);
+        var coin = ((System.Collections.IList)Field(game.Instance("GoldManager"), "m_goldLst"))[0];
+        game.Step(10);
+        DragHeroTo(game, ((dynamic)coin).m_trans.localPosition.x, ((dynamic)coin).m_trans.localPosition.y);
+        Assert.True(game.WaitFor(() => game.Instance("GoldManager").GoldNum > 0, 10), game.Log);
+        Assert.Contains("GoldTxt [Text \"金币:" + game.Instance("GoldManager").GoldNum + "\"]", game.Show("BattlePanel/UI"));
+    }
+
+    [Fact]
+    public void AFloatItemGivesItsBuffToTheHero()
+    {
+        using var game = Fight(1000, 0, 1);
+        Assert.True(game.WaitFor(() => Find(game, "floatitem(Clone)") != null, 20), game.Log);
+        var item = Find(game, "floatitem(Clone)").transform.localPosition;
+        DragHeroTo(game, item.x - 20, item.y);
+        Assert.True(game.WaitFor(() => (bool)Field(Hero(game), "m_isAttackSpeedUp"), 5), game.Log);
+        Assert.Equal(0.125f, (float)Field(Hero(game), "m_attackSpeed"));
+    }
+
+    [Fact]
+    public void TheBombUsesASkillCountAndHurtsTheBoss()
+    {
+        using var game = Fight(1000, 2);
+        game.Step(30);
+        int hp = BossHp(game);
+        game.Do("click BattlePanel/UI/Bomb/Btn");
+        Assert.True(game.WaitFor(() => game.Log.Contains("boomDmaage"), 10), game.Log);
+        Assert.True(BossHp(game) <= hp - 300, hp + " -> " + BossHp(game));
+        Assert.Contains("Num [Text \"1\"]", game.Show("BattlePanel/UI/Bomb"));
+        Assert.Equal(1, Monk(game).RoleSkills.Single(k => k.SkillID == 50002).Num);
+    }
+
+    [Fact]
+    public void PauseShowsTheConditionsContinueResumesAndExitLeaves()
+    {
+        using var game = Fight();
+        game.Do("click BattlePanel/UI/Pause");
+        string pause = game.Show("BattlePanel/Pauses");
+        Assert.Contains("Condition2 [Text \"收集150金币\"]", pause);
+        Assert.Contains("Condition3 [Text \"1分30秒内通关\"]", pause);
+        int hp = BossHp(game);
+        game.Step(60);
+        Assert.Equal(hp, BossHp(game));
+        game.Do("click BattlePanel/Pauses/Continue");
+        Assert.DoesNotContain("Pauses", game.Show("BattlePanel"));
+        Assert.True(game.WaitFor(() => BossHp(game) < hp, 10), game.Log);
+        game.Do("click BattlePanel/UI/Pause");
+        game.Do("click BattlePanel/Pauses/Exit");
+        game.Do("click Frame/ComfirmBtn");
+        Assert.True(game.WaitFor(() => !game.Show().Contains("BattlePanel") && game.Show().Contains("StoryPanel")), game.Show() + game.Log);
+    }
+
+    [Fact]
+    public void AFallenHeroBuysARelivePropAndFightsOn()
+    {
+        using var game = Fight();
+        RunIntoBoss(game);
+        Assert.Contains("[Text \"花费200金币复活", game.Show("BattlePanel/UI/Relive"));
+        Assert.Contains("(未充值只能复活一次)\"]", game.Show("BattlePanel/UI/Relive"));
+        game.Do("click BattlePanel/UI/Relive/Sure");
+        Assert.True(game.WaitFor(() => Hero(game).CurrentHP == 100, 10), game.Log);
+        Assert.DoesNotContain("Relive", game.Show("BattlePanel/UI"));
+        Assert.Equal((800, 1), (Monk(game).GoldCoin, (int)Scene(game).ReliveCount));
+        Assert.True(Scene(game).Fighting && !Scene(game).Pausing);
+    }
+
+    [Fact]
+    public void ReliveIsRefusedWithoutTheGold()
+    {
+        using var game = Fight(100);
+        RunIntoBoss(game);
+        game.Do("click BattlePanel/UI/Relive/Sure");
+        Assert.True(game.WaitFor("金币不足", 5), game.Show() + game.Log);
+        Assert.Contains("Relive", game.Show("BattlePanel/UI"));
+        Assert.Equal((100, 0), (Monk(game).GoldCoin, (int)Hero(game).CurrentHP));
+    }
+
+    [Fact]
+    public void CancellingTheReliveLosesTheLevel()
+    {
+        using var game = Fight();
+        RunIntoBoss(game);
+        game.Do("click BattlePanel/UI/Relive/Cancel");
+        Assert.True(game.WaitFor(() => !game.Show().Contains("BattlePanel") && game.Show().Contains("StoryPanel")), game.Show() + game.Log);
+        Assert.Empty(Monk(game).Passes);
+    }
+
+    [Fact]
+    public void TheFallenBossIsTappedToDeathAndTheVictoryGivesStars()
+    {
+        using var game = Fight();
+        KillBoss(game);
+        Assert.Contains("Dying", game.Show("BattlePanel/UI"));
+        var boss = Scene(game).Monster.m_trans.localPosition;
+        for (int i = 0; i < 3; i++)
+        {
+            var hero = Hero(game).m_trans.localPosition;
+            game.Do("drag " + Screen(hero) + " " + Screen(boss));
+            game.Do("drag " + Screen(boss) + " " + Screen(hero));
+        }
+        Assert.True(game.WaitFor("ResultPanel", 30), game.Show() + game.Log);
+        string result = game.Show("ResultPanel");
+        Assert.Equal(2, result.Split("Passed").Length - 1);
+        var pass = Monk(game).Passes.Single();
+        Assert.Equal((1001, 2, "1,0,1"), (pass.PassID, pass.StarsNum, pass.Remark));
+        Assert.True(game.WaitFor(() => game.Show("ResultPanel/Panel/Gold").Contains("[Text \"" + game.Instance("GoldManager").GoldNum + "\"]")), game.Log);
+        game.Do("click ResultPanel/Panel/Continue");
+        Assert.True(game.WaitFor("StoryPanel"), game.Show() + game.Log);
+        Assert.Contains("[Text \"2\"]", game.Show("StoryPanel/StarInfo"));
+    }
+}
