@@ -714,7 +714,7 @@ public class Hero : Character
             m_SkillskelGo.SetActive(false);
             m_skillCollider.enabled = false;
             m_skelGo.SetActive(true);
-            m_collider.enabled = false;
+            m_collider.enabled = true;
             m_skillTrans.gameObject.SetActive(false);
             m_collider2D.enabled = true;
             m_skillCollider2D.enabled = false;
