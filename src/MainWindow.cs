@@ -82,7 +82,7 @@ public class MainWindow : SingletonWindow<MainWindow>
 
         if (SingletonManager<UserMgr>.instance.GuideStep == 0)
         {
-            Close();
+            Hide();
             WindowFactory.instance.CreateWindow(WindowType.CGWindow, null, true, null);
         }
         else

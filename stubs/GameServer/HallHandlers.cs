@@ -1,4 +1,5 @@
-// Stands in for the game server's shop and role services: buying and choosing roles, swaps (gold, strength) and props, priced by the tables.
+// Stands in for the game server's shop and role services: buying and choosing roles, swaps (gold, strength) and props, priced by the tables;
+// and the tutorial's progress (a new account starts at guide step 0).
 using System;
 using Contract;
 using Contract.Hall;
@@ -74,6 +75,12 @@ public partial class Server
             else if (a.GoldCoin < row.GoldCoin * count) reply.Result = 4;
             else a.GoldCoin -= row.GoldCoin * count;
             Send(s, (int)ToClientMsg.ResultBuyProp, reply);
+        });
+        On<UpdateGuideStepContract>((int)ProtocolHall.SC_UpdateGuideStep, (s, req) =>
+        {
+            if (s.Account == null) return;
+            s.Account.GuideStep = req.Num;
+            Send(s, (int)ProtocolHall.SC_UpdateGuideStep + 1, new ResultUpdateGuideStepContract { Result = 0, Num = req.Num });
         });
     }
 
