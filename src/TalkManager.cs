@@ -78,6 +78,7 @@ public class TalkManager : Singleton<TalkManager>
 
     public void BegionGCTalk(Action callback)
     {
+        m_gcTalk.Clear();
         var data = Singleton<CharacterTalkBaseManager>.instance.Find(1001, -1, -1, -1);
         m_gcTalk.Add(new KeyValuePair<TalkActor, string>(TalkActor.Hero, data.chinese));
 
