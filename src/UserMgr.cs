@@ -12,7 +12,8 @@ using Contract.Hall;
 public class UserMgr : SingletonManager<UserMgr>
 {
     private UserEntity m_userInfo = new UserEntity();
-    // The transform form of the first role (10001 -> 19001, see SelectRoleWindow.OnSelectedRole).
+    // The transform form of the selected role: the Role table's form row whose MasterID is that role
+    // (set with the user's data, and on a pick by SelectRoleWindow.OnSelectedRole).
     private int m_curTransformRoleId = 19001;
 
     public override void OnInit()
@@ -29,6 +30,12 @@ public class UserMgr : SingletonManager<UserMgr>
         set
         {
             m_userInfo = value;
+            for (int i = 0; i < Singleton<RoleBaseManager>.instance.Size; i++)
+            {
+                RoleBase row = Singleton<RoleBaseManager>.instance.Get(i);
+                if (row.RoleType == (int)RoleType.TRANSFORM && row.MasterID == value.SelectRole)
+                    m_curTransformRoleId = row.RoleID;
+            }
             Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.OnUserDataChanged);
         }
     }

@@ -110,18 +110,18 @@ public class HallTests
         using var game = Hall();
         Click(game, "MainPanel/Info/Icon");
 
-        Click(game, "Content/10002/Panel/Buy");
+        Click(game, "Content/10003/Panel/Buy");
         Assert.Contains("Text [Text \"八戒\"]", game.Show("SelectRolePanel/ConfirmPanel/Title"));
         Click(game, "ConfirmPanel/Btns/buyByGoldBtn");
         Assert.True(game.WaitFor("金币:200"), game.Show() + game.Log);
-        Assert.Contains("Detail", game.Show("Content/10002"));
+        Assert.Contains("Detail", game.Show("Content/10003"));
 
-        Click(game, "Content/10002");
-        Assert.True(game.WaitFor(() => game.Show("Content/10002").Contains("Check")), game.Show() + game.Log);
+        Click(game, "Content/10003");
+        Assert.True(game.WaitFor(() => game.Show("Content/10003").Contains("Check")), game.Show() + game.Log);
         Click(game, "SelectRolePanel/Close");
-        Assert.Contains("Icon [Image 10002]", game.Show("MainPanel/Info"));
+        Assert.Contains("Icon [Image 10003]", game.Show("MainPanel/Info"));
         Assert.Contains("Icon [Image ChangeFly4]", game.Show("MainPanel/Btns/Skill"));
-        lock (game.Server.Lock) Assert.Equal(10002, game.Server.Data.Accounts["hall"].SelectRole);
+        lock (game.Server.Lock) Assert.Equal(10003, game.Server.Data.Accounts["hall"].SelectRole);
     }
 
     [Fact]
@@ -130,11 +130,11 @@ public class HallTests
         using var game = Hall();
         Click(game, "MainPanel/Info/Icon");
 
-        Click(game, "Content/10003/Panel/Buy");
+        Click(game, "Content/10004/Panel/Buy");
         Click(game, "ConfirmPanel/Btns/buyByGoldBtn");
 
         Assert.True(game.WaitFor("金币不足"), game.Show() + game.Log);
-        Assert.Contains("Buy", game.Show("Content/10003"));
+        Assert.Contains("Buy", game.Show("Content/10004"));
         lock (game.Server.Lock) Assert.Equal("10001", game.Server.Data.Accounts["hall"].HaveRole);
     }
 
@@ -144,7 +144,7 @@ public class HallTests
         using var game = Hall();
         Click(game, "MainPanel/Info/Icon");
 
-        Click(game, "Content/10003");
+        Click(game, "Content/10004");
 
         Assert.True(game.WaitFor("请先解锁角色"), game.Show() + game.Log);
         Assert.Contains("Check", game.Show("Content/10001"));
