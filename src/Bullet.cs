@@ -852,7 +852,9 @@ public class Bullet : SceneObject
                 }
                 if (obj != null)
                 {
-                    (obj as Character).Damage(bulletBase.damage, Character.DamageType.Bullet);
+                    // A hero's hit is stronger by the attack rise of its skill (降妖宝杖).
+                    float rate = ownerTag == SceneManager.HEROTAG ? 1 + Singleton<SceneManager>.instance.Hero.AtkUp : 1;
+                    (obj as Character).Damage(Mathf.RoundToInt(bulletBase.damage * rate), Character.DamageType.Bullet);
                 }
             }
         }

@@ -9,15 +9,16 @@ using Xunit;
 
 public class BattleTests
 {
-    // Logs "monk" in (past the tutorial), opens stage 1001 with the items clicked and starts it; returns once the fight is on.
-    static GameHarness Fight(int gold = 1000, int skillNum = 0, params int[] items)
+    // Logs "monk" in (past the tutorial, playing role with skill selected), opens stage 1001 with the items clicked and
+    // starts it; returns once the fight is on.
+    static GameHarness Fight(int gold = 1000, int skillNum = 0, int role = 10001, int skill = 50002, params int[] items)
     {
         var game = new GameHarness();
         lock (game.Server.Lock)
         {
             string pwd = Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes("secret1"))).ToLower();
-            var monk = new Account { UserID = "monk", Pwd = pwd, Name = "唐僧", GuideStep = 2, GoldCoin = gold };
-            monk.RoleSkills.Add(new RoleSkillEntity { RoleID = 10001, SkillID = 50002, Num = skillNum, Selected = true });
+            var monk = new Account { UserID = "monk", Pwd = pwd, Name = "唐僧", GuideStep = 2, GoldCoin = gold, SelectRole = role, HaveRole = role.ToString() };
+            monk.RoleSkills.Add(new RoleSkillEntity { RoleID = role, SkillID = skill, Num = skillNum, Selected = true });
             game.Server.Data.Accounts["monk"] = monk;
         }
         game.Login("monk", "secret1");
@@ -120,7 +121,7 @@ public class BattleTests
     [Fact]
     public void AFloatItemGivesItsBuffToTheHero()
     {
-        using var game = Fight(1000, 0, 1);
+        using var game = Fight(1000, 0, 10001, 50002, 1);
         Assert.True(game.WaitFor(() => Find(game, "floatitem(Clone)") != null, 20), game.Log);
         var item = Find(game, "floatitem(Clone)").transform.localPosition;
         DragHeroTo(game, item.x - 20, item.y);
@@ -139,6 +140,17 @@ public class BattleTests
         Assert.True(BossHp(game) <= hp - 300, hp + " -> " + BossHp(game));
         Assert.Contains("Num [Text \"1\"]", game.Show("BattlePanel/UI/Bomb"));
         Assert.Equal(1, Monk(game).RoleSkills.Single(k => k.SkillID == 50002).Num);
+    }
+
+    [Fact]
+    public void ShaSengHasHisOwnFormFromLoginAndHisStaffHitsHarder()
+    {
+        using var game = Fight(1000, 2, 10004, 50005);
+        Assert.Equal("19003", (string)Hero(game).m_skillTrans.name);
+        game.Do("click BattlePanel/UI/Bomb/Btn");
+        // While 降妖宝杖 lasts, a staff (100) hits 30% harder.
+        int hp = BossHp(game);
+        Assert.True(game.WaitFor(() => hp - (hp = BossHp(game)) == 130, 10), game.Log);
     }
 
     [Fact]
