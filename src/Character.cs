@@ -168,11 +168,11 @@ public class Character : SceneObject
 
     /// <summary>
     /// Takes value off the health, which stays within 0..MaxHP; a negative value heals. A hero in its
-    /// protection time after a hit takes no damage.
+    /// protection time after a hit or under a shield takes no damage.
     /// </summary>
     public virtual void Damage(int value, DamageType type = DamageType.Bullet, bool isShine = true)
     {
-        if (value > 0 && this is Hero && (this as Hero).Protecting)
+        if (value > 0 && this is Hero && ((this as Hero).Protecting || (this as Hero).Shield))
         {
             return;
         }
