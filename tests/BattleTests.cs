@@ -119,14 +119,27 @@ public class BattleTests
     }
 
     [Fact]
-    public void AFloatItemGivesItsBuffToTheHero()
+    public void FloatItemsGiveTheirBuffsToTheHero()
     {
-        using var game = Fight(1000, 0, 10001, 50002, 1);
+        using var game = Fight(1000, 0, 10001, 50002, 1, 3);
         Assert.True(game.WaitFor(() => Find(game, "floatitem(Clone)") != null, 20), game.Log);
         var item = Find(game, "floatitem(Clone)").transform.localPosition;
         DragHeroTo(game, item.x - 20, item.y);
         Assert.True(game.WaitFor(() => (bool)Field(Hero(game), "m_isAttackSpeedUp"), 5), game.Log);
         Assert.Equal(0.125f, (float)Field(Hero(game), "m_attackSpeed"));
+        // The shield floats later; while it lasts, running into the boss costs no health.
+        Assert.True(game.WaitFor(() => Find(game, "floatitem(Clone)") != null, 30), game.Log);
+        item = Find(game, "floatitem(Clone)").transform.localPosition;
+        DragHeroTo(game, item.x - 20, item.y);
+        Assert.True(game.WaitFor(() => (bool)Hero(game).Shield, 5), game.Log);
+        int hp = Hero(game).CurrentHP;
+        for (int i = 0; i < 3; i++)
+        {
+            DragHeroTo(game, 250, 50);
+            DragHeroTo(game, 100, 50);
+        }
+        Assert.True(Hero(game).Shield);
+        Assert.Equal(hp, (int)Hero(game).CurrentHP);
     }
 
     [Fact]
@@ -159,7 +172,7 @@ public class BattleTests
         using var game = Fight();
         game.Do("click BattlePanel/UI/Pause");
         string pause = game.Show("BattlePanel/Pauses");
-        Assert.Contains("Condition2 [Text \"收集150金币\"]", pause);
+        Assert.Contains("Condition2 [Text \"收集40金币\"]", pause);
         Assert.Contains("Condition3 [Text \"1分30秒内通关\"]", pause);
         int hp = BossHp(game);
         game.Step(60);
