@@ -172,7 +172,7 @@ public class BattleTests
         using var game = Fight();
         game.Do("click BattlePanel/UI/Pause");
         string pause = game.Show("BattlePanel/Pauses");
-        Assert.Contains("Condition2 [Text \"收集40金币\"]", pause);
+        Assert.Contains("Condition2 [Text \"收集35金币\"]", pause);
         Assert.Contains("Condition3 [Text \"1分30秒内通关\"]", pause);
         int hp = BossHp(game);
         game.Step(60);

@@ -43,7 +43,7 @@ public class StoryTests
         Assert.True(game.WaitFor("SelectStoryPanel"), game.Show() + game.Log);
         string setup = game.Show("SelectStoryPanel/Panel");
         Assert.Contains("[Text \"花果山\"]", setup);
-        Assert.Contains("[Text \"收集40金币\"]", setup);
+        Assert.Contains("[Text \"收集35金币\"]", setup);
         Assert.Contains("Num [Text \"5\"]", setup);
         Assert.Contains("[Text \"×100\"]", setup);
         game.Do("click SelectStoryPanel/Panel/Items/1");
