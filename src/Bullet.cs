@@ -355,7 +355,7 @@ public class Bullet : SceneObject
             bulletImage.color = Color.white;
         }
 
-        if (isLaser)
+        if (isLaser && bulletRenderer != null)
         {
             bulletRenderer.enabled = true;
         }
