@@ -422,7 +422,7 @@ public class Monster : Character
 
     public override void Dead()
     {
-        PlayAction("Death");
+        PlayAction("Death", false);
         isAlive = false;
         base.Dead();
     }
