@@ -1,5 +1,6 @@
 // The battle: from SelectStoryWindow's StartGame to the result (hero, boss, bullets, pickups, bomb, pause, relive, finale).
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Security.Cryptography;
@@ -10,21 +11,27 @@ using Xunit;
 public class BattleTests
 {
     // Logs "monk" in (past the tutorial), opens stage 1001 with the items clicked and starts it; returns once the fight is on.
-    static GameHarness Fight(int gold = 1000, int skillNum = 0, params int[] items)
+    static GameHarness Fight(int gold = 1000, int skillNum = 0, params int[] items) => Fight(1, gold, skillNum, items);
+
+    // Opens the story level given (level 2, 高老庄, with a pass of 1001); past level 1 the battle runs without slow motion.
+    static GameHarness Fight(int level, int gold, int skillNum, int[] items)
     {
-        var game = new GameHarness();
+        var game = new GameHarness(level > 1 ? new Dictionary<string, object> { ["SlowSwitch"] = 0 } : null);
         lock (game.Server.Lock)
         {
             string pwd = Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes("secret1"))).ToLower();
             var monk = new Account { UserID = "monk", Pwd = pwd, Name = "唐僧", GuideStep = 2, GoldCoin = gold };
             monk.RoleSkills.Add(new RoleSkillEntity { RoleID = 10001, SkillID = 50002, Num = skillNum, Selected = true });
+            if (level > 1) monk.Passes.Add(new PassInfoEntity { PassID = 1001, StarsNum = monk.StarsNum = 3, Remark = "1,1,1" });
             game.Server.Data.Accounts["monk"] = monk;
         }
         game.Login("monk", "secret1");
         Assert.True(game.WaitFor("MainPanel"), game.Show() + game.Log);
         game.Do("click MainPanel/Pass");
         Assert.True(game.WaitFor("StoryPanel"), game.Show() + game.Log);
-        game.Do("click StoryPanel/List/View/Content/1");
+        Assert.True(game.WaitFor(() => game.Instance("StoryMgr").IsStoryOpen(1000 + level)), game.Log);
+        game.Step(10);
+        game.Do("click StoryPanel/List/View/Content/" + level);
         Assert.True(game.WaitFor("SelectStoryPanel"), game.Show() + game.Log);
         foreach (int item in items) game.Do("click SelectStoryPanel/Panel/Items/" + item);
         game.Do("click SelectStoryPanel/Panel/StartGame");
@@ -218,5 +225,39 @@ public class BattleTests
         game.Do("click ResultPanel/Panel/Continue");
         Assert.True(game.WaitFor("StoryPanel"), game.Show() + game.Log);
         Assert.Contains("[Text \"2\"]", game.Show("StoryPanel/StarInfo"));
+    }
+
+    static List<object> Objects(GameHarness game) => ((System.Collections.IList)Scene(game).m_sceneObjList).Cast<object>().ToList();
+
+    [Fact]
+    public void GaoLaoZhuangRunsTheBossChainsItsTwinPartSummonsAndSceneSkill()
+    {
+        using var game = Fight(2, 1000, 0, new int[0]);
+        dynamic boss = Scene(game).Monster;
+        // The entry skill sets the claw (a twin part) on the boss's skeleton; the skill chain walks the boss down (path)
+        // and back up a curve.
+        Assert.True(game.WaitFor(() => boss.twinMonster.Count == 1, 10), game.Log);
+        object claw = boss.twinMonster[0];
+        Assert.True(game.WaitFor(() => boss.m_trans.localPosition.y < -140, 20), game.Log);
+        Assert.True(game.WaitFor(() => boss.m_trans.localPosition.x < 200, 10), game.Log);
+        // The claw hangs below the hero's line of fire: moved down, the hero shoots it off, then the boss when the path
+        // brings it down. The boss's back skill plays its effects; the next stage's entry skill summons a minion in the
+        // hero's line, which drops gift 2 (a big coin and poison ones among them) when it falls.
+        DragHeroTo(game, -325, -100);
+        Assert.True(game.WaitFor(() => !Objects(game).Contains(claw) && boss.twinMonster.Count == 0, 20), game.Log);
+        Func<List<int>> coins = () => ((System.Collections.IList)Field(game.Instance("GoldManager"), "m_goldLst")).Cast<dynamic>().Select(c => (int)c.goldCount).ToList();
+        Assert.True(game.WaitFor(() => coins().Contains(-5) && coins().Contains(10), 40), string.Join(",", coins()) + game.Log);
+        Assert.Contains("Skill 2104 Done", game.Log);
+        Assert.Contains("Casting PreSkill:2105", game.Log);
+        Assert.True(game.WaitFor(() => !Objects(game).Any(o => o.GetType().Name == "SummonMonster"), 20), game.Log);
+        // The scene's static skill hurts a hero standing in it.
+        DragHeroTo(game, -300, -300);
+        int hp = Hero(game).CurrentHP;
+        Assert.True(game.WaitFor(() => Hero(game).CurrentHP <= hp - 20, 10), hp + " -> " + Hero(game).CurrentHP);
+        // The fallen boss's dying chain (destroy its claw if still there, then effects) runs before the tapping finale.
+        DragHeroTo(game, -325, 135);
+        KillBoss(game);
+        Assert.True(game.Log.IndexOf("Skill 2106 Done") < game.Log.IndexOf("Skill 2107 Done"), game.Log);
+        Assert.DoesNotContain("Exception", game.Log);
     }
 }
