@@ -392,7 +392,7 @@ public class MainWindow : SingletonWindow<MainWindow>
 
     void WomanMoveToRight()
     {
-        if (!SingletonWindow<MainWindow>.instance.IsShow)
+        if (SingletonWindow<MainWindow>.instance == null || !SingletonWindow<MainWindow>.instance.IsShow)
         {
             return;
         }
@@ -409,7 +409,7 @@ public class MainWindow : SingletonWindow<MainWindow>
             float time = UnityEngine.Random.Range(8, 10);
             var t = new Timer(time, 1, delegate
             {
-                if (!SingletonWindow<MainWindow>.instance.IsShow)
+                if (SingletonWindow<MainWindow>.instance == null || !SingletonWindow<MainWindow>.instance.IsShow)
                 {
                     return;
                 }
@@ -422,7 +422,7 @@ public class MainWindow : SingletonWindow<MainWindow>
 
     void WomanMoveToLeft()
     {
-        if (!SingletonWindow<MainWindow>.instance.IsShow)
+        if (SingletonWindow<MainWindow>.instance == null || !SingletonWindow<MainWindow>.instance.IsShow)
         {
             return;
         }
@@ -439,7 +439,7 @@ public class MainWindow : SingletonWindow<MainWindow>
             float time = UnityEngine.Random.Range(5, 6);
             var t = new Timer(time, 1, delegate
             {
-                if (!SingletonWindow<MainWindow>.instance.IsShow)
+                if (SingletonWindow<MainWindow>.instance == null || !SingletonWindow<MainWindow>.instance.IsShow)
                 {
                     return;
                 }
@@ -452,7 +452,7 @@ public class MainWindow : SingletonWindow<MainWindow>
 
     void BusMoveToLeft()
     {
-        if (!SingletonWindow<MainWindow>.instance.IsShow)
+        if (SingletonWindow<MainWindow>.instance == null || !SingletonWindow<MainWindow>.instance.IsShow)
         {
             return;
         }
@@ -469,7 +469,7 @@ public class MainWindow : SingletonWindow<MainWindow>
             float time = UnityEngine.Random.Range(10, 12);
             var t = new Timer(time, 1, delegate
             {
-                if (!SingletonWindow<MainWindow>.instance.IsShow)
+                if (SingletonWindow<MainWindow>.instance == null || !SingletonWindow<MainWindow>.instance.IsShow)
                 {
                     return;
                 }
@@ -482,7 +482,7 @@ public class MainWindow : SingletonWindow<MainWindow>
 
     void BirdFlyIn()
     {
-        if (!SingletonWindow<MainWindow>.instance.IsShow)
+        if (SingletonWindow<MainWindow>.instance == null || !SingletonWindow<MainWindow>.instance.IsShow)
         {
             return;
         }
@@ -497,7 +497,7 @@ public class MainWindow : SingletonWindow<MainWindow>
         float time = UnityEngine.Random.Range(15, 20);
         var t = new Timer(time, 1, delegate
         {
-            if (!SingletonWindow<MainWindow>.instance.IsShow)
+            if (SingletonWindow<MainWindow>.instance == null || !SingletonWindow<MainWindow>.instance.IsShow)
             {
                 return;
             }
@@ -509,7 +509,7 @@ public class MainWindow : SingletonWindow<MainWindow>
 
     void BirdFlyOut()
     {
-        if (!SingletonWindow<MainWindow>.instance.IsShow)
+        if (SingletonWindow<MainWindow>.instance == null || !SingletonWindow<MainWindow>.instance.IsShow)
         {
             return;
         }
@@ -524,7 +524,7 @@ public class MainWindow : SingletonWindow<MainWindow>
         float time = UnityEngine.Random.Range(10, 12);
         var t = new Timer(time, 1, delegate
         {
-            if (!SingletonWindow<MainWindow>.instance.IsShow)
+            if (SingletonWindow<MainWindow>.instance == null || !SingletonWindow<MainWindow>.instance.IsShow)
             {
                 return;
             }

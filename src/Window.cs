@@ -142,17 +142,17 @@ public class Window
     }
 
     /// <summary>
-    /// The object at path under the window's root (looked up as Transform.Find does).
+    /// The object at path under the window's root (looked up as Transform.Find does); null once the window is destroyed.
     /// </summary>
     public GameObject Find(string path)
     {
-        Transform t = m_gameObject.transform.Find(path);
+        Transform t = m_gameObject == null ? null : m_gameObject.transform.Find(path);
         return t == null ? null : t.gameObject;
     }
 
     public T Find<T>(string path) where T : Component
     {
-        Transform t = m_gameObject.transform.Find(path);
+        Transform t = m_gameObject == null ? null : m_gameObject.transform.Find(path);
         return t == null ? null : t.GetComponent<T>();
     }
 

@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Runtime.Loader;
 using System.Text.Json;
+using System.Text.RegularExpressions;
 using Xunit;
 
 // The settings are environment variables and each test has its own server, so tests run one at a time.
@@ -139,6 +140,9 @@ public sealed class GameHarness : IDisposable
         if (m_ownServer) Server.Stop();
         File.Delete(PrefsFile);
         if (m_ownData) File.Delete(DataFile);
+        // An exception that the engine caught and logged (Debug.LogException: its type, message and stack) fails the test.
+        var thrown = Regex.Match(Log, @"\w+Exception: .*\n\s+at .*");
+        Assert.False(thrown.Success, "the game logged an exception:\n" + thrown.Value);
     }
 
     static string RootOf([CallerFilePath] string path = "")

@@ -49,6 +49,23 @@ public class HallTests
     }
 
     [Fact]
+    public void TheHallsSceneryStopsWhileItIsClosedAndLeavesNothingBehind()
+    {
+        using var game = Hall();
+        game.Do("wait 5"); // the bus, the bird and the woman are on their rounds
+        for (int i = 0; i < 2; i++)
+        {
+            Click(game, "MainPanel/Activity");
+            Assert.True(game.WaitFor("activityPanel"), game.Show() + game.Log);
+            game.Do(i == 0 ? "wait 2" : "wait 12"); // the closed hall's timers fire after a new hall opened, then while it is closed
+            Click(game, "activityPanel/Close");
+            game.Do("wait 12");
+        }
+        Assert.Contains("MainPanel", game.Show()); // and the harness fails on a logged exception
+        Assert.DoesNotMatch("(?m)^(Bus|Bird|Woman)$", game.Show());
+    }
+
+    [Fact]
     public void BuyingStrengthSpendsDiamondsByTheSwapRow()
     {
         using var game = Hall(100);

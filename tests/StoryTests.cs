@@ -1,7 +1,8 @@
-// Story levels: the chapter list, the stage setup, the start of a level and its end through BattleMgr.GameOver.
+// Story levels: the chapter list, the stage setup, the start of a level and its end through SceneManager.Victory.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
 using Xunit;
@@ -52,7 +53,9 @@ public class StoryTests
         Assert.True(game.WaitFor("BattlePanel"), game.Show() + game.Log);
         Assert.Equal((25, 900), (Monk(game).Strength, Monk(game).GoldCoin));
 
-        game.Instance("BattleMgr").GameOver(1001, true, 200, 3);
+        // The battle ends won at once with 200 gold picked up: three stars.
+        game.GameType("GoldManager").GetField("m_gainNum", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(game.Instance("GoldManager"), 200);
+        game.Instance("SceneManager").Victory();
         Assert.True(game.WaitFor(() => game.Instance("UserMgr").Gold == 1100), game.Log);
         var pass = Monk(game).Passes.Single();
         Assert.Equal((1001, 3, "1,1,1", 3), (pass.PassID, pass.StarsNum, pass.Remark, Monk(game).StarsNum));

@@ -23,7 +23,8 @@ public class UnionTests
     static void Open(GameHarness game, string account)
     {
         game.Login(account, "secret1");
-        Assert.True(game.WaitFor("MainPanel"), game.Show() + game.Log);
+        // The guild window reads the current task, which comes with the replies after login.
+        Assert.True(game.WaitFor(() => game.Instance("MissionMgr").taskInfo != null && game.Show().Contains("MainPanel")), game.Show() + game.Log);
         game.Do("click MainPanel/Union");
         Assert.True(game.WaitFor("NickNameTxt [Text \"" + account.ToUpper() + "\"]"), game.Show() + game.Log);
     }
