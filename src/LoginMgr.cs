@@ -61,6 +61,7 @@ public class LoginMgr : SingletonManager<LoginMgr>
 
     public void LogOut()
     {
+        isEverLogin = false;
         Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.OnLogOut);
         Main.NetworkManager.SendMsg((int)ToServerMsg.DesLogin);
         Singleton<WindowManager>.instance.CloseAllWindows();

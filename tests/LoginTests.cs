@@ -4,6 +4,8 @@ using Xunit;
 
 public class LoginTests
 {
+    static readonly string Pwd = System.Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes("secret1"))).ToLower();
+
     [Fact]
     public void RegisterThenLogIn()
     {
@@ -22,6 +24,36 @@ public class LoginTests
             Assert.Equal("alice", (string)game.Instance("UserMgr").UserID);
         }
         System.IO.File.Delete(data);
+    }
+
+    [Fact]
+    public void ALostLinkLogsBackInOnlyAPlayerStillLoggedIn()
+    {
+        using var game = new GameHarness();
+        lock (game.Server.Lock) game.Server.Data.Accounts["bob"] = new Account { UserID = "bob", Pwd = Pwd, Name = "BOB", GuideStep = 2 };
+        game.Login("bob", "secret1");
+        Assert.True(game.WaitFor("MainPanel"), game.Show() + game.Log);
+        var server = game.Server;
+        int port = server.Port;
+        for (int round = 0; round < 2; round++)
+        {
+            server.Stop();
+            game.Do("wait 4");
+            server = new Server(port, game.DataFile);
+            server.Start();
+            game.Do("wait 4");
+            if (round == 0)
+            {
+                Assert.True(game.WaitFor(() => game.Log.Contains("Reconnect Success") && game.Show().Contains("MainPanel")), game.Show() + game.Log);
+                game.Do("click MainPanel/Btns/Setting");
+                game.Do("click settingPanel/LogOutBtn");
+                Assert.True(game.WaitFor("logPanel"), game.Show() + game.Log);
+            }
+        }
+        Assert.Equal(1, Regex.Matches(game.Log, "Reconnect Success").Count);
+        Assert.Contains("LoginPanel", game.Show());
+        Assert.DoesNotContain("MainPanel", game.Show());
+        server.Stop();
     }
 
     [Fact]
