@@ -135,7 +135,7 @@ public class ActivityTests
     [Fact]
     public void PickIsScoredUntilAVegetableIsLost()
     {
-        using var game = Hall();
+        using var game = Hall(a => a.Strength = 2);
         Start(game, 4, "pickPanel");
         // Each vegetable is dragged into its basket: tomatoes left, caulis right; the fourth is left until it bursts.
         for (int n = 0; n < 3; n++)
@@ -148,6 +148,11 @@ public class ActivityTests
         }
         Assert.True(game.WaitFor(() => Shown(game, "activityPanel/Result"), 20), game.Show("activityPanel") + game.Log);
         AssertScored(game, 4, 3);
+        // The round took the strength and paid the row's gold: the title bar and the next start know it.
+        Assert.Contains("体力:0/30", game.Show("titlePanel"));
+        Assert.Contains("金币:1100", game.Show("titlePanel"));
+        game.Do("click Rule/StrengthStart");
+        Assert.Contains("[Text \"体力不足\"]", game.Show());
     }
 
     [Fact]

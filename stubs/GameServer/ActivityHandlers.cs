@@ -134,6 +134,7 @@ public partial class Server
                 a.Playing = id;
             }
             Send(s, startKey + 1, startReply(ok ? 0 : 1));
+            if (ok) SendUserInfo(s);
         });
         On<TOver>(startKey + 2, (s, req) =>
         {
@@ -151,6 +152,7 @@ public partial class Server
                 a.Strength += int.Parse(row.ObtainStrength);
             }
             Send(s, startKey + 3, overReply(ok ? 0 : 1));
+            if (ok) SendUserInfo(s);
         });
     }
 }

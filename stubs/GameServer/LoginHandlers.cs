@@ -65,7 +65,7 @@ public partial class Server
         On((int)ToServerMsg.ReqUserInfo, s =>
         {
             if (s.Account == null) return;
-            Send(s, (int)ToClientMsg.ResultUserInfo, new ResultRequestUserInfoContract { UserInfo = s.Account.ToUserEntity() });
+            SendUserInfo(s);
         });
         On<SeeTaskItemContract>((int)ToServerMsg.SeeTaskItem, (s, req) => TrackTask(s, "See" + req.Type));
         On<ChargeContract>((int)ToServerMsg.ReqCharge, (s, req) =>

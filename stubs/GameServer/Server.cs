@@ -8,6 +8,8 @@ using System.Net.Sockets;
 using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Threading;
+using Contract;
+using Contract.Hall;
 using ProtoBuf;
 
 /// <summary>
@@ -108,6 +110,12 @@ public partial class Server
         {
             s.Client.Close(); // its reader ends the session
         }
+    }
+
+    /// <summary>Tells the client its account's new state (the reply UserMgr takes whenever it comes).</summary>
+    public void SendUserInfo(Session s)
+    {
+        Send(s, (int)ToClientMsg.ResultUserInfo, new ResultRequestUserInfoContract { UserInfo = s.Account.ToUserEntity() });
     }
 
     /// <summary>Sends to every online session whose account matches.</summary>

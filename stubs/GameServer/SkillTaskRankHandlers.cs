@@ -125,7 +125,7 @@ public partial class Server
             }
             Send(s, (int)ToClientMsg.ResultGetTaskAward, reply);
             // The client takes the new totals from the user info.
-            if (reply.Result == 0) Send(s, (int)ToClientMsg.ResultUserInfo, new ResultRequestUserInfoContract { UserInfo = a.ToUserEntity() });
+            if (reply.Result == 0) SendUserInfo(s);
         });
 
         On((int)ToServerMsg.ReqRankingList, s =>

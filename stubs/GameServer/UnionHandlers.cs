@@ -306,7 +306,7 @@ public partial class Server
         int price = Singleton<PropBaseManager>.instance.Find(prop).Diamond;
         if (s.Account.Diamond < price) return 1;
         s.Account.Diamond -= price;
-        Send(s, (int)ToClientMsg.ResultUserInfo, new ResultRequestUserInfoContract { UserInfo = s.Account.ToUserEntity() });
+        SendUserInfo(s);
         return 0;
     }
 
