@@ -1,6 +1,7 @@
 // Skills, missions and rankings: the skill window, the task window and its guidance, the ranking window.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using Contract.Entity;
@@ -9,13 +10,13 @@ using Xunit;
 public class SkillMissionRankTests
 {
     // A named account past the tutorial, logged in to the hall.
-    static GameHarness Hall(int gold = 1000, IDictionary<string, object> prefs = null)
+    static GameHarness Hall(int gold = 1000, IDictionary<string, object> prefs = null, string roles = "10001")
     {
         var game = new GameHarness(prefs);
         lock (game.Server.Lock)
         {
             string pwd = Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes("secret1"))).ToLower();
-            game.Server.Data.Accounts["monk"] = new Account { UserID = "monk", Pwd = pwd, Name = "唐僧", GuideStep = 2, GoldCoin = gold };
+            game.Server.Data.Accounts["monk"] = new Account { UserID = "monk", Pwd = pwd, Name = "唐僧", GuideStep = 2, GoldCoin = gold, HaveRole = roles };
         }
         game.Login("monk", "secret1");
         Assert.True(game.WaitFor(() => game.Instance("MissionMgr").taskInfo != null), game.Show() + game.Log);
@@ -51,6 +52,20 @@ public class SkillMissionRankTests
         Assert.Contains("[Image ChangeFly]", game.Show("MainPanel/Btns/Skill/Icon"));
         Assert.True(Shows(game, "titlePanel", "金币:200"), game.Show() + game.Log); // 500 unlock, 100 upgrade, 200 a use
         Assert.Equal(200, Monk(game).GoldCoin);
+    }
+
+    [Fact]
+    public void AnotherOwnedRolesTabShowsAndActsOnItsSkills()
+    {
+        using var game = Hall(roles: "10001,10002");
+        game.Do("click MainPanel/Btns/Skill");
+        Assert.True(Shows(game, "SkillPanel/Panel/Skills/1/Name", "[Text \"如意横扫\"]"), game.Show() + game.Log);
+        game.Do("click SkillPanel/Panel/RoleList/Viewport/Content/10002");
+        Assert.True(Shows(game, "SkillPanel/Panel/Skills/1/Name", "[Text \"天蓬变身\"]"), game.Show() + game.Log);
+        Assert.Contains("[Text \"钉耙回春\"]", game.Show("SkillPanel/Panel/Skills/2/Name"));
+        game.Do("click SkillPanel/Panel/Skills/2/Lock/Unlock");
+        Assert.True(Shows(game, "SkillPanel/Panel/Skills/2/Lv", "[Text \"0级\"]"), game.Show() + game.Log);
+        Assert.Equal(0, Monk(game).RoleSkills.Single(k => k.RoleID == 10002 && k.SkillID != 50003).Lv);
     }
 
     [Fact]
