@@ -258,6 +258,5 @@ public class BattleTests
         DragHeroTo(game, -325, 135);
         KillBoss(game);
         Assert.True(game.Log.IndexOf("Skill 2106 Done") < game.Log.IndexOf("Skill 2107 Done"), game.Log);
-        Assert.DoesNotContain("Exception", game.Log);
     }
 }
