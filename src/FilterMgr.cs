@@ -234,25 +234,21 @@ public class FilterMgr : SingletonManager<FilterMgr>
             SingletonWindow<FloatTipWindow>.instance.Show("屏蔽敏感词汇失败");
             return "*";
         }
+        // Each banned word is searched in the text as ToDBC gives it (half-width, lower case, as the list was
+        // loaded), and every place found is masked in the source, one mask character per character: "abc" becomes "***".
+        string dbc = ToDBC(source);
+        char[] masked = temp.ToCharArray();
         for (int i = 0; i < m_wordList.Count; i++)
         {
-            // Words are tried in sorted order, and the search stops at the first one found in the
-            // source. Every occurrence of that word is replaced with one mask character per
-            // character, so "abc" becomes "***". Later words are not tried.
-            if (source.Contains(m_wordList[i]))
+            for (int at = dbc.IndexOf(m_wordList[i], StringComparison.Ordinal); at >= 0; at = dbc.IndexOf(m_wordList[i], at + 1, StringComparison.Ordinal))
             {
-
-
-                string temp1 = string.Empty;
                 for (int j = 0; j < m_wordList[i].Length; j++)
                 {
-                    temp1 += replaceChar;
+                    masked[at + j] = replaceChar;
                 }
-                temp = source.Replace(m_wordList[i], temp1);  //循环完毕后替换指定位置
-                return temp;
             }
         }
-        return temp;
+        return new string(masked);
     }
 
     /// <summary>

@@ -644,7 +644,7 @@ public class Hero : Character
             }
         }
 
-        if (CurrentHP <= 0 && Singleton<SceneManager>.instance.Fighting && !Singleton<SceneManager>.instance.IsDyingState)
+        if (oldHP > 0 && CurrentHP <= 0 && Singleton<SceneManager>.instance.Fighting && !Singleton<SceneManager>.instance.IsDyingState)
         {
             Dead();
         }

@@ -473,7 +473,7 @@ public class UnionMgr : SingletonManager<UnionMgr> {
         {
             for (int i = 0; i < data.GuildGiftList.Count; i++)
             {
-                if (!m_giftList.Contains(data.GuildGiftList[i]))
+                if (!m_giftList.Exists(gift => gift.ID == data.GuildGiftList[i].ID))
                 {
                     if (data.GuildGiftList[i].Name != string.Empty)
                     {

@@ -198,6 +198,9 @@ public class HallTests
         game.Do("type ChangeNamePanel/Panel/InputField ab");
         Click(game, "ChangeNamePanel/Panel/Enter");
         Assert.True(game.WaitFor("名字长度应为"), game.Show() + game.Log);
+        game.Do("type ChangeNamePanel/Panel/InputField FUCKer"); // a banned word in any case
+        Click(game, "ChangeNamePanel/Panel/Enter");
+        Assert.True(game.WaitFor("名字含有敏感词汇"), game.Show() + game.Log);
         game.Do("type ChangeNamePanel/Panel/InputField 大圣归来");
         Click(game, "ChangeNamePanel/Panel/Enter");
 

@@ -3,6 +3,7 @@ using System;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.RegularExpressions;
 using Contract.Entity;
 using Xunit;
 
@@ -62,6 +63,15 @@ public class UnionTests
         Assert.Contains("Text [Text \"10\"]", game.Show("TitlePanel/UnionActivity"));
         Assert.Equal(10, Member(game.Server, "ann").ActiveValue);
         lock (game.Server.Lock) Assert.Equal(2, game.Server.Data.Guilds.Single().Gifts.Count);
+        // The next member's sign-in gift is announced in every member's chat under its own giver.
+        using var bob = new GameHarness(server: game.Server);
+        Open(bob, "bob");
+        bob.Do("click BottomPanel/SignButton");
+        foreach (var member in new[] { game, bob })
+        {
+            Assert.True(member.WaitFor("BOB为全体成员送出了礼包"), member.Show("ChatPanel") + member.Log);
+            Assert.DoesNotContain("ANN为全体成员送出了礼包", member.Show("ChatPanel"));
+        }
     }
 
     [Fact]
@@ -103,9 +113,9 @@ public class UnionTests
         using var bob = new GameHarness(server: ann.Server);
         Open(ann, "ann");
         Open(bob, "bob");
-        ann.Do("type ChatPanel/InputField hello fuck");
+        ann.Do("type ChatPanel/InputField hello 傻逼 and ＦUCK");
         ann.Do("click ChatPanel/Button");
-        string line = "[ANN]</color>:hello ****";
+        string line = "[ANN]</color>:hello ** and ****"; // every banned word, whatever its case or width
         Assert.True(ann.WaitFor(line), ann.Show("ChatPanel") + ann.Log);
         Assert.True(bob.WaitFor(line), bob.Show("ChatPanel") + bob.Log);
     }
@@ -185,7 +195,7 @@ public class UnionTests
         Assert.True(game.WaitFor("BossName"), game.Show() + game.Log);
     }
 
-    // The hero fights a while, then takes a fatal blow: the battle ends and the damage dealt is sent.
+    // The hero fights a while, then takes a fatal blow and one more: the battle ends and the damage dealt is sent.
     static void FightAndFall(GameHarness game)
     {
         Assert.True(game.WaitFor("BattlePanel"), game.Show() + game.Log);
@@ -193,7 +203,9 @@ public class UnionTests
         var hero = game.Instance("SceneManager").Hero;
         Assert.True(game.WaitFor(() => !hero.Protecting), game.Log);
         hero.Damage(hero.MaxHP);
+        hero.Damage(1); // another hit in the same step: the hero has fallen once, and the damage goes once
         Assert.True(game.WaitFor("DamageTipTxt"), game.Show() + game.Log);
+        Assert.Single(Regex.Matches(game.Log, "damagevalue", RegexOptions.IgnoreCase));
     }
 
     static string Slider(int hp, int max)
