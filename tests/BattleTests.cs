@@ -10,18 +10,19 @@ using Xunit;
 
 public class BattleTests
 {
-    // Logs "monk" in (past the tutorial), opens stage 1001 with the items clicked and starts it; returns once the fight is on.
-    static GameHarness Fight(int gold = 1000, int skillNum = 0, params int[] items) => Fight(1, gold, skillNum, items);
+    // Logs "monk" in (past the tutorial, playing role with skill selected), opens stage 1001 with the items clicked and
+    // starts it; returns once the fight is on.
+    static GameHarness Fight(int gold = 1000, int skillNum = 0, int role = 10001, int skill = 50002, params int[] items) => Fight(1, gold, skillNum, role, skill, items);
 
     // Opens the story level given (level 2, 高老庄, with a pass of 1001); past level 1 the battle runs without slow motion.
-    static GameHarness Fight(int level, int gold, int skillNum, int[] items)
+    static GameHarness Fight(int level, int gold, int skillNum, int role, int skill, int[] items)
     {
         var game = new GameHarness(level > 1 ? new Dictionary<string, object> { ["SlowSwitch"] = 0 } : null);
         lock (game.Server.Lock)
         {
             string pwd = Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes("secret1"))).ToLower();
-            var monk = new Account { UserID = "monk", Pwd = pwd, Name = "唐僧", GuideStep = 2, GoldCoin = gold };
-            monk.RoleSkills.Add(new RoleSkillEntity { RoleID = 10001, SkillID = 50002, Num = skillNum, Selected = true });
+            var monk = new Account { UserID = "monk", Pwd = pwd, Name = "唐僧", GuideStep = 2, GoldCoin = gold, SelectRole = role, HaveRole = role.ToString() };
+            monk.RoleSkills.Add(new RoleSkillEntity { RoleID = role, SkillID = skill, Num = skillNum, Selected = true });
             if (level > 1) monk.Passes.Add(new PassInfoEntity { PassID = 1001, StarsNum = monk.StarsNum = 3, Remark = "1,1,1" });
             game.Server.Data.Accounts["monk"] = monk;
         }
@@ -125,14 +126,27 @@ public class BattleTests
     }
 
     [Fact]
-    public void AFloatItemGivesItsBuffToTheHero()
+    public void FloatItemsGiveTheirBuffsToTheHero()
     {
-        using var game = Fight(1000, 0, 1);
+        using var game = Fight(1000, 0, 10001, 50002, 1, 3);
         Assert.True(game.WaitFor(() => Find(game, "floatitem(Clone)") != null, 20), game.Log);
         var item = Find(game, "floatitem(Clone)").transform.localPosition;
         DragHeroTo(game, item.x - 20, item.y);
         Assert.True(game.WaitFor(() => (bool)Field(Hero(game), "m_isAttackSpeedUp"), 5), game.Log);
         Assert.Equal(0.125f, (float)Field(Hero(game), "m_attackSpeed"));
+        // The shield floats later; while it lasts, running into the boss costs no health.
+        Assert.True(game.WaitFor(() => Find(game, "floatitem(Clone)") != null, 30), game.Log);
+        item = Find(game, "floatitem(Clone)").transform.localPosition;
+        DragHeroTo(game, item.x - 20, item.y);
+        Assert.True(game.WaitFor(() => (bool)Hero(game).Shield, 5), game.Log);
+        int hp = Hero(game).CurrentHP;
+        for (int i = 0; i < 3; i++)
+        {
+            DragHeroTo(game, 250, 50);
+            DragHeroTo(game, 100, 50);
+        }
+        Assert.True(Hero(game).Shield);
+        Assert.Equal(hp, (int)Hero(game).CurrentHP);
     }
 
     [Fact]
@@ -149,12 +163,23 @@ public class BattleTests
     }
 
     [Fact]
+    public void ShaSengHasHisOwnFormFromLoginAndHisStaffHitsHarder()
+    {
+        using var game = Fight(1000, 2, 10004, 50005);
+        Assert.Equal("19003", (string)Hero(game).m_skillTrans.name);
+        game.Do("click BattlePanel/UI/Bomb/Btn");
+        // While 降妖宝杖 lasts, a staff (100) hits 30% harder.
+        int hp = BossHp(game);
+        Assert.True(game.WaitFor(() => hp - (hp = BossHp(game)) == 130, 10), game.Log);
+    }
+
+    [Fact]
     public void PauseShowsTheConditionsContinueResumesAndExitLeaves()
     {
         using var game = Fight();
         game.Do("click BattlePanel/UI/Pause");
         string pause = game.Show("BattlePanel/Pauses");
-        Assert.Contains("Condition2 [Text \"收集150金币\"]", pause);
+        Assert.Contains("Condition2 [Text \"收集40金币\"]", pause);
         Assert.Contains("Condition3 [Text \"1分30秒内通关\"]", pause);
         int hp = BossHp(game);
         game.Step(60);
@@ -232,7 +257,7 @@ public class BattleTests
     [Fact]
     public void GaoLaoZhuangRunsTheBossChainsItsTwinPartSummonsAndSceneSkill()
     {
-        using var game = Fight(2, 1000, 0, new int[0]);
+        using var game = Fight(2, 1000, 0, 10001, 50002, new int[0]);
         dynamic boss = Scene(game).Monster;
         // The entry skill sets the claw (a twin part) on the boss's skeleton; the skill chain walks the boss down (path)
         // and back up a curve.

@@ -57,15 +57,15 @@ public class SkillMissionRankTests
     [Fact]
     public void AnotherOwnedRolesTabShowsAndActsOnItsSkills()
     {
-        using var game = Hall(roles: "10001,10002");
+        using var game = Hall(roles: "10001,10003");
         game.Do("click MainPanel/Btns/Skill");
         Assert.True(Shows(game, "SkillPanel/Panel/Skills/1/Name", "[Text \"如意横扫\"]"), game.Show() + game.Log);
-        game.Do("click SkillPanel/Panel/RoleList/Viewport/Content/10002");
+        game.Do("click SkillPanel/Panel/RoleList/Viewport/Content/10003");
         Assert.True(Shows(game, "SkillPanel/Panel/Skills/1/Name", "[Text \"天蓬变身\"]"), game.Show() + game.Log);
         Assert.Contains("[Text \"钉耙回春\"]", game.Show("SkillPanel/Panel/Skills/2/Name"));
         game.Do("click SkillPanel/Panel/Skills/2/Lock/Unlock");
         Assert.True(Shows(game, "SkillPanel/Panel/Skills/2/Lv", "[Text \"0级\"]"), game.Show() + game.Log);
-        Assert.Equal(0, Monk(game).RoleSkills.Single(k => k.RoleID == 10002 && k.SkillID != 50003).Lv);
+        Assert.Equal(0, Monk(game).RoleSkills.Single(k => k.RoleID == 10003 && k.SkillID != 50003).Lv);
     }
 
     [Fact]
