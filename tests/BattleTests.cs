@@ -10,11 +10,12 @@ using Xunit;
 
 public class BattleTests
 {
-    // Logs "monk" in (past the tutorial), opens stage 1001 with the items clicked and starts it; returns once the fight is on.
-    static GameHarness Fight(int gold = 1000, int skillNum = 0, params int[] items) => Fight(1, gold, skillNum, items);
+    // Logs "monk" in (past the tutorial, playing role with skill selected), opens stage 1001 with the items clicked and
+    // starts it; returns once the fight is on.
+    static GameHarness Fight(int gold = 1000, int skillNum = 0, int role = 10001, int skill = 50002, params int[] items) => Fight(1, gold, skillNum, role, skill, items);
 
     // Opens the story level given (level 2, 高老庄, with a pass of 1001); past level 1 the battle runs without slow motion.
-    static GameHarness Fight(int level, int gold, int skillNum, int[] items, int role = 10001, int skill = 50002)
+    static GameHarness Fight(int level, int gold, int skillNum, int role, int skill, int[] items)
     {
         var game = new GameHarness(level > 1 ? new Dictionary<string, object> { ["SlowSwitch"] = 0 } : null);
         lock (game.Server.Lock)
@@ -127,7 +128,7 @@ public class BattleTests
     [Fact]
     public void FloatItemsGiveTheirBuffsToTheHero()
     {
-        using var game = Fight(1000, 0, 1, 3);
+        using var game = Fight(1000, 0, 10001, 50002, 1, 3);
         Assert.True(game.WaitFor(() => Find(game, "floatitem(Clone)") != null, 20), game.Log);
         var item = Find(game, "floatitem(Clone)").transform.localPosition;
         DragHeroTo(game, item.x - 20, item.y);
@@ -164,7 +165,7 @@ public class BattleTests
     [Fact]
     public void ShaSengHasHisOwnFormFromLoginAndHisStaffHitsHarder()
     {
-        using var game = Fight(1, 1000, 2, new int[0], 10004, 50005);
+        using var game = Fight(1000, 2, 10004, 50005);
         Assert.Equal("19003", (string)Hero(game).m_skillTrans.name);
         game.Do("click BattlePanel/UI/Bomb/Btn");
         // While 降妖宝杖 lasts, a staff (100) hits 30% harder.
@@ -256,7 +257,7 @@ public class BattleTests
     [Fact]
     public void GaoLaoZhuangRunsTheBossChainsItsTwinPartSummonsAndSceneSkill()
     {
-        using var game = Fight(2, 1000, 0, new int[0]);
+        using var game = Fight(2, 1000, 0, 10001, 50002, new int[0]);
         dynamic boss = Scene(game).Monster;
         // The entry skill sets the claw (a twin part) on the boss's skeleton; the skill chain walks the boss down (path)
         // and back up a curve.
