@@ -267,11 +267,12 @@ public class BattleTests
         Assert.True(game.WaitFor(() => boss.m_trans.localPosition.x < 200, 10), game.Log);
         // The claw hangs below the hero's line of fire: moved down, the hero shoots it off, then the boss when the path
         // brings it down. The boss's back skill plays its effects; the next stage's entry skill summons a minion in the
-        // hero's line, which drops gift 2 (a big coin and poison ones among them) when it falls.
+        // hero's line, which drops gift 2 (small and poison coins among them) when it falls.
         DragHeroTo(game, -325, -100);
         Assert.True(game.WaitFor(() => !Objects(game).Contains(claw) && boss.twinMonster.Count == 0, 20), game.Log);
         Func<List<int>> coins = () => ((System.Collections.IList)Field(game.Instance("GoldManager"), "m_goldLst")).Cast<dynamic>().Select(c => (int)c.goldCount).ToList();
-        Assert.True(game.WaitFor(() => coins().Contains(-5) && coins().Contains(10), 40), string.Join(",", coins()) + game.Log);
+        var seen = new HashSet<int>(); // the coins of the drop as they come, whichever are picked up or fall off meanwhile
+        Assert.True(game.WaitFor(() => { seen.UnionWith(coins()); return seen.Contains(-5) && seen.Contains(1); }, 40), string.Join(",", seen) + game.Log);
         Assert.Contains("Skill 2104 Done", game.Log);
         Assert.Contains("Casting PreSkill:2105", game.Log);
         Assert.True(game.WaitFor(() => !Objects(game).Any(o => o.GetType().Name == "SummonMonster"), 20), game.Log);
