@@ -125,20 +125,30 @@ public class BattleTests
         Assert.Contains("GoldTxt [Text \"金币:" + game.Instance("GoldManager").GoldNum + "\"]", game.Show("BattlePanel/UI"));
     }
 
+    // Waits for a floating item and follows it with the hero until it is picked up (it keeps drifting while the hero moves).
+    static void PickFloatItem(GameHarness game, float wait, Func<bool> picked)
+    {
+        Assert.True(game.WaitFor(() => Find(game, "floatitem(Clone)") != null, wait), game.Log);
+        for (int i = 0; i < 5 && !picked(); i++)
+        {
+            dynamic item = Find(game, "floatitem(Clone)");
+            if (item == null) break;
+            DragHeroTo(game, item.transform.localPosition.x - 20, item.transform.localPosition.y);
+            game.WaitFor(picked, 1);
+        }
+        Assert.True(picked(), game.Log);
+    }
+
     [Fact]
     public void FloatItemsGiveTheirBuffsToTheHero()
     {
         using var game = Fight(1000, 0, 10001, 50002, 1, 3);
-        Assert.True(game.WaitFor(() => Find(game, "floatitem(Clone)") != null, 20), game.Log);
-        var item = Find(game, "floatitem(Clone)").transform.localPosition;
-        DragHeroTo(game, item.x - 20, item.y);
-        Assert.True(game.WaitFor(() => (bool)Field(Hero(game), "m_isAttackSpeedUp"), 5), game.Log);
+        // The boss is given health enough to stand until the second item floats (its finale would stop the chase).
+        foreach (dynamic stateHp in game.Instance("MonsterManager").m_mainMonsterHp.Values) stateHp.curHp = 100000;
+        PickFloatItem(game, 20, () => (bool)Field(Hero(game), "m_isAttackSpeedUp"));
         Assert.Equal(0.125f, (float)Field(Hero(game), "m_attackSpeed"));
         // The shield floats later; while it lasts, running into the boss costs no health.
-        Assert.True(game.WaitFor(() => Find(game, "floatitem(Clone)") != null, 30), game.Log);
-        item = Find(game, "floatitem(Clone)").transform.localPosition;
-        DragHeroTo(game, item.x - 20, item.y);
-        Assert.True(game.WaitFor(() => (bool)Hero(game).Shield, 5), game.Log);
+        PickFloatItem(game, 30, () => (bool)Hero(game).Shield);
         int hp = Hero(game).CurrentHP;
         for (int i = 0; i < 3; i++)
         {
@@ -250,6 +260,17 @@ public class BattleTests
         game.Do("click ResultPanel/Panel/Continue");
         Assert.True(game.WaitFor("StoryPanel"), game.Show() + game.Log);
         Assert.Contains("[Text \"2\"]", game.Show("StoryPanel/StarInfo"));
+    }
+
+    [Fact]
+    public void ABossRevivedAfterAMissedFinaleIsHitAgainAndFalls()
+    {
+        using var game = Fight();
+        KillBoss(game);
+        // No ram in the finale's time: the boss comes back with some health, and the hero's shots bring it down again.
+        Assert.True(game.WaitFor(() => !Scene(game).IsDyingState, 15), game.Log);
+        Assert.True(BossHp(game) > 0);
+        KillBoss(game);
     }
 
     static List<object> Objects(GameHarness game) => ((System.Collections.IList)Scene(game).m_sceneObjList).Cast<object>().ToList();
