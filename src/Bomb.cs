@@ -401,7 +401,11 @@ public class Bomb
             case SkillID.WUKONG2:
             case SkillID.BAJIE1:
             case SkillID.SHASENG2:
-                Singleton<SceneManager>.instance.Hero.Transform();
+                // Transform toggles, so it is undone only when Todo has transformed the hero.
+                if (m_alreadyDo)
+                {
+                    Singleton<SceneManager>.instance.Hero.Transform();
+                }
                 break;
         }
         m_hitMonsterList.Clear();

@@ -62,6 +62,7 @@ public class Bullet : SceneObject
         if (this.m_gameObject == null)
         {
             this.Close();
+            return;
         }
 
         bulletImage = m_gameObject.GetComponent<Image>();
@@ -355,7 +356,7 @@ public class Bullet : SceneObject
             bulletImage.color = Color.white;
         }
 
-        if (isLaser && bulletRenderer != null)
+        if (bulletRenderer != null)
         {
             bulletRenderer.enabled = true;
         }
@@ -449,7 +450,16 @@ public class Bullet : SceneObject
                 {
                     for (int i = 0; i < laserTarget.Count; i++)
                     {
-                        (Singleton<SceneManager>.instance.Find(laserTarget[i].GetInstanceID()) as Character).Damage(bulletBase.damage, Character.DamageType.Bullet);
+                        int instanceID = laserTarget[i].GetInstanceID();
+                        SceneObject obj = Singleton<SceneManager>.instance.Find(instanceID);
+                        if (obj == null)
+                        {
+                            obj = Singleton<SceneManager>.instance.Find(Singleton<CharacterManager>.instance.GetParentInstanceID(instanceID));
+                        }
+                        if (obj != null)
+                        {
+                            (obj as Character).Damage(bulletBase.damage, Character.DamageType.Bullet);
+                        }
                     }
                     laserUpdateTime = bulletBase.laserUpdateTime;
                 }
@@ -523,6 +533,7 @@ public class Bullet : SceneObject
     public void Pause()
     {
         orginSpeed = rigibody.velocity;
+        rigibody.velocity = Vector2.zero;
         isPause = true;
     }
 

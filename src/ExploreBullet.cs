@@ -110,8 +110,9 @@ public class ExploreBullet : Skill
         }
 
         //收敛子弹发射间隔
-        float angleDelta = (float)(maxAngle - minAngle) / (directionCount - 1);
+        float angleDelta = directionCount > 1 ? (float)(maxAngle - minAngle) / (directionCount - 1) : 0;
         // For minAngle -30, maxAngle 30 and three directions the step is 30, giving -30, 0 and 30.
+        // A single direction has no step and fires at minAngle.
         // When both ends are the same angle, such as 0 and 360 with four directions, the step is
         // 360/4 = 90, giving 0, 90, 180 and 270 with no bullet doubled at 360.
         if ((minAngle % 360) == (maxAngle % 360))
@@ -126,7 +127,8 @@ public class ExploreBullet : Skill
             {
                 transform.position = owner.GetFirePointPos(firePointName);
             }
-            if (fireEffectID != 0)
+            // Facing the enemy, the first wave's fire effect was already played above.
+            if (fireEffectID != 0 && !(IsFaceEmemy && i == 0))
             {
                 Singleton<EffectManager>.instance.playEffect(fireEffectID, transform.position);
             }

@@ -69,6 +69,16 @@ public class MulStraightBulletSkill : Skill, ISkill
         base.Fire();
     }
 
+    public override void Destory()
+    {
+        base.Destory();
+        // The owner's index goes with the skill, so a destroyed character is not kept.
+        if (owner != null)
+        {
+            globalIndexDic.Remove(owner);
+        }
+    }
+
     public override IEnumerator OnFire()
     {
         yield return new WaitForSeconds(0);

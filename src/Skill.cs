@@ -202,9 +202,9 @@ public class Skill : MonoBehaviour, ISkill
         // by an earlier spin.
         transform.localEulerAngles = new Vector3(0, 0, orginShootAngle);
 
-        // A caster without a transform cannot be aimed or moved, so the skill is recycled without
-        // firing.
-        if (owner.m_trans == null)
+        // A missing caster, or one without a transform, cannot be aimed or moved, so the skill is
+        // recycled without firing.
+        if (owner == null || owner.m_trans == null)
         {
             StopAllCoroutines();
             Singleton<SkillManager>.instance.Recycle(this);

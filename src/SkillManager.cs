@@ -60,10 +60,7 @@ public class SkillManager : Singleton<SkillManager>
             var skillObj = SkillList[skillId][0];
             SkillList[skillId].Remove(skillObj);
            skillObj.IsTrigger = isActionTrigger;
-            if (func != null)
-            {
-                skillObj.OnInitAction = func;
-            }
+            skillObj.OnInitAction = func;
             skillObj.owner = owner;
             skillObj.m_skillType = type;
             skillObj.OnInit();
