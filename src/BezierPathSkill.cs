@@ -53,7 +53,7 @@ public class BezierPathSkill : Skill
         {
             // A Duration of 2 gives 200 steps, and t = 1 - m_step / (Duration * 100) then runs
             // 0.005, 0.01 and so on up to 1 on the last step.
-            m_step = (int)Duration * 100;
+            m_step = (int)(Duration * 100);
             m_timer = new FixedUpdateTimer(Time.fixedDeltaTime, m_step, () =>
             {
                 if (owner == null)
@@ -90,7 +90,10 @@ public class BezierPathSkill : Skill
                 owner.m_trans.position = point;
             }, () =>
             {
-                owner.m_trans.position = endPos.transform.position;
+                if (owner != null && owner.m_trans != null)
+                {
+                    owner.m_trans.position = endPos.transform.position;
+                }
                 OnFinishFire();
             });
             m_timer.Start();

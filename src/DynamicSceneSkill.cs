@@ -49,7 +49,7 @@ public class DynamicSceneSkill : SceneSkill
                 if (ActionName != string.Empty)
                 {
                     TrackEntry entry = m_skeAnim.state.SetAnimation(1, "Play", false);
-                    StartCoroutine(OnPlayActionEnd(playDelta));
+                    StartCoroutine(OnPlayActionEnd(preDeltaTime));
                 }
                 else
                 {

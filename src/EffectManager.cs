@@ -2,8 +2,8 @@
  * Pools effect instances per effect ID and loads their prefabs on demand. playEffect takes an idle
  * instance from mEffectList when one exists. Otherwise it queues the request in cacheRequest and
  * loads the prefab, and OnLoadEffect instantiates one copy per queued request. Effects call
- * Recycle when done, which returns them to the pool under the ID looked up from their name. Close
- * destroys everything and unloads the bundles at battle end.
+ * Recycle when done, which returns them to the pool under their Id. Close destroys everything
+ * and unloads the bundles at battle end.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -26,7 +26,7 @@ public class EffectManager : Singleton<EffectManager>
     public Dictionary<int, List<effectInfo>> cacheRequest = new Dictionary<int, List<effectInfo>>();
 
     /// <summary>
-    /// Maps prefab name to effect ID, so a loaded or recycled object can find its ID from its name.
+    /// Maps prefab name to the first effect ID that loaded it.
     /// </summary>
     private Dictionary<string, int> keyMapDic = new Dictionary<string, int>();
 
@@ -169,27 +169,35 @@ public class EffectManager : Singleton<EffectManager>
         {
             m_cacheAbName.Add(prefabname);
         }
-        Main.ResManager.LoadPrefab(prefabname, _abName, OnLoadEffect);
+        Main.ResManager.LoadPrefab(prefabname, _abName, (objs) => OnLoadEffect(objs, ID));
     }
 
 
     /// <summary>
-    /// Serves the oldest pending request for the loaded prefab. It calls itself with the same
-    /// objects while requests remain, so one load can create one instance per queued request.
+    /// Serves the oldest pending request of the ID the prefab was loaded for. It calls itself with
+    /// the same objects while requests remain, so one load can create one instance per queued
+    /// request.
     /// </summary>
-    void OnLoadEffect(Object[] objs)
+    void OnLoadEffect(Object[] objs, int ID)
     {
+        // An earlier load of the same ID may already have served every pending request.
+        if (!cacheRequest.ContainsKey(ID) || cacheRequest[ID].Count == 0)
+        {
+            return;
+        }
         GameObject go = Object.Instantiate(objs[0]) as GameObject;
 
         Effect effect = go.GetComponent<Effect>();
-        // Stripping the clone suffix makes the name equal the prefab name, which both the ID
-        // lookup below and Recycle depend on.
+        // Stripping the clone suffix makes the name equal the prefab name.
         go.name = go.name.Replace("(Clone)", string.Empty);
-        effect.Id = keyMapDic[go.name];
+        effect.Id = ID;
         EffectBase tbl = Singleton<EffectBaseManager>.instance.Find(effect.Id, -1, -1, -1);
         go.transform.SetParent(Parent);
 
-        (effect as SkeletonEffect).SetSortingOrder(GetEffectSoringOrder(tbl));
+        if (effect is SkeletonEffect)
+        {
+            (effect as SkeletonEffect).SetSortingOrder(GetEffectSoringOrder(tbl));
+        }
 
         //特效播放的位置和传进来的pos一样
         if (cacheRequest.ContainsKey(effect.Id) && cacheRequest[effect.Id].Count > 0)
@@ -205,6 +213,7 @@ public class EffectManager : Singleton<EffectManager>
                 go.transform.localPosition = new Vector3(go.transform.localPosition.x, go.transform.localPosition.y, 0);
             }
             go.transform.localEulerAngles = cacheRequest[effect.Id][0].rotation;
+            usingEffectList.Add(effect);
             effect.Play(cacheRequest[effect.Id][0].isLoop, cacheRequest[effect.Id][0].lastTime);
             //特效缩放
             if (go.transform.Find("Skeleton"))
@@ -225,7 +234,7 @@ public class EffectManager : Singleton<EffectManager>
             //如果链表里还有。说明还有请求 再加载
             if (cacheRequest[effect.Id].Count > 0)
             {
-                OnLoadEffect(objs);
+                OnLoadEffect(objs, ID);
             }
         }
     }
@@ -240,9 +249,8 @@ public class EffectManager : Singleton<EffectManager>
         {
             usingEffectList.Remove(effect);
         }
-        // The effect's name must be a keyMapDic key, which holds for instances created by
-        // OnLoadEffect.
-        int id = keyMapDic[effect.name];
+        // The Id was set by OnLoadEffect to the ID the instance was loaded for.
+        int id = effect.Id;
         if (!mEffectList.ContainsKey(id))
         {
             mEffectList.Add(id, new List<Effect>());

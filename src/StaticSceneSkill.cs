@@ -38,7 +38,8 @@ public class StaticSceneSkill : SceneSkill
         m_collider = gameObject.GetComponent<Collider2D>();
         if (m_collider == null)
         {
-            Util.LogError("Scene Skill {0} can't Find Collider Component");
+            Util.LogError("Scene Skill {0} can't Find Collider Component", SceneSkillID);
+            return;
         }
 
         m_collider.isTrigger = true;
@@ -141,7 +142,7 @@ public class StaticSceneSkill : SceneSkill
             }
             if (target != null)
             {
-                if (target.ID == m_hero.ID)
+                if (m_hero != null && target.ID == m_hero.ID)
                 {
                     isCD = false;
                     m_hero = null;

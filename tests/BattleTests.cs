@@ -306,4 +306,59 @@ public class BattleTests
         KillBoss(game);
         Assert.True(game.Log.IndexOf("Skill 2106 Done") < game.Log.IndexOf("Skill 2107 Done"), game.Log);
     }
+
+    static dynamic Skills(GameHarness game) => game.Instance("SkillManager");
+
+    // The skill of that ID in use or pooled, cast by the given owner.
+    static bool Casting(GameHarness game, int id, object owner)
+    {
+        var all = ((System.Collections.IList)Skills(game).usingSkillList).Cast<dynamic>().ToList();
+        foreach (System.Collections.IList pool in Skills(game).SkillList.Values) all.AddRange(pool.Cast<dynamic>());
+        return all.Any(s => s.skillID == id && s.owner == owner);
+    }
+
+    [Fact]
+    public void GaoLaoZhuangsSceneSkillWaitsOutItsPreSwingAndTheBossCurvesFromWhereItStands()
+    {
+        using var game = Fight(2, 1000, 0, 10001, 50002, new int[0]);
+        // The boss stands in its first stage, which runs 2001, the path down, 2002 and the curve back up.
+        foreach (dynamic stateHp in game.Instance("MonsterManager").m_mainMonsterHp.Values) stateHp.curHp = 100000;
+        dynamic boss = Scene(game).Monster;
+        // A scene skill with a pre-swing: its animation plays every 2 seconds and it casts 2109 half a second into it.
+        game.Instance("SceneSkillMgr").LoadFrontBackground(3002);
+        dynamic sceneSkill = Find(game, "3002").GetComponent(game.GameType("DynamicSceneSkill"));
+        sceneSkill.ActionName = "Play";
+        sceneSkill.playDelta = 2f;
+        sceneSkill.preDeltaTime = 0.5f;
+        sceneSkill.transform.Find("Skeleton");
+        int frames = 0;
+        while (frames < 150 && !Casting(game, 2109, boss)) { game.Step(); frames++; }
+        Assert.InRange(frames, 60, 90);
+        // The curve is given 1.5 seconds: its first step leaves from where the path left the boss.
+        Skills(game).m_skillinitData.GetSkillData(2103).Duration = 1.5f;
+        var last = boss.m_trans.localPosition;
+        float jump = 0;
+        bool ran = false;
+        Assert.True(game.WaitFor(() =>
+        {
+            var curve = ((System.Collections.IList)Skills(game).usingSkillList).Cast<object>().FirstOrDefault(s => ((dynamic)s).skillID == 2103);
+            dynamic timer = curve == null ? null : Field(curve, "m_timer");
+            bool running = timer != null && timer.isRunning;
+            var p = boss.m_trans.localPosition;
+            if (running) jump = Math.Max(jump, (float)Math.Sqrt((p.x - last.x) * (p.x - last.x) + (p.y - last.y) * (p.y - last.y)));
+            ran |= running;
+            last = p;
+            return ran && !running;
+        }, 60), game.Log);
+        Assert.True(jump < 60, "the boss jumped " + jump);
+    }
+
+    [Fact]
+    public void AnEffectLoadedForItsFirstPlayIsInUse()
+    {
+        using var game = Fight(2, 1000, 0, 10001, 50002, new int[0]);
+        // The boss's first stage ends with its back skill (2104) playing effect 1, loaded then.
+        Assert.True(game.WaitFor(() => Find(game, "effect1") != null, 30), game.Log);
+        Assert.Equal(1, (int)game.Instance("EffectManager").GetUsingEffectCount(1));
+    }
 }
