@@ -242,6 +242,10 @@ public class DrawWindow : SingletonWindow<DrawWindow>, IActivity
         {
             OnClickCostDiamondBtn(null, null);
         }
+        if (m_ctype == CostType.None)
+        {
+            return;
+        }
         m_isGameing = true;
         m_dropNum = 0;
         Main.AudioManager.StopBgm();

@@ -193,6 +193,10 @@ public class FeedWindow : SingletonWindow<FeedWindow>, IActivity
     }
     private void OnClickGo(GameObject go, UnityEngine.EventSystems.PointerEventData data)
     {
+        if (delayToGO != null && delayToGO.isRunning)
+        {
+            return;
+        }
         delayToGO = new Timer(0.4f, 1, () =>
         {
             ReadyToGo();
@@ -281,6 +285,12 @@ public class FeedWindow : SingletonWindow<FeedWindow>, IActivity
         if (vec2.Length < 2)
         {
             return;
+        }
+        //A总在下标小的主路上，和画线方向无关
+        if (index[0] > index[1])
+        {
+            index.Reverse();
+            Array.Reverse(vec2);
         }
         //检测路径就不会发生覆盖的情况
         List<Pathway> pathway;

@@ -64,6 +64,7 @@ public class SearchWindow : SingletonWindow<SearchWindow>, IActivity
     public override void OnShow(params object[] param)
     {
         base.OnShow(param);
+        m_hatList.Clear();
         for (int i = 0; i < 3; i++)
         {
             Hat hat = new Hat(Find("Hats/" + i), (HatPos)i);
@@ -154,10 +155,12 @@ public class SearchWindow : SingletonWindow<SearchWindow>, IActivity
     public override void OnUpdate()
     {
         base.OnUpdate();
+#if UNITY_EDITOR
         if (Input.GetKeyUp(KeyCode.Space))
         {
             NextRound(true);
         }
+#endif
     }
     public override void OnClose()
     {
@@ -237,6 +240,10 @@ public class SearchWindow : SingletonWindow<SearchWindow>, IActivity
         {
             judgeTimer.Pause();
         }
+        if (waitNextTimer != null)
+        {
+            waitNextTimer.Pause();
+        }
     }
 
     public void Resume()
@@ -253,6 +260,10 @@ public class SearchWindow : SingletonWindow<SearchWindow>, IActivity
         if (judgeTimer != null)
         {
             judgeTimer.Resume();
+        }
+        if (waitNextTimer != null)
+        {
+            waitNextTimer.Resume();
         }
     }
 

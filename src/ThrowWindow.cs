@@ -38,7 +38,9 @@ public class ThrowWindow : SingletonWindow<ThrowWindow>, IActivity
 
         if (Input.GetMouseButton(0))
         {
-            m_dragPointRt.anchoredPosition = Input.mousePosition;
+            float wratio = Singleton<PanelManager>.instance.RefWidth / Screen.width;
+            float hratio = Singleton<PanelManager>.instance.RefHeight / Screen.height;
+            m_dragPointRt.anchoredPosition = new Vector2(Input.mousePosition.x * wratio, Input.mousePosition.y * hratio) - new Vector2(Singleton<PanelManager>.instance.RefWidth / 2, Singleton<PanelManager>.instance.RefHeight / 2);
         }
     }
 

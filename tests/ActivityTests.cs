@@ -110,6 +110,20 @@ public class ActivityTests
     }
 
     [Fact]
+    public void DrawIsNotPlayedWithoutItsCost()
+    {
+        using var game = Hall(a => a.GoldCoin = 100);
+        game.Do("click Content/2");
+        Assert.True(game.WaitFor("Cost [Text \"500\"]"), game.Show() + game.Log);
+        // Started without the gold, no draw is asked for, and the petals stay still instead of asking for a currency.
+        game.Instance("DrawWindow").Start(new object[] { true });
+        Assert.Contains("[Text \"金币不足\"]", game.Show());
+        game.Do("click Flower/Petals/0");
+        Assert.DoesNotContain("请先选择金币或钻石", game.Show());
+        Assert.Equal(100, Monk(game).GoldCoin);
+    }
+
+    [Fact]
     public void FlapIsScoredAndRanked()
     {
         using var game = Hall();
@@ -160,6 +174,8 @@ public class ActivityTests
     {
         using var game = Hall();
         Start(game, 5, "searchPanel");
+        game.Do("key Space"); // skips no round
+        Assert.Contains("Text [Text \"0\"]", game.Show("searchPanel/TotalRound"));
         game.Do("click activityPanel/Pause");
         Assert.True(game.WaitFor(() => Shown(game, "PausePanel")), game.Show("activityPanel") + game.Log);
         game.Do("wait 5");
@@ -220,6 +236,25 @@ public class ActivityTests
         int score = int.Parse(Regex.Match(game.Show("feedPanel/Score"), @"\d+").Value);
         Assert.True(score > 0, game.Log);
         AssertScored(game, 6, score);
+    }
+
+    [Fact]
+    public void FeedTakesRungsEitherWayAndGoOnce()
+    {
+        using var game = Hall();
+        Start(game, 6, "feedPanel");
+        // Two slanted rungs side by side between the first two roads, one drawn downwards and one upwards.
+        game.Do("drag 400 540 500 380");
+        game.Do("drag 645 380 405 540");
+        Assert.Equal(2, Regex.Matches(game.Show("feedPanel/Main"), @"Branch\(Clone\)").Count);
+        // Go tapped twice sends the animals once, so a pause holds them.
+        game.Do("click feedPanel/Go");
+        game.Do("click feedPanel/Go");
+        game.Do("wait 0.5");
+        game.Do("click activityPanel/Pause");
+        float x = game.Instance("FeedWindow").GetOrigin(0).anchoredPosition.x;
+        game.Do("wait 1");
+        Assert.Equal(x, (float)game.Instance("FeedWindow").GetOrigin(0).anchoredPosition.x);
     }
 
     [Fact]
