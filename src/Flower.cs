@@ -110,7 +110,7 @@ public class Flower
     {
         int num1 = Mathf.Max(Convert.ToInt32(Mathf.Ceil(num/2f)),9);
         int curType1 = UnityEngine.Random.Range(0, 3);
-        float angle1 = 360 / num1;
+        float angle1 = 360f / num1;
         for (int i = 0; i < num1; i++)
         {
             GenOnePetal(i, angle1 * i, curType1,2);
@@ -121,7 +121,7 @@ public class Flower
         {
             curType2 = UnityEngine.Random.Range(0, 3);
         }
-        angle1 = 360 / (num - num1);
+        angle1 = 360f / (num - num1);
         for (int i = num1; i < num; i++)
         {
             GenOnePetal(i, angle1 * i + angle1 / 2, curType2, 3);

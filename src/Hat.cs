@@ -67,7 +67,7 @@ public class Hat : IDisposable
     }
     public void SetKitsShow(int index, bool isshow = true)
     {
-        m_kitsList[index].SetActive(true);
+        m_kitsList[index].SetActive(isshow);
     }
     public bool IsKitsShow(int index)
     {

@@ -65,6 +65,7 @@ public class PickWindow : SingletonWindow<PickWindow>, IActivity
         if(vege == null)
         {
             Util.LogError("The vegetable is null!");
+            return;
         }
         vege.IsDrag = true;
         m_dragingVegetable = vege;
@@ -267,7 +268,7 @@ public class PickWindow : SingletonWindow<PickWindow>, IActivity
 
         if (m_vegetableLst.Count > 0)
         {
-            for(int i = 0; i< m_vegetableLst.Count; i++)
+            for(int i = 0; i< m_vegetableLst.Count && m_isPlaying; i++)
             {
                 m_vegetableLst[i].CheckTime();
             }

@@ -66,7 +66,7 @@ public class Round
             destB = UnityEngine.Random.Range(0, 3);
         }
         float temp = m_moveDuring;
-        if (destA != (int)HatPos.Middle && destB != (int)HatPos.Middle)
+        if (m_hatList[destA].Pos != HatPos.Middle && m_hatList[destB].Pos != HatPos.Middle)
         {
             temp = m_moveDuring * 1.2f;
         }

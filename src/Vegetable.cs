@@ -386,6 +386,10 @@ public class Vegetable : IDisposable
                        m_warnTweener.Kill();
                }
                m_warnTweener = null;
+               if (null != m_moveTweener)
+               {
+                       m_moveTweener.Kill();
+               }
                MonoBehaviour.Destroy(m_go);
                m_go = null;
                m_skel = null;
