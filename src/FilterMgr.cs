@@ -240,6 +240,11 @@ public class FilterMgr : SingletonManager<FilterMgr>
         char[] masked = temp.ToCharArray();
         for (int i = 0; i < m_wordList.Count; i++)
         {
+            // An empty entry (the file ends with '|' or is empty) is no word and masks nothing.
+            if (m_wordList[i].Length == 0)
+            {
+                continue;
+            }
             for (int at = dbc.IndexOf(m_wordList[i], StringComparison.Ordinal); at >= 0; at = dbc.IndexOf(m_wordList[i], at + 1, StringComparison.Ordinal))
             {
                 for (int j = 0; j < m_wordList[i].Length; j++)
@@ -324,5 +329,6 @@ public class FilterMgr : SingletonManager<FilterMgr>
             dirtyWords = System.Text.Encoding.UTF8.GetString(www.bytes);
             LoadDictionary();
         }
+        www.Dispose();
     }
 }

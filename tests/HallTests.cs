@@ -1,5 +1,6 @@
 // The hall's jobs: the title bar and the buttons, buying strength, gold and diamonds, roles, settings and renaming.
 using System;
+using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
 using Xunit;
@@ -208,6 +209,23 @@ public class HallTests
         Assert.Contains("钻石:10", game.Show("titlePanel"));
         Assert.Contains("昵称: 大圣归来", game.Show("settingPanel"));
         Assert.DoesNotContain("ChangeNamePanel", game.Show());
+    }
+
+    [Fact]
+    public void AWordFileEndingInASeparatorStillLetsNamesThrough()
+    {
+        using var game = Hall(60, 1);
+        // the word file as read when it ends with its separator
+        var filter = game.Instance("FilterMgr");
+        game.GameType("FilterMgr").GetField("dirtyWords", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(filter, "傻逼|fuck|");
+        game.GameType("FilterMgr").GetMethod("LoadDictionary", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(filter, null);
+        Click(game, "MainPanel/Btns/Setting");
+        Click(game, "settingPanel/modifyNickNameBtn");
+
+        game.Do("type ChangeNamePanel/Panel/InputField 大圣归来");
+        Click(game, "ChangeNamePanel/Panel/Enter");
+
+        Assert.True(game.WaitFor("Name [Text \"大圣归来\"]"), game.Show() + game.Log);
     }
 
     [Fact]

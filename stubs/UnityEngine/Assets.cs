@@ -124,7 +124,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WWW : CustomYieldInstruction
+    public sealed class WWW : CustomYieldInstruction, IDisposable
     {
         public byte[] bytes { get; }
         public string error { get; }
@@ -137,5 +137,7 @@ namespace UnityEngine
             try { bytes = File.ReadAllBytes(path); }
             catch (Exception e) { error = e.Message; }
         }
+
+        public void Dispose() { }
     }
 }
