@@ -92,6 +92,7 @@ public class ConfirmWindow : SingletonWindow<ConfirmWindow>
         this.CancleBtn.SetActive(false);
         this.m_content.gameObject.SetActive(true);
         this.m_content.text = tip;
+        this.OkAction = null;
         this.rewardPanel.SetActive(true);
         this.goldTxt.transform.parent.gameObject.SetActive(reward.GoldCoin!=0);
         this.strengthTxt.transform.parent.gameObject.SetActive(reward.Strength != 0);

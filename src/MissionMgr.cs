@@ -186,7 +186,8 @@ public class MissionMgr : SingletonManager<MissionMgr>
         {
             Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.GetMissionReward, taskInfo.Gold, taskInfo.Strength, taskInfo.Diamond);
             taskInfo = contract.TaskInfo;
-            Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.GetNewMission);
+            // No further task: as in OnGetNewMission, the window is told that all are done.
+            Singleton<EventManager>.instance.NotifyUIEvent(taskInfo != null ? UIEventType.GetNewMission : UIEventType.FinishAllMission);
         }
     }
 

@@ -4,7 +4,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
+using Contract;
 using Contract.Entity;
+using Contract.Hall;
 using Xunit;
 
 public class SkillMissionRankTests
@@ -121,6 +123,40 @@ public class SkillMissionRankTests
         Assert.True(game.WaitFor("[Text \"任务奖励领取失败\"]"), game.Show() + game.Log);
         Assert.True(Shows(game, "missionPanel/TaskItem", "NumTxt [Text \"0/1\"]"), game.Show() + game.Log);
         Assert.Equal((1, 1000), (Monk(game).TaskID, Monk(game).GoldCoin));
+    }
+
+    [Fact]
+    public void TheLastTasksRewardWithNoFurtherTaskClosesTheWindow()
+    {
+        using var game = Hall();
+        lock (game.Server.Lock)
+        {
+            Monk(game).TaskProgress = 1;
+            // a server that has no task after this one: the award's reply brings none
+            game.Server.On<GetTaskAwardContract>((int)ToServerMsg.GetTaskAward, (s, req) =>
+                game.Server.Send(s, (int)ToClientMsg.ResultGetTaskAward, new ResultGetTaskAwardContract()));
+        }
+        game.Do("click MainPanel/Btns/Mission");
+        game.Do("wait 1.2");
+        game.Do("key Y");
+        Assert.True(Shows(game, "ConfirmPanel", "[Text \"任务奖励\"]"), game.Show() + game.Log);
+        Assert.True(game.WaitFor(() => !game.Show().Contains("missionPanel")), game.Show() + game.Log);
+    }
+
+    [Fact]
+    public void ARewardsOkDoesNotRunTheActionOfTheQuestionItReplaced()
+    {
+        using var game = Hall();
+        lock (game.Server.Lock) (Monk(game).TaskProgress, Monk(game).Diamond) = (1, 100);
+        game.Do("click MainPanel/Btns/Mission");
+        game.Do("wait 1.2");
+        game.Do("click titlePanel/Info/Strength"); // buying strength is asked, not answered yet
+        game.Do("key Y");
+        Assert.True(Shows(game, "ConfirmPanel", "RewardPanel"), game.Show() + game.Log);
+        game.Do("wait 2.2"); // the task window drops in again and gives the touch back
+        game.Do("click ConfirmPanel/Frame/OKBtn");
+        game.Do("wait 1");
+        Assert.Equal((0, 100), (Monk(game).BuyStrengthNum, Monk(game).Diamond));
     }
 
     [Fact]
