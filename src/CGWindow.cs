@@ -87,14 +87,14 @@ public class CGWindow : SingletonWindow<CGWindow>
 
     void SkipTextFadeIn()
     {
-        Find<Text>("Pass/Text").color = new Color(200f, 200f, 200f, 0);
-        Find<Text>("Pass/Text").DOColor(new Color(200f, 200f, 200f, 1), 1f).onComplete = SkipTextFadeOut;
+        Find<Text>("Pass/Text").color = new Color(200f / 255f, 200f / 255f, 200f / 255f, 0);
+        Find<Text>("Pass/Text").DOColor(new Color(200f / 255f, 200f / 255f, 200f / 255f, 1), 1f).onComplete = SkipTextFadeOut;
     }
 
     void SkipTextFadeOut()
     {
-        Find<Text>("Pass/Text").color = new Color(200f, 200f, 200f, 1);
-        Find<Text>("Pass/Text").DOColor(new Color(200f, 200f, 200f, 0), 1f).onComplete = SkipTextFadeIn;
+        Find<Text>("Pass/Text").color = new Color(200f / 255f, 200f / 255f, 200f / 255f, 1);
+        Find<Text>("Pass/Text").DOColor(new Color(200f / 255f, 200f / 255f, 200f / 255f, 0), 1f).onComplete = SkipTextFadeIn;
     }
 
     public override void RegistEvents()

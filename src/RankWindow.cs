@@ -70,6 +70,7 @@ public class RankWindow : SingletonWindow<RankWindow>
 
         if (param.Length == 0)
         {
+            Find("Container/TabPanel/PersonalRankTabBtn").GetComponent<Toggle>().isOn = true;
             playerRankGo.SetActive(true);
             unionRankGo.SetActive(false);
             m_mono.StartCoroutine(ShowUserRank());
@@ -128,6 +129,7 @@ public class RankWindow : SingletonWindow<RankWindow>
                 {
                     playerRankItemParent.GetChild(i).GetComponent<Image>().color = new Color(0.6f, 0.6f, 0.6f);
                 }
+                playerRankItemParent.GetChild(i).gameObject.SetActive(true);
                 ShowUserRankItem(playerRankItemParent.GetChild(i), SingletonManager<RankMgr>.instance.PlayerRankingData[i]);
             }
             else
@@ -149,6 +151,11 @@ public class RankWindow : SingletonWindow<RankWindow>
             }
             
             yield return new WaitForEndOfFrame();
+        }
+        // Rows left from a longer list shown earlier are hidden.
+        for (int i = SingletonManager<RankMgr>.instance.PlayerRankingData.Count; i < playerRankItemParent.childCount; i++)
+        {
+            playerRankItemParent.GetChild(i).gameObject.SetActive(false);
         }
     }
 
@@ -193,6 +200,7 @@ public class RankWindow : SingletonWindow<RankWindow>
                 {
                     unionRankItemParent.GetChild(i).GetComponent<Image>().color = new Color(0.6f, 0.6f, 0.6f);
                 }
+                unionRankItemParent.GetChild(i).gameObject.SetActive(true);
                 ShowUnionRankItem(unionRankItemParent.GetChild(i), SingletonManager<RankMgr>.instance.UnionRankingData[i]);
             }
             else
@@ -214,6 +222,10 @@ public class RankWindow : SingletonWindow<RankWindow>
 
             yield return new WaitForEndOfFrame();
         }
+        for (int i = SingletonManager<RankMgr>.instance.UnionRankingData.Count; i < unionRankItemParent.childCount; i++)
+        {
+            unionRankItemParent.GetChild(i).gameObject.SetActive(false);
+        }
     }
 
     void ShowUnionRankItem(Transform trans, GuildEntity data)
@@ -224,6 +236,8 @@ public class RankWindow : SingletonWindow<RankWindow>
         trans.Find("MemberTxt").GetComponent<Text>().text = data.CurrentMember.ToString() + "/" + data.MaxMember.ToString();
         trans.Find("StateImage_down").gameObject.SetActive(data.NewRanking > data.OldRanking);
         trans.Find("StateImage_up").gameObject.SetActive(data.NewRanking < data.OldRanking);
+        // A reused row keeps no change handler of the union shown in it before.
+        Register(trans.Find("Button").gameObject).onClick = null;
         if(data.ID == SingletonManager<UnionMgr>.instance.UserUnionInfo.ID)
         {
             trans.Find("Button/Text").GetComponent<Text>().text = Util.GetContent("Joined");
