@@ -188,6 +188,30 @@ public class UnionTests
         Assert.Equal(1, Member(ann.Server, "cat").GuildID);
     }
 
+    [Fact]
+    public void ARankingRowShownAgainAsJoinedNoLongerTurnsToTheGuildItShowedBefore()
+    {
+        using var ann = new GameHarness();
+        Accounts(ann.Server, "ann");
+        Open(ann, "ann");
+        Accounts(ann.Server, "cat");
+        using var cat = new GameHarness(server: ann.Server);
+        Open(cat, "cat");
+        cat.Do("click BottomPanel/UnionRankBtn");
+        string row = "UnionRank/Scroll View/Viewport/Content/Item";
+        Assert.True(cat.WaitFor(() => cat.Show(row).Contains("UnionNameTxt [Text \"公会1\"]")), cat.Show() + cat.Log);
+        // 公会2 takes the lead, and the list comes again (as after a reconnect's login)
+        lock (cat.Server.Lock) Member(cat.Server, "cat").ActiveValue = 10;
+        cat.Instance("RankMgr").RequestUnionRank();
+        Assert.True(cat.WaitFor(() => cat.Instance("RankMgr").UnionRankingData[0].Name == "公会2"), cat.Log);
+        cat.Do("click rankPanel/Container/TabPanel/UnionRankTabBtn");
+        Assert.True(cat.WaitFor(() => cat.Show(row).Contains("[Text \"已加入\"]")), cat.Show() + cat.Log);
+        cat.Do("click " + row + "/Button");
+        cat.Do("wait 1");
+        Assert.Contains("rankPanel", cat.Show());
+        Assert.NotEqual(1, Member(cat.Server, "cat").GuildID);
+    }
+
     // The guild window's activity tab, with the bosses shown.
     static void Activity(GameHarness game)
     {
