@@ -167,6 +167,12 @@ public class SelectStoryWindow : SingletonWindow<SelectStoryWindow>
         string props = m_data.Prop;
         string[] items = props.Split('|');
         m_buyAllDiamond = 0;
+        //先隐藏上一关的道具，本关没有的类型不再显示
+        for (int i = 0; i < m_itemParent.childCount; i++)
+        {
+            m_itemParent.GetChild(i).GetComponent<Toggle>().isOn = false;
+            m_itemParent.GetChild(i).gameObject.SetActive(false);
+        }
         for (int i = 0; i < items.Length; i++)
         {
             int id = Convert.ToInt32(items[i]);
@@ -283,6 +289,7 @@ public class SelectStoryWindow : SingletonWindow<SelectStoryWindow>
                 if (child.GetComponent<Toggle>().isOn && Find<Toggle>("Panel/BuyAll").isOn)
                 {
                     child.GetComponent<Toggle>().isOn = false;
+                    m_totalUsedGold -= m_itemsPrice[Convert.ToInt32(child.name)];
                 }
                 child.GetComponent<Toggle>().interactable = enable;
             }
