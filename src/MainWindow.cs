@@ -312,7 +312,7 @@ public class MainWindow : SingletonWindow<MainWindow>
         Find("Btns/Mission/Point").SetActive(SingletonManager<MissionMgr>.instance.CheckHasReward());
         Find("Rank/Point").SetActive(SingletonManager<RankMgr>.instance.IsUserRankChange() || SingletonManager<RankMgr>.instance.IsUnionRankChange());
         Find("Union/Point").SetActive(SingletonManager<UnionMgr>.instance.IsMainWindowShowRedPoint());
-        Find("Activity/Point").SetActive(SingletonManager<ActivityMgr>.instance.CanEat || SingletonManager<ActivityMgr>.instance.CanDraw || SingletonManager<ActivityMgr>.instance.CanFlap || SingletonManager<ActivityMgr>.instance.CanPick || SingletonManager<ActivityMgr>.instance.CanSearch || SingletonManager<ActivityMgr>.instance.CanFeed);
+        Find("Activity/Point").SetActive(m_showActivityPoint && (SingletonManager<ActivityMgr>.instance.CanEat || SingletonManager<ActivityMgr>.instance.CanDraw || SingletonManager<ActivityMgr>.instance.CanFlap || SingletonManager<ActivityMgr>.instance.CanPick || SingletonManager<ActivityMgr>.instance.CanSearch || SingletonManager<ActivityMgr>.instance.CanFeed));
     }
 
     void OnSetting(GameObject go, PointerEventData data)

@@ -123,6 +123,9 @@ public class SelectRoleWindow : SingletonWindow<SelectRoleWindow>
 
     private void OnSelectedRole(object[] param)
     {
+        //连点时后到的回复：角色已在前一个回复中选定
+        if (m_selected == 0)
+            return;
         SingletonManager<UserMgr>.instance.SelectRole = m_selected;
 
         if (m_selected == 10001)
@@ -286,7 +289,7 @@ public class SelectRoleWindow : SingletonWindow<SelectRoleWindow>
                 return;
             }
             var s = objs[0] as Sprite;
-            m_iconCache.Add(id, s);
+            m_iconCache[id] = s;
             m_confirmPanel.transform.Find("Skills/Icon" + idx).GetComponent<Image>().sprite = s;
         });
     }
@@ -344,7 +347,7 @@ public class SelectRoleWindow : SingletonWindow<SelectRoleWindow>
         }
 
         if (m_selectTweener != null)
-            m_selectTweener.Pause();
+            m_selectTweener.Kill();
 
         for (int i = 0; i < m_roleParent.childCount; ++i)
         {

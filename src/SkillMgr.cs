@@ -41,13 +41,13 @@ public class SkillMgr : SingletonManager<SkillMgr>
             for (int i = 0; i < skillIDLst.Count; i++)
             {
                 int lv = m_skillInfos[skillIDLst[i]].Lv;
-                SkillUpgradeBase skillUpgradeBase = Singleton<SkillUpgradeBaseManager>.instance.Find(m_skillInfos[skillIDLst[i]].SkillID, Mathf.Min(5,lv + 1), -1, -1);
+                SkillUpgradeBase skillUpgradeBase = Singleton<SkillUpgradeBaseManager>.instance.Find(m_skillInfos[skillIDLst[i]].SkillID, Mathf.Min(10,lv + 1), -1, -1);
                 if (m_skillInfos[skillIDLst[i]].Lv== -1)
                 {
                     if (SingletonManager<UserMgr>.instance.Diamond >= skillUpgradeBase.Diamond)
                         return true;
                 }
-                else if (SingletonManager<UserMgr>.instance.Gold >= skillUpgradeBase.GoldCoin)
+                else if (lv < 10 && SingletonManager<UserMgr>.instance.Gold >= skillUpgradeBase.GoldCoin)
                 {
                     return true;
                 }

@@ -301,7 +301,7 @@ public class SkillWindow : SingletonWindow<SkillWindow>
 
             Sprite sp = objs[0] as Sprite;
 
-            m_iconCache.Add(id, sp);
+            m_iconCache[id] = sp;
 
             Find<Image>("Panel/Skills/" + idx + "/Icon").sprite = sp;
         });

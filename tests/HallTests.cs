@@ -1,5 +1,6 @@
 // The hall's jobs: the title bar and the buttons, buying strength, gold and diamonds, roles, settings and renaming.
 using System;
+using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
 using Xunit;
@@ -7,12 +8,12 @@ using Xunit;
 public class HallTests
 {
     // A named account past the tutorial, logged in; money > 0 makes it a paid account (only a test may do so).
-    static GameHarness Hall(int diamond = 0, int money = 0)
+    static GameHarness Hall(int diamond = 0, int money = 0, string roles = "10001")
     {
         var game = new GameHarness();
         string pwd = Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes("secret1"))).ToLowerInvariant();
         lock (game.Server.Lock)
-            game.Server.Data.Accounts["hall"] = new Account { UserID = "hall", Pwd = pwd, Name = "小明", GuideStep = 2, Diamond = diamond, Money = money };
+            game.Server.Data.Accounts["hall"] = new Account { UserID = "hall", Pwd = pwd, Name = "小明", GuideStep = 2, Diamond = diamond, Money = money, HaveRole = roles };
         game.Login("hall", "secret1");
         // SelectRoleWindow reads the current task, which comes with the replies after login.
         Assert.True(game.WaitFor(() => game.Instance("MissionMgr").taskInfo != null && game.Show().Contains("titlePanel")), game.Show() + game.Log);
@@ -46,6 +47,17 @@ public class HallTests
             game.Do("wait 1.2"); // MissionWindow takes the touch away while it drops in
             game.Instance(window).Close();
         }
+    }
+
+    [Fact]
+    public void TheActivityButtonTakesItsRedPointAway()
+    {
+        using var game = Hall();
+        Assert.Contains("Point", game.Show("MainPanel/Activity"));
+
+        Click(game, "MainPanel/Activity");
+
+        Assert.DoesNotContain("Point", game.Show("MainPanel/Activity"));
     }
 
     [Fact]
@@ -139,6 +151,28 @@ public class HallTests
         Assert.Contains("Icon [Image 10003]", game.Show("MainPanel/Info"));
         Assert.Contains("Icon [Image ChangeFly4]", game.Show("MainPanel/Btns/Skill"));
         lock (game.Server.Lock) Assert.Equal(10003, game.Server.Data.Accounts["hall"].SelectRole);
+    }
+
+    [Fact]
+    public void AnOwnedRoleIsSelectedAfterAnotherRolesDetailsAndATapTwiceEndsTheFirstShake()
+    {
+        using var game = Hall(roles: "10001,10003");
+        Click(game, "MainPanel/Info/Icon");
+        Click(game, "Content/10001/Panel/Detail");
+        Click(game, "ConfirmPanel/Btns/cancleBtn");
+
+        Click(game, "Content/10003");
+        Assert.True(game.WaitFor(() => game.Show("Content/10003").Contains("Check")), game.Show() + game.Log);
+        lock (game.Server.Lock) Assert.Equal(10003, game.Server.Data.Accounts["hall"].SelectRole);
+
+        // Tapped twice before the server answers: two answers come, and the harness fails on a logged exception.
+        Click(game, "Content/10001");
+        object shake = game.GameType("SelectRoleWindow").GetField("m_selectTweener", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game.Instance("SelectRoleWindow"));
+        Click(game, "Content/10001");
+        Assert.False((bool)shake.GetType().GetField("active", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(shake));
+        Assert.True(game.WaitFor(() => game.Show("Content/10001").Contains("Check")), game.Show() + game.Log);
+        game.Do("wait 1");
+        Assert.Equal(10001, game.Instance("UserMgr").SelectRole);
     }
 
     [Fact]
