@@ -37,12 +37,24 @@ public class TimerManager : MonoBehaviour
                     m_timerList[i].m_curTime -= m_timerList[i].unscaled ? Time.unscaledDeltaTime : Time.deltaTime;
                     if (m_timerList[i].m_curTime <= 0)
                     {
+                        // A callback may remove timers, which shifts the list, so the timer is
+                        // found again after each callback.
+                        Timer timer = m_timerList[i];
+                        int index = i;
                         if (m_timerList[i].m_callbackAction != null)
                         {
                             // Callbacks run inside the lock, which is reentrant on the same
                             // thread. A callback may therefore start a timer, and that timer is
                             // appended and ticked later in this same pass.
                             m_timerList[i].m_callbackAction();
+                            i = m_timerList.IndexOf(timer);
+                            if (i < 0)
+                            {
+                                // Removed by its own callback: the timer that slid into its slot
+                                // comes next.
+                                i = index - 1;
+                                continue;
+                            }
                         }
 
                         // Counts the remaining repeats; a count of 0 or less at Start still fires
@@ -55,6 +67,17 @@ public class TimerManager : MonoBehaviour
                             if (m_timerList[i].m_finishCallBackAction != null)
                             {
                                 m_timerList[i].m_finishCallBackAction();
+                                i = m_timerList.IndexOf(timer);
+                                if (i < 0)
+                                {
+                                    i = index - 1;
+                                    continue;
+                                }
+                                // Started again by its finish callback: it stays listed.
+                                if (timer.isRunning)
+                                {
+                                    continue;
+                                }
                             }
                             // Step the index back after removing, so the element that slid into
                             // slot i is not skipped.
@@ -95,9 +118,17 @@ public class TimerManager : MonoBehaviour
                     m_fixedUpdateTimer[i].m_curTime -= Time.fixedDeltaTime;
                     if (m_fixedUpdateTimer[i].m_curTime <= 0)
                     {
+                        FixedUpdateTimer timer = m_fixedUpdateTimer[i];
+                        int index = i;
                         if (m_fixedUpdateTimer[i].m_callbackAction != null)
                         {
                             m_fixedUpdateTimer[i].m_callbackAction();
+                            i = m_fixedUpdateTimer.IndexOf(timer);
+                            if (i < 0)
+                            {
+                                i = index - 1;
+                                continue;
+                            }
                         }
 
                         m_fixedUpdateTimer[i].m_curLoopCount--;
@@ -108,6 +139,16 @@ public class TimerManager : MonoBehaviour
                             if (m_fixedUpdateTimer[i].m_finishCallBackAction != null)
                             {
                                 m_fixedUpdateTimer[i].m_finishCallBackAction();
+                                i = m_fixedUpdateTimer.IndexOf(timer);
+                                if (i < 0)
+                                {
+                                    i = index - 1;
+                                    continue;
+                                }
+                                if (timer.isRunning)
+                                {
+                                    continue;
+                                }
                             }
 
                             m_fixedUpdateTimer.RemoveAt(i);

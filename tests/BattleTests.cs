@@ -306,4 +306,24 @@ public class BattleTests
         KillBoss(game);
         Assert.True(game.Log.IndexOf("Skill 2106 Done") < game.Log.IndexOf("Skill 2107 Done"), game.Log);
     }
+
+    // The battle's timers (and the game's others): a finish callback that starts its timer again has it fire again; a
+    // repeat callback that removes its own timer leaves the next timer's count alone.
+    [Fact]
+    public void TimersRunOnWhenTheirCallbacksRestartOrRemoveThem()
+    {
+        using var game = new GameHarness();
+        Type timerType = game.GameType("Timer");
+        int restarted = 0, removing = 0, next = 0;
+        dynamic again = null, self = null;
+        again = Activator.CreateInstance(timerType, 0.1f, 1, (Action)(() => restarted++), (Action)(() => { if (restarted < 3) again.Start(); }));
+        self = Activator.CreateInstance(timerType, 0.1f, 5, (Action)(() => { removing++; game.GameType("TimerManager").GetMethod("RemoveTimer").Invoke(null, new object[] { self }); }), null);
+        dynamic other = Activator.CreateInstance(timerType, 0.1f, 3, (Action)(() => next++), null);
+        again.Start();
+        self.Start();
+        other.Start();
+        Assert.True(game.WaitFor(() => restarted == 3 && next == 3, 3), restarted + " " + next);
+        game.Step(10);
+        Assert.Equal((3, 1, 3), (restarted, removing, next));
+    }
 }
