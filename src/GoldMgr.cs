@@ -78,6 +78,8 @@ public class Gold : SceneObject
         {
             if (m_tween.IsPlaying())
                 return;
+            // The disappear tween would close the coin a second time when it ends.
+            m_tweenToDisappear.Kill();
             Close();
         }
     }
@@ -396,9 +398,7 @@ public class GoldManager : Singleton<GoldManager>
         else if (num > Singleton<ConstConfigBaseManager>.instance.Find(13).Param && num <= Singleton<ConstConfigBaseManager>.instance.Find(14).Param)
         {
             int a = num / 10;
-            GenGoldFullScreen(bornPos, a, GOLDTYPE.MIDDLE);
             int b = num % 10;
-            GenGoldFullScreen(bornPos,b,GOLDTYPE.SMALL);
             while(a + b <30)
             {
                 if(a > 0)
@@ -411,15 +411,14 @@ public class GoldManager : Singleton<GoldManager>
                     break;
                 }
             }
+            GenGoldFullScreen(bornPos, a, GOLDTYPE.MIDDLE);
+            GenGoldFullScreen(bornPos,b,GOLDTYPE.SMALL);
         }
         else
         {
             int a = num / 50;
-            GenGoldFullScreen(bornPos, a, GOLDTYPE.BIG);
             int b = (num % 50) / 10;
-            GenGoldFullScreen(bornPos, b, GOLDTYPE.MIDDLE);
             int c = num % 10;
-            GenGoldFullScreen(bornPos, c, GOLDTYPE.SMALL);
             while(a + b + c <40)
             {
                 if (a > 0)
@@ -438,6 +437,9 @@ public class GoldManager : Singleton<GoldManager>
                     break;
                 }
             }
+            GenGoldFullScreen(bornPos, a, GOLDTYPE.BIG);
+            GenGoldFullScreen(bornPos, b, GOLDTYPE.MIDDLE);
+            GenGoldFullScreen(bornPos, c, GOLDTYPE.SMALL);
         }
     }
 
@@ -472,7 +474,8 @@ public class GoldManager : Singleton<GoldManager>
 
     public void Update()
     {
-        for (int i = 0; i < m_goldLst.Count; i++)
+        // Backwards, as a collected coin leaves the list.
+        for (int i = m_goldLst.Count - 1; i >= 0; i--)
         {
             m_goldLst[i].OnUpdate();
         }

@@ -273,6 +273,19 @@ public class BattleTests
         KillBoss(game);
     }
 
+    // Coins falling off the screen go back to their pool once each, though their fall's tween would have lasted longer.
+    [Fact]
+    public void FallenCoinsGoBackToTheirPoolOnce()
+    {
+        using var game = Fight(2, 1000, 0, 10001, 50002, new int[0]);
+        var vector2 = game.GameType("Main").BaseType.Assembly.GetType("UnityEngine.Vector2");
+        game.Instance("GoldManager").GenGoldLeftScreen((dynamic)Activator.CreateInstance(vector2, 0f, 0f), 10);
+        game.Step(300);
+        var pool = ((System.Collections.IList)Field(game.Instance("GoldManager"), "m_s_pool")).Cast<object>().ToList();
+        Assert.NotEmpty(pool);
+        Assert.Equal(pool.Count, pool.Distinct().Count());
+    }
+
     static List<object> Objects(GameHarness game) => ((System.Collections.IList)Scene(game).m_sceneObjList).Cast<object>().ToList();
 
     [Fact]
