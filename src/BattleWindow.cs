@@ -94,6 +94,11 @@ public class BattleWindow : SingletonWindow<BattleWindow>
     }
 
     public void OnTweenrComplete() {
+        // CloseBattleFloatTip may have cleared the list while the tip was still moving.
+        if (usingGoPool.Count == 0)
+        {
+            return;
+        }
         GameObject obj2 = usingGoPool[0];
         usingGoPool.RemoveAt(0);
         cachePool.Add(obj2);

@@ -16,7 +16,8 @@ public class FloatItemManager : Singleton<FloatItemManager>
 
     public void Init(List<int> itemList)
     {
-        m_useFloatItem.Clear();
+        // A new list, so the list kept from the last Init (the caller's) is left as it is.
+        m_useFloatItem = new List<int>();
         // A null list leaves no item allowed. Otherwise the caller's list itself is kept, so
         // Float's removals show in it.
         if (itemList == null)

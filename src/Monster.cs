@@ -480,7 +480,7 @@ public class MonsterFloatBlood
         Main.ResManager.LoadPrefab("blood", "blood", (objs) => {
             m_go = UnityEngine.Object.Instantiate(objs[0]) as GameObject;
             m_go.transform.SetParent(trans);
-            m_go.transform.localPosition = new Vector3(0, offsetY, 0);
+            m_go.transform.localPosition = new Vector3(offsetX, offsetY, 0);
             m_go.transform.localScale = Vector3.one;
             m_go.SetActive(false);
 

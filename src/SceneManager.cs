@@ -988,10 +988,14 @@ public class SceneManager : Singleton<SceneManager>
                 }
                 SceneObject obj = m_sceneObjList[i];
                 obj = null;
-                var instanceId = sobj.m_gameObject.GetInstanceID();
-                if (m_cacheObjList.ContainsKey(instanceId))
+                // An object whose prefab has not loaded yet has no GameObject and no cache entry.
+                if (sobj.m_gameObject != null)
                 {
-                    m_cacheObjList.Remove(instanceId);
+                    var instanceId = sobj.m_gameObject.GetInstanceID();
+                    if (m_cacheObjList.ContainsKey(instanceId))
+                    {
+                        m_cacheObjList.Remove(instanceId);
+                    }
                 }
             }
             m_sceneObjList.RemoveAt(i);

@@ -472,6 +472,9 @@ public class SceneMgr : Singleton<SceneMgr>
                 if (gift == null)
                 {
                     Util.LogError("can't find giftPackageId:{0}", m_fallGoldItemIDList[0]);
+                    // The unknown ID is dropped with its package, so the next ID comes at the next interval.
+                    m_fallGoldItemIDList.RemoveAt(0);
+                    GameObject.Destroy(a);
                     return;
                 }
                 m_fallGoldItemIDList.RemoveAt(0);
@@ -492,6 +495,7 @@ public class SceneMgr : Singleton<SceneMgr>
             if (gift == null)
             {
                 Util.LogError("can't find giftPackageId:{0}", m_monsterFallItemIDList[0]);
+                m_monsterFallItemIDList.RemoveAt(0);
                 return;
             }
             m_monsterFallItemIDList.RemoveAt(0);

@@ -42,7 +42,7 @@ public class SummonMonster : Monster
 
     public override void Damage(int value, DamageType type = DamageType.Bullet, bool isShine = true)
     {
-        if (state == State.StatePreState)
+        if (state == State.StatePreState || state == State.StateCastingPreSkill)
         {
             return;
         }
@@ -150,6 +150,7 @@ public class SummonMonster : Monster
     }
     public override void Relife(int health)
     {
+        m_hp = health;
         state = State.StatePreState;
         PlayAction("Idle", true);
         DoAction();

@@ -104,7 +104,7 @@ public class TwinMonster : Monster
 
     public override void Damage(int value, DamageType type = DamageType.Bullet, bool isShine = true)
     {
-        if (state == State.StatePreState)
+        if (state == State.StatePreState || state == State.StateCastingPreSkill)
         {
             return;
         }
@@ -179,6 +179,7 @@ public class TwinMonster : Monster
     }
     public override void Relife(int health)
     {
+        m_hp = health;
         state = State.StatePreState;
         PlayAction("Idle", true);
         DoAction();
