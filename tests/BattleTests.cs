@@ -273,6 +273,19 @@ public class BattleTests
         KillBoss(game);
     }
 
+    // Coins falling off the screen go back to their pool once each, though their fall's tween would have lasted longer.
+    [Fact]
+    public void FallenCoinsGoBackToTheirPoolOnce()
+    {
+        using var game = Fight(2, 1000, 0, 10001, 50002, new int[0]);
+        var vector2 = game.GameType("Main").BaseType.Assembly.GetType("UnityEngine.Vector2");
+        game.Instance("GoldManager").GenGoldLeftScreen((dynamic)Activator.CreateInstance(vector2, 0f, 0f), 10);
+        game.Step(300);
+        var pool = ((System.Collections.IList)Field(game.Instance("GoldManager"), "m_s_pool")).Cast<object>().ToList();
+        Assert.NotEmpty(pool);
+        Assert.Equal(pool.Count, pool.Distinct().Count());
+    }
+
     static List<object> Objects(GameHarness game) => ((System.Collections.IList)Scene(game).m_sceneObjList).Cast<object>().ToList();
 
     [Fact]
@@ -365,5 +378,25 @@ public class BattleTests
         rows["2"] = rows["1"];
         game.Instance("EffectManager").playEffect(2, Hero(game).m_trans.localPosition);
         Assert.Equal(1, (int)game.Instance("EffectManager").GetUsingEffectCount(2));
+    }
+
+    // The battle's timers (and the game's others): a finish callback that starts its timer again has it fire again; a
+    // repeat callback that removes its own timer leaves the next timer's count alone.
+    [Fact]
+    public void TimersRunOnWhenTheirCallbacksRestartOrRemoveThem()
+    {
+        using var game = new GameHarness();
+        Type timerType = game.GameType("Timer");
+        int restarted = 0, removing = 0, next = 0;
+        dynamic again = null, self = null;
+        again = Activator.CreateInstance(timerType, 0.1f, 1, (Action)(() => restarted++), (Action)(() => { if (restarted < 3) again.Start(); }));
+        self = Activator.CreateInstance(timerType, 0.1f, 5, (Action)(() => { removing++; game.GameType("TimerManager").GetMethod("RemoveTimer").Invoke(null, new object[] { self }); }), null);
+        dynamic other = Activator.CreateInstance(timerType, 0.1f, 3, (Action)(() => next++), null);
+        again.Start();
+        self.Start();
+        other.Start();
+        Assert.True(game.WaitFor(() => restarted == 3 && next == 3, 3), restarted + " " + next);
+        game.Step(10);
+        Assert.Equal((3, 1, 3), (restarted, removing, next));
     }
 }
