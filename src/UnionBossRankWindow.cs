@@ -54,7 +54,7 @@ public class UnionBossRankWindow : SingletonWindow<UnionBossRankWindow>
         yield return new WaitForSeconds(1);
         while (true)
         {
-            int damageValue = Singleton<SceneManager>.instance.Monster.MaxHP-Singleton<SceneManager>.instance.Monster.CurrentHP;
+            int damageValue = SingletonManager<UnionMgr>.instance.MineUnionInfo.BossFightDamage + SingletonManager<UnionMgr>.instance.GetCurUnionBoss().CurrentHp - Singleton<SceneManager>.instance.Monster.CurrentHP;
             if (m_top5Damage.Count >= 5)
             {
                 if (!m_top5Damage.Contains(SingletonManager<UnionMgr>.instance.MineUnionInfo))
@@ -63,8 +63,8 @@ public class UnionBossRankWindow : SingletonWindow<UnionBossRankWindow>
                     {
                         if (damageValue > m_top5Damage[i].BossFightDamage)
                         {
-                            m_top5Damage.RemoveAt(i);
                             m_top5Damage.Insert(i, SingletonManager<UnionMgr>.instance.MineUnionInfo);
+                            m_top5Damage.RemoveAt(m_top5Damage.Count - 1);
                             break;
                         }
                     }
@@ -76,9 +76,11 @@ public class UnionBossRankWindow : SingletonWindow<UnionBossRankWindow>
                         if (damageValue > m_top5Damage[i].BossFightDamage&&m_top5Damage[i].MemberID!=SingletonManager<UserMgr>.instance.UserID)
                         {
                             int index = m_top5Damage.IndexOf(SingletonManager<UnionMgr>.instance.MineUnionInfo);
-                            GuildMemberEntity tempobj = m_top5Damage[index];
-                            m_top5Damage[index] = m_top5Damage[i];
-                            m_top5Damage[i] = tempobj;
+                            if (i < index)
+                            {
+                                m_top5Damage.RemoveAt(index);
+                                m_top5Damage.Insert(i, SingletonManager<UnionMgr>.instance.MineUnionInfo);
+                            }
                             break;
                         }
                     }
@@ -97,9 +99,11 @@ public class UnionBossRankWindow : SingletonWindow<UnionBossRankWindow>
                         if (damageValue > m_top5Damage[i].BossFightDamage && m_top5Damage[i].MemberID != SingletonManager<UserMgr>.instance.UserID)
                         {
                             int index = m_top5Damage.IndexOf(SingletonManager<UnionMgr>.instance.MineUnionInfo);
-                            GuildMemberEntity tempobj = m_top5Damage[index];
-                            m_top5Damage[index] = m_top5Damage[i];
-                            m_top5Damage[i] = tempobj;
+                            if (i < index)
+                            {
+                                m_top5Damage.RemoveAt(index);
+                                m_top5Damage.Insert(i, SingletonManager<UnionMgr>.instance.MineUnionInfo);
+                            }
                             break;
                         }
                     }

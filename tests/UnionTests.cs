@@ -235,6 +235,58 @@ public class UnionTests
         Assert.True(bob.WaitFor("BossHp " + Slider(hp, 20000)), bob.Show("UnionBossItem") + bob.Log);
     }
 
+    // The members' boss damage so far (ann's too) set on the server; ann opens the guild again to see it, and starts the boss fight.
+    static void BossFight(GameHarness game, params (string name, int damage)[] members)
+    {
+        Accounts(game.Server, members.Select(m => m.name).ToArray());
+        Open(game, "ann");
+        lock (game.Server.Lock) foreach (var m in members) Member(game.Server, m.name).BossFightDamage = m.damage;
+        game.Do("click unionPanel/ReturnBtn");
+        game.Do("click MainPanel/Union");
+        Assert.True(game.WaitFor("NickNameTxt"), game.Show() + game.Log);
+        Activity(game);
+        game.Do("click UnionBossItem/FightBtn");
+        Assert.True(game.WaitFor("RankNumTxt"), game.Show() + game.Log);
+    }
+
+    // The names on the boss fight's rank list, in order, once the game's clock has gone on some seconds (it refreshes 1 s after it opens, then every 10 s).
+    static string Ranks(GameHarness game, float seconds)
+    {
+        var time = game.GameType("Main").BaseType.Assembly.GetType("UnityEngine.Time").GetProperty("time");
+        float end = (float)time.GetValue(null) + seconds;
+        Assert.True(game.WaitFor(() => (float)time.GetValue(null) >= end, 60), game.Log);
+        return string.Join(",", Regex.Matches(game.Show("unionbossrankPanel"), "UserNameTxt \\[Text \"(\\w+)\"\\]").Select(m => m.Groups[1].Value));
+    }
+
+    // ann hits the boss in the fight (once it has come on).
+    static void Hit(GameHarness game, int damage)
+    {
+        var boss = game.Instance("SceneManager").Monster;
+        Assert.True(game.WaitFor(() => boss.state.ToString() != "StatePreState"), game.Log);
+        boss.Damage(damage);
+    }
+
+    [Fact]
+    public void TheBossRankTakesTheFighterInByItsDamageAndDropsTheLast()
+    {
+        using var game = new GameHarness();
+        BossFight(game, ("ann", 0), ("bob", 50000), ("cat", 40000), ("dan", 30000), ("eve", 10000), ("fay", 5000));
+        Assert.Equal("BOB,CAT,DAN,EVE,FAY", Ranks(game, 2));
+        Hit(game, 15000);
+        Assert.Equal("BOB,CAT,DAN,ANN,EVE", Ranks(game, 10.5f));
+        Assert.Equal("BOB,CAT,DAN,ANN,EVE", Ranks(game, 10.5f)); // the fighter stays put above a lower member
+    }
+
+    [Fact]
+    public void TheBossRankMovesTheFighterUpPastEveryLowerMember()
+    {
+        using var game = new GameHarness();
+        BossFight(game, ("ann", 1000), ("bob", 5000), ("cat", 3000), ("dan", 500));
+        Assert.Equal("BOB,CAT,ANN,DAN", Ranks(game, 2));
+        Hit(game, 6000);
+        Assert.Equal("ANN,BOB,CAT,DAN", Ranks(game, 10.5f));
+    }
+
     [Fact]
     public void AGuildFightAttacksTheMatchedGuildsBoss()
     {
@@ -255,4 +307,5 @@ public class UnionTests
         Assert.Contains("DamageTipTxt [Text \"" + (30000 - hp) + "\"]", cat.Show("unionbossresultPanel"));
         Assert.True(ann.WaitFor("MineBossHp " + Slider(hp, 30000)), ann.Show("UnionBattleItem") + ann.Log);
     }
+
 }
