@@ -719,25 +719,28 @@ public class UnionMgr : SingletonManager<UnionMgr> {
         {
             m_enemyBoss.CurrentHp = data.BossHP;
             GuildMemberEntity member = FindUnionMember(data.UserID);
-            member.GuildFightDamage += data.DamageValue;
-            member.ActiveValue += (data.DamageValue / 10);
-            if (member.MemberID == UserMgr.instance.UserID)
+            if (member != null)
             {
-                int rank = 1;
-                for (int i = 0; i < m_unionMemberInfo.Count; i++)
+                member.GuildFightDamage += data.DamageValue;
+                member.ActiveValue += (data.DamageValue / 10);
+                if (member.MemberID == UserMgr.instance.UserID)
                 {
-                    if (member != m_unionMemberInfo[i])
+                    int rank = 1;
+                    for (int i = 0; i < m_unionMemberInfo.Count; i++)
                     {
-                        if (member.GuildFightDamage < m_unionMemberInfo[i].GuildFightDamage)
+                        if (member != m_unionMemberInfo[i])
                         {
-                            rank++;
+                            if (member.GuildFightDamage < m_unionMemberInfo[i].GuildFightDamage)
+                            {
+                                rank++;
+                            }
                         }
                     }
+                    Singleton<WindowFactory>.instance.CreateWindow(WindowType.UnionBossResultWindow, delegate(object[] args) {
+                        Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.OnUnionBossResult, new object[] { data.DamageValue, rank, data.DamageValue / 10 });
+                    }, true);
+                    Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.OnRefreshUnionRedPoint);
                 }
-                Singleton<WindowFactory>.instance.CreateWindow(WindowType.UnionBossResultWindow, delegate(object[] args) {
-                    Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.OnUnionBossResult, new object[] { data.DamageValue, rank, data.DamageValue / 10 });
-                }, true);
-                Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.OnRefreshUnionRedPoint);
             }
             Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.OnUnionActivityValueChanged);
         }

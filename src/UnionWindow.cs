@@ -226,6 +226,7 @@ public class UnionWindow : SingletonWindow<UnionWindow>
             m_ActivityUnionBoss.transform.Find("BossHp").gameObject.SetActive(true);
             m_ActivityUnionBoss.transform.Find("BossStateTxt").gameObject.SetActive(false);
             m_UnionBossFightStateTxt.text = Util.GetContent("Battle");
+            m_UnionBossFightBtn.interactable = true;
 
             var val = SingletonManager<UserMgr>.instance.Paid ? 2 : 1;
             if (SingletonManager<UnionMgr>.instance.MineUnionInfo.BossFightCount == val)

@@ -188,6 +188,26 @@ public class UnionTests
         Assert.Equal(1, Member(ann.Server, "cat").GuildID);
     }
 
+    // The fight button, off once the day's fights are used, comes on again with the new day's count.
+    [Fact]
+    public void ANewDaysBossFightIsOfferedInTheOpenWindow()
+    {
+        using var game = new GameHarness();
+        Accounts(game.Server, "ann");
+        Open(game, "ann");
+        lock (game.Server.Lock) Member(game.Server, "ann").BossFightCount = 1;
+        game.Do("click unionPanel/ReturnBtn");
+        game.Do("click MainPanel/Union");
+        Assert.True(game.WaitFor("NickNameTxt"), game.Show() + game.Log);
+        Activity(game);
+        Assert.Contains("FightBtn [Button disabled]", game.Show("UnionBossItem"));
+        lock (game.Server.Lock) game.Server.Data.Guilds.Single().Day = ""; // the day turns: the counts start again
+        game.Instance("UnionMgr").ReqUnionInfo();
+        Assert.True(game.WaitFor(() => game.Instance("UnionMgr").MineUnionInfo.BossFightCount == 0), game.Log);
+        Activity(game);
+        Assert.Contains("FightBtn [Button]", game.Show("UnionBossItem"));
+    }
+
     // The guild window's activity tab, with the bosses shown.
     static void Activity(GameHarness game)
     {
@@ -308,4 +328,26 @@ public class UnionTests
         Assert.True(ann.WaitFor("MineBossHp " + Slider(hp, 30000)), ann.Show("UnionBattleItem") + ann.Log);
     }
 
+    // Logging out empties the member list: a fight's damage then comes for a member not in it.
+    [Fact]
+    public void AGuildFightDamageReachesAMemberWhoLoggedOutAndIn()
+    {
+        using var ann = new GameHarness();
+        Accounts(ann.Server, "ann");
+        Open(ann, "ann");
+        Accounts(ann.Server, "cat", "dan");
+        using var cat = new GameHarness(server: ann.Server);
+        Open(cat, "cat");
+        Activity(cat);
+        using var dan = new GameHarness(server: ann.Server);
+        Open(dan, "dan");
+        Activity(dan);
+        dan.Do("click unionPanel/ReturnBtn");
+        dan.Do("click MainPanel/Btns/Setting");
+        dan.Do("click settingPanel/LogOutBtn");
+        dan.Login("dan", "secret1"); // back in the hall, the guild not opened again
+        cat.Do("click UnionBattleItem/FightBtn");
+        FightAndFall(cat);
+        Assert.True(dan.WaitFor(() => dan.Instance("UnionMgr").m_enemyBoss.CurrentHp < 30000), dan.Log);
+    }
 }
