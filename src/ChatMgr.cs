@@ -68,6 +68,10 @@ public class ChatMgr : SingletonManager<ChatMgr>
         // notices below build their lines the same way.
         string str = string.Format(Util.GetContent("ExitUnionContent"), name);
         unionChatlist.Add(str);
+        if (unionChatlist.Count >= MaxChatNum)
+        {
+            unionChatlist.RemoveAt(0);
+        }
         Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.OnBroadMememberChat, str);
     }
 
@@ -75,6 +79,10 @@ public class ChatMgr : SingletonManager<ChatMgr>
     {
         string str = string.Format(Util.GetContent("JoinUnionContent"), name);
         unionChatlist.Add(str);
+        if (unionChatlist.Count >= MaxChatNum)
+        {
+            unionChatlist.RemoveAt(0);
+        }
         Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.OnBroadMememberChat, str);
     }
 
@@ -82,6 +90,10 @@ public class ChatMgr : SingletonManager<ChatMgr>
     {
         string str = string.Format(Util.GetContent("KickUnionContent"), name);
         unionChatlist.Add(str);
+        if (unionChatlist.Count >= MaxChatNum)
+        {
+            unionChatlist.RemoveAt(0);
+        }
         Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.OnBroadMememberChat, str);
     }
 
@@ -89,6 +101,10 @@ public class ChatMgr : SingletonManager<ChatMgr>
     {
         string str = string.Format(Util.GetContent("GiftUnionContent"), name);
         unionChatlist.Add(str);
+        if (unionChatlist.Count >= MaxChatNum)
+        {
+            unionChatlist.RemoveAt(0);
+        }
         Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.OnBroadMememberChat, str);
     }
 
@@ -97,6 +113,10 @@ public class ChatMgr : SingletonManager<ChatMgr>
         // This template takes no arguments.
         string str = string.Format(Util.GetContent("KillBossContent"));
         unionChatlist.Add(str);
+        if (unionChatlist.Count >= MaxChatNum)
+        {
+            unionChatlist.RemoveAt(0);
+        }
         Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.OnBroadMememberChat, str);
     }
 
