@@ -74,6 +74,7 @@ public class MissionWindow : SingletonWindow<MissionWindow>
                if (SingletonManager<MissionMgr>.instance.taskInfo.TaskState == 2)
                {
                        SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("FinishAllMission"));
+                       Util.ActiveTouch();
                        Close();
                        return;
                }
@@ -117,6 +118,7 @@ public class MissionWindow : SingletonWindow<MissionWindow>
                });
 
                RegistEvent(UIEventType.FinishAllMission, (a) => {
+                       Util.ActiveTouch();
                        Close();
                });
                base.RegistEvents();

@@ -152,6 +152,8 @@ public class SkillMissionRankTests
         game.Do("key Y");
         Assert.True(Shows(game, "ConfirmPanel", "[Text \"任务奖励\"]"), game.Show() + game.Log);
         Assert.True(game.WaitFor(() => !game.Show().Contains("missionPanel")), game.Show() + game.Log);
+        game.Do("click ConfirmPanel/Frame/OKBtn"); // the player's touches are taken again
+        Assert.True(game.WaitFor(() => !game.Show().Contains("ConfirmPanel")), game.Show() + game.Log);
     }
 
     [Fact]
