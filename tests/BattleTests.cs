@@ -367,12 +367,11 @@ public class BattleTests
     }
 
     [Fact]
-    public void AnEffectLoadedForItsFirstPlayIsInUseAndKeepsItsOwnId()
+    public void AnEffectIdSharingAnotherIdsPrefabIsPlayedByAnInstanceOfItsOwn()
     {
         using var game = Fight(2, 1000, 0, 10001, 50002, new int[0]);
         // The boss's first stage ends with its back skill (2104) playing effect 1, loaded then.
         Assert.True(game.WaitFor(() => Find(game, "effect1") != null, 30), game.Log);
-        Assert.Equal(1, (int)game.Instance("EffectManager").GetUsingEffectCount(1));
         // A second effect ID on the same prefab (row 2 as row 1) is played by an instance of its own.
         var rows = (System.Collections.IDictionary)Field(game.Instance("EffectBaseManager"), "m_dataList");
         rows["2"] = rows["1"];

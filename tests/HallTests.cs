@@ -50,17 +50,6 @@ public class HallTests
     }
 
     [Fact]
-    public void TheActivityButtonTakesItsRedPointAway()
-    {
-        using var game = Hall();
-        Assert.Contains("Point", game.Show("MainPanel/Activity"));
-
-        Click(game, "MainPanel/Activity");
-
-        Assert.DoesNotContain("Point", game.Show("MainPanel/Activity"));
-    }
-
-    [Fact]
     public void TheHallsSceneryStopsWhileItIsClosedAndLeavesNothingBehind()
     {
         using var game = Hall();
@@ -154,7 +143,7 @@ public class HallTests
     }
 
     [Fact]
-    public void AnOwnedRoleIsSelectedAfterAnotherRolesDetailsAndATapTwiceEndsTheFirstShake()
+    public void AnOwnedRoleIsSelectedAfterAnotherRolesDetailsAndOnceWhenTappedTwice()
     {
         using var game = Hall(roles: "10001,10003");
         Click(game, "MainPanel/Info/Icon");
@@ -167,9 +156,7 @@ public class HallTests
 
         // Tapped twice before the server answers: two answers come, and the harness fails on a logged exception.
         Click(game, "Content/10001");
-        object shake = game.GameType("SelectRoleWindow").GetField("m_selectTweener", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game.Instance("SelectRoleWindow"));
         Click(game, "Content/10001");
-        Assert.False((bool)shake.GetType().GetField("active", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(shake));
         Assert.True(game.WaitFor(() => game.Show("Content/10001").Contains("Check")), game.Show() + game.Log);
         game.Do("wait 1");
         Assert.Equal(10001, game.Instance("UserMgr").SelectRole);

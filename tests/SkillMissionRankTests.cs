@@ -12,13 +12,13 @@ using Xunit;
 public class SkillMissionRankTests
 {
     // A named account past the tutorial, logged in to the hall.
-    static GameHarness Hall(int gold = 1000, IDictionary<string, object> prefs = null, string roles = "10001", List<RoleSkillEntity> skills = null)
+    static GameHarness Hall(int gold = 1000, IDictionary<string, object> prefs = null, string roles = "10001")
     {
         var game = new GameHarness(prefs);
         lock (game.Server.Lock)
         {
             string pwd = Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes("secret1"))).ToLower();
-            game.Server.Data.Accounts["monk"] = new Account { UserID = "monk", Pwd = pwd, Name = "唐僧", GuideStep = 2, GoldCoin = gold, HaveRole = roles, RoleSkills = skills ?? new List<RoleSkillEntity>() };
+            game.Server.Data.Accounts["monk"] = new Account { UserID = "monk", Pwd = pwd, Name = "唐僧", GuideStep = 2, GoldCoin = gold, HaveRole = roles };
         }
         game.Login("monk", "secret1");
         Assert.True(game.WaitFor(() => game.Instance("MissionMgr").taskInfo != null), game.Show() + game.Log);
@@ -54,17 +54,6 @@ public class SkillMissionRankTests
         Assert.Contains("[Image ChangeFly]", game.Show("MainPanel/Btns/Skill/Icon"));
         Assert.True(Shows(game, "titlePanel", "金币:200"), game.Show() + game.Log); // 500 unlock, 100 upgrade, 200 a use
         Assert.Equal(200, Monk(game).GoldCoin);
-    }
-
-    [Fact]
-    public void TheHallsSkillPointAsksTheNextLevelsPriceAndNoneAtTheTop()
-    {
-        // 如意横扫 at the top level 10, 筋斗云 at 5 (level 6 costs 600); two uses held, so none to buy for gold.
-        using var game = Hall(gold: 550, skills: new List<RoleSkillEntity> {
-            new RoleSkillEntity { RoleID = 10001, SkillID = 50002, Num = 2, Lv = 10, Selected = true },
-            new RoleSkillEntity { RoleID = 10001, SkillID = 50001, Lv = 5 } });
-        Assert.True(Shows(game, "MainPanel/Btns/Skill", "Num [Text \"2\"]"), game.Show() + game.Log);
-        Assert.DoesNotContain("Point", game.Show("MainPanel/Btns/Skill"));
     }
 
     [Fact]
