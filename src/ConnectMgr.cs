@@ -13,9 +13,9 @@ public class ConnectMgr : SingletonManager<ConnectMgr>
     {
         #region 超时或者连接失败
         // The handlers are heard only after OnInit has registered these ids.
-        Main.NetworkManager.AddListener(10001, OnTimeOut);
-        Main.NetworkManager.AddListener(10002, OnConnected);
-        Main.NetworkManager.AddListener(1003, OnConnectedFail);
+        Main.NetworkManager.AddListener(NetworkManager.TimeOutKey, OnTimeOut);
+        Main.NetworkManager.AddListener(NetworkManager.ConnectedKey, OnConnected);
+        Main.NetworkManager.AddListener(NetworkManager.ConnectFailKey, OnConnectedFail);
         #endregion
         Singleton<ReconnectMgr>.instance.Regiser();
 
@@ -37,7 +37,6 @@ public class ConnectMgr : SingletonManager<ConnectMgr>
     void OnTimeOut(Contract.Common.ServerType type, int key, ByteBuffer buffer)
     {
         // Logs whatever key the network layer passes along with the timeout.
-        string str = "消息" + key + "超时了!";
-        Util.Log(str);
+        Util.Log("消息" + key + "超时了!");
     }
 }
