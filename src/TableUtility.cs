@@ -19,8 +19,8 @@ public class TableUtility : Singleton<TableUtility>
             byte[] data = File.ReadAllBytes(path);
             // Every ByteUtility read takes data by ref, and the record loop stops only when data
             // is empty, so each read must take its bytes off the front.
-            string version1 = ByteUtility.ReadString(ref data);
-            if (version1 != version)
+            string fileVersion = ByteUtility.ReadString(ref data);
+            if (fileVersion != version)
             {
                 Util.LogError("{0} 读取失败，版本错误",path);
                 return false;
