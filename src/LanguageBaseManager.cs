@@ -29,11 +29,11 @@ public class LanguageBaseManager: Singleton<LanguageBaseManager>
 		if (index > -1 && index < m_dataList.Count)
 		{
 			int i = 0;
-			foreach (LanguageBase _dataList in this.m_dataList.Values)
+			foreach (LanguageBase item in this.m_dataList.Values)
 			{
 				if (index == i)
 				{
-					return _dataList;
+					return item;
 				}
 				i++;
 			}
