@@ -1,4 +1,4 @@
-// A guild member's post (GuildMemberEntity.Type); UnionMgr tests 1 president, 2 vice, 3 member.
+// A guild member's post (GuildMemberEntity.Type), as UnionMgr and UnionWindow test it.
 public enum MemberType
 {
     President = 1,

@@ -137,16 +137,16 @@ public class UnionMgr : SingletonManager<UnionMgr> {
 
     public bool IsUserPresident()
     {
-        return MineUnionInfo.Type == 1;
+        return MineUnionInfo.Type == (int)MemberType.President;
     }
     
     public bool IsUserVicePresidend()
     {
-        return MineUnionInfo.Type == 2;
+        return MineUnionInfo.Type == (int)MemberType.VicePresident;
     }
     public bool IsUserNormalMember()
     {
-        return MineUnionInfo.Type == 3;
+        return MineUnionInfo.Type == (int)MemberType.Member;
     }
     public bool IsUnionSign()
     {
