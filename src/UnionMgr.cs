@@ -16,8 +16,8 @@ public class UnionMgr : SingletonManager<UnionMgr> {
     private GuildBossEntity otherUnionBoss = new GuildBossEntity();
     private GuildBossEntity mineUnionBoss = new GuildBossEntity();
     private string tempUnionName;
-    public int UnionBossBattleTime = 0;
-    public int UnionWarBattleTime = 0;
+    public int UnionBossFighterCount = 0;
+    public int UnionWarFighterCount = 0;
     public GuildBossEntity m_mineBoss;
     public GuildBossEntity m_enemyBoss;
     public override void OnInit()
@@ -447,16 +447,16 @@ public class UnionMgr : SingletonManager<UnionMgr> {
             //拉取自己工会boss数据
             ReqUnionActivity();
             m_unionMemberInfo.Sort(SortUnionMemberByActicity);
-            UnionBossBattleTime = UnionWarBattleTime = 0;
+            UnionBossFighterCount = UnionWarFighterCount = 0;
             for (int j = 0; j < m_unionMemberInfo.Count; j++)
             {
                 if (m_unionMemberInfo[j].BossFightCount != 0)
                 {
-                    UnionBossBattleTime++;
+                    UnionBossFighterCount++;
                 }
                 if (m_unionMemberInfo[j].GuildFightCount != 0)
                 {
-                    UnionWarBattleTime++;
+                    UnionWarFighterCount++;
                 }
             }
             Singleton<EventManager>.instance.NotifyEvent(NetEventType.OnGetUnionData);

@@ -238,7 +238,7 @@ public class UnionWindow : SingletonWindow<UnionWindow>
                 m_UnionBossFightStateTxt.text = Util.GetContent("Battled");
             }
         }
-        m_UnionBossFightNumTxt.text = string.Format("{0}/{1}", SingletonManager<UnionMgr>.instance.UnionBossBattleTime, SingletonManager<UnionMgr>.instance.UserUnionInfo.MaxMember);
+        m_UnionBossFightNumTxt.text = string.Format("{0}/{1}", SingletonManager<UnionMgr>.instance.UnionBossFighterCount, SingletonManager<UnionMgr>.instance.UserUnionInfo.MaxMember);
 
         var hurdleLevel = Singleton<HurdleLevelBaseManager>.instance.Find(guildBoss.HurdleLevelID, -1, -1);
         var bossRoleID = hurdleLevel.BossID;
@@ -284,7 +284,7 @@ public class UnionWindow : SingletonWindow<UnionWindow>
         if (enemyBoss != null)
         {
             m_unionBattleFightNum.transform.parent.gameObject.SetActive(true);
-            m_unionBattleFightNum.text = SingletonManager<UnionMgr>.instance.UnionWarBattleTime + "/" + SingletonManager<UnionMgr>.instance.UserUnionInfo.MaxMember;
+            m_unionBattleFightNum.text = SingletonManager<UnionMgr>.instance.UnionWarFighterCount + "/" + SingletonManager<UnionMgr>.instance.UserUnionInfo.MaxMember;
             m_unionBattleFightBtn.interactable = true;
             m_enemyUnionBattleHp.gameObject.SetActive(true);
             m_enemyUnionBattleNameTxt.gameObject.SetActive(true);
