@@ -134,14 +134,14 @@ public class EffectManager : Singleton<EffectManager>
         /// Arguments arrive in the order pos, isLocal, rotation, isLoop, lastTime, func, matching
         /// the call in playEffect.
         /// </summary>
-        public effectInfo(Vector3 param1, bool param6, Vector3 param2, bool param3, float param4, System.Action<Effect> param5)
+        public effectInfo(Vector3 pos, bool isLocal, Vector3 rotation, bool isLoop, float lastTime, System.Action<Effect> func)
         {
-            pos = param1;
-            isLocal = param6;
-            rotation = param2;
-            isLoop = param3;
-            lastTime = param4;
-            func = param5;
+            this.pos = pos;
+            this.isLocal = isLocal;
+            this.rotation = rotation;
+            this.isLoop = isLoop;
+            this.lastTime = lastTime;
+            this.func = func;
         }
     }
 
