@@ -31,7 +31,7 @@ public class CheckBossSkill : MonoBehaviour
 
 	void Start()
 	{
-		UIEventListener.Get(button).onClick = new UIEventListener.VoidHandle(OnClickFitterBtn);
+		UIEventListener.Get(button).onClick = OnClickFitterBtn;
 	}
 
 	void OnEnable()
