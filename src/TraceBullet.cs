@@ -35,7 +35,7 @@ public class TraceBullet
 		if (target != null) {
 			dx = target.transform.position.x - transform.position.x;
 			dy = target.transform.position.y - transform.position.y;
-			rotationZ = Mathf.Atan2 (dy, dx) * 180 / 3.1415927f;
+			rotationZ = Mathf.Atan2 (dy, dx) * 180 / Mathf.PI;
 			// Atan2 measures from +x, so subtracting 90 makes z = 0 point along +y.
 			rotationZ -= 90f;
 			rotationZ = MakeSureRightRotation (rotationZ);
