@@ -167,7 +167,7 @@ public class Bomb
         if (go.tag == SceneManager.MONSTERTAG)
         {
             // Only skill 50002 deals damage here; for any other id, entering objects are ignored.
-            if (m_spcialSkillID == 50002)
+            if (m_spcialSkillID == (int)SkillID.WUKONG1)
             {
                 Character chara = (Character)Singleton<SceneManager>.instance.Find(go.GetInstanceID());
 
@@ -218,7 +218,7 @@ public class Bomb
 		m_alreadyAction = true;
         // The action loops for every skill except 50002, whose animation plays once.
         bool repeate = true;
-        if (m_spcialSkillID == 50002)
+        if (m_spcialSkillID == (int)SkillID.WUKONG1)
         {
             repeate = false;
         }
