@@ -587,11 +587,11 @@ public class Bullet : SceneObject
             return;
         }
 
-        string collgameobjectName = (coll as GameObject).tag;
+        string collTag = (coll as GameObject).tag;
 
-        if (collgameobjectName == SceneManager.HEROTAG || collgameobjectName == SceneManager.MONSTERTAG)
+        if (collTag == SceneManager.HEROTAG || collTag == SceneManager.MONSTERTAG)
         {
-            if (ownerTag != collgameobjectName)
+            if (ownerTag != collTag)
             {
                 laserTarget.Remove(coll as GameObject);
             }
@@ -600,16 +600,16 @@ public class Bullet : SceneObject
 
     public void OnTriggerStay(UnityEngine.Object coll)
     {
-        string collgameobjectName = (coll as GameObject).tag;
+        string collTag = (coll as GameObject).tag;
 
         if (coll.name == "PickRange")
         {
             return;
         }
 
-        if (collgameobjectName == SceneManager.HEROTAG || collgameobjectName == SceneManager.MONSTERTAG)
+        if (collTag == SceneManager.HEROTAG || collTag == SceneManager.MONSTERTAG)
         {
-            if (ownerTag != collgameobjectName)
+            if (ownerTag != collTag)
             {
                 if (isLaser)
                 {
@@ -631,7 +631,7 @@ public class Bullet : SceneObject
                     {
                         if (obj is Hero && (obj as Hero).m_bomb.HPUpRate > 0)
                         {
-                            if (collgameobjectName == SceneManager.SKILLBLOCK)
+                            if (collTag == SceneManager.SKILLBLOCK)
                             {
                                 if (ownerTag != SceneManager.HEROTAG)
                                 {
@@ -652,7 +652,7 @@ public class Bullet : SceneObject
         }
 
 
-        if(collgameobjectName == SceneManager.SKILLBLOCK)
+        if(collTag == SceneManager.SKILLBLOCK)
         {
             if(ownerTag != SceneManager.HEROTAG)
             {
@@ -666,9 +666,9 @@ public class Bullet : SceneObject
 
     void NormalBulletCollider(UnityEngine.Object coll)
     {
-        string collgameobjectName = (coll as GameObject).tag;
+        string collTag = (coll as GameObject).tag;
 
-        if (bulletBase.health != 0 && collgameobjectName == "Bullet" && !isLaser)
+        if (bulletBase.health != 0 && collTag == "Bullet" && !isLaser)
         {
             Bullet bullet = Singleton<BulletManager>.instance.GetBulletByIntanceId(((coll as GameObject).gameObject).GetInstanceID());
             if (bullet != null && bullet.ownerTag != this.ownerTag)
@@ -698,17 +698,17 @@ public class Bullet : SceneObject
             }
         }
 
-        if (collgameobjectName == SceneManager.BULLET)
+        if (collTag == SceneManager.BULLET)
         {
             return;
         }
 
-        if (collgameobjectName == SceneManager.FLOATITEM)
+        if (collTag == SceneManager.FLOATITEM)
         {
             return;
         }
 
-        if (collgameobjectName == SceneManager.EDGE)
+        if (collTag == SceneManager.EDGE)
         {
             if (bounesCount != 0)
             {
@@ -822,17 +822,17 @@ public class Bullet : SceneObject
             return;
         }
 
-        if (collgameobjectName == SceneManager.MONSTERSHELLTAG && this.ownerTag == SceneManager.HEROTAG)
+        if (collTag == SceneManager.MONSTERSHELLTAG && this.ownerTag == SceneManager.HEROTAG)
         {
             this.Close();
             return;
         }
 
-        if (collgameobjectName == SceneManager.HEROTAG || collgameobjectName == SceneManager.MONSTERTAG)
+        if (collTag == SceneManager.HEROTAG || collTag == SceneManager.MONSTERTAG)
         {
-            if (collgameobjectName != ownerTag)
+            if (collTag != ownerTag)
             {
-                if (collgameobjectName == SceneManager.HEROTAG && Singleton<SceneManager>.instance.Hero.Protecting)
+                if (collTag == SceneManager.HEROTAG && Singleton<SceneManager>.instance.Hero.Protecting)
                 {
                 }
                 else
@@ -881,10 +881,10 @@ public class Bullet : SceneObject
     {
         if (bulletBase.isHitDisappear == 1)
         {
-            string collgameobjectName = (coll as GameObject).tag;
-            if (collgameobjectName == SceneManager.HEROTAG || collgameobjectName == SceneManager.MONSTERTAG)
+            string collTag = (coll as GameObject).tag;
+            if (collTag == SceneManager.HEROTAG || collTag == SceneManager.MONSTERTAG)
             {
-                if (ownerTag != collgameobjectName)
+                if (ownerTag != collTag)
                 {
                 }
             }
