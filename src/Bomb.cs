@@ -39,7 +39,7 @@ public class Bomb
     /// Countdown in seconds to the next extra shot; a negative value makes the next
     /// AnotherBulletAtk call fire immediately.
     /// </summary>
-    private float m_lastAtkTime;
+    private float m_nextAtkTime;
 
     private bool m_bombing;
     private GameObject m_skillBlock;
@@ -256,7 +256,7 @@ public class Bomb
                 m_afterEffect = true;
                 m_anotherBullet = true;
                 m_anotherBulletID = Convert.ToInt32(strs[3]);
-                m_lastAtkTime = -1;
+                m_nextAtkTime = -1;
                 m_AtkInterval = Convert.ToSingle(strs[4]);
                 break;
             case SkillID.WUKONG2:
@@ -445,14 +445,14 @@ public class Bomb
     {
         // Each call either fires or counts down; with an interval of 0.5 and a call every frame,
         // one shot fires and the next follows about 0.5 s later.
-        if(m_lastAtkTime<0)
+        if(m_nextAtkTime<0)
         {
            Singleton<SkillManager>.instance.CastSkill(m_anotherBulletID, hero, false, null, SkillType.CharacterSkill); //额外投掷
-           m_lastAtkTime = m_AtkInterval;
+           m_nextAtkTime = m_AtkInterval;
         }
         else
         {
-            m_lastAtkTime -= Time.deltaTime;
+            m_nextAtkTime -= Time.deltaTime;
         }
     }
 }
