@@ -48,7 +48,7 @@ public class DynamicSceneSkill : SceneSkill
             {
                 if (ActionName != string.Empty)
                 {
-                    TrackEntry entry = m_skeAnim.state.SetAnimation(1, "Play", false);
+                    m_skeAnim.state.SetAnimation(1, "Play", false);
                     StartCoroutine(OnPlayActionEnd(preDeltaTime));
                 }
                 else
