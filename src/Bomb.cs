@@ -39,7 +39,7 @@ public class Bomb
     /// Countdown in seconds to the next extra shot; a negative value makes the next
     /// AnotherBulletAtk call fire immediately.
     /// </summary>
-    private float m_lastAtkTime;
+    private float m_nextAtkTime;
 
     private bool m_bombing;
     private GameObject m_skillBlock;
@@ -167,7 +167,7 @@ public class Bomb
         if (go.tag == SceneManager.MONSTERTAG)
         {
             // Only skill 50002 deals damage here; for any other id, entering objects are ignored.
-            if (m_spcialSkillID == 50002)
+            if (m_spcialSkillID == (int)SkillID.WUKONG1)
             {
                 Character chara = (Character)Singleton<SceneManager>.instance.Find(go.GetInstanceID());
 
@@ -218,7 +218,7 @@ public class Bomb
 		m_alreadyAction = true;
         // The action loops for every skill except 50002, whose animation plays once.
         bool repeate = true;
-        if (m_spcialSkillID == 50002)
+        if (m_spcialSkillID == (int)SkillID.WUKONG1)
         {
             repeate = false;
         }
@@ -256,7 +256,7 @@ public class Bomb
                 m_afterEffect = true;
                 m_anotherBullet = true;
                 m_anotherBulletID = Convert.ToInt32(strs[3]);
-                m_lastAtkTime = -1;
+                m_nextAtkTime = -1;
                 m_AtkInterval = Convert.ToSingle(strs[4]);
                 break;
             case SkillID.WUKONG2:
@@ -445,14 +445,14 @@ public class Bomb
     {
         // Each call either fires or counts down; with an interval of 0.5 and a call every frame,
         // one shot fires and the next follows about 0.5 s later.
-        if(m_lastAtkTime<0)
+        if(m_nextAtkTime<0)
         {
            Singleton<SkillManager>.instance.CastSkill(m_anotherBulletID, hero, false, null, SkillType.CharacterSkill); //额外投掷
-           m_lastAtkTime = m_AtkInterval;
+           m_nextAtkTime = m_AtkInterval;
         }
         else
         {
-            m_lastAtkTime -= Time.deltaTime;
+            m_nextAtkTime -= Time.deltaTime;
         }
     }
 }
