@@ -113,7 +113,7 @@ public class BattleMgr : SingletonManager<BattleMgr>
                 SingletonManager<UserMgr>.instance.RefreshUserInfo();
                 break;
             case 1:
-                Main.AudioManager.Play(23016);
+                Main.AudioManager.Play(SoundID.LackOfSth);
                 SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("NotEnoughGold"));
                 break;
             case 2:
@@ -123,7 +123,7 @@ public class BattleMgr : SingletonManager<BattleMgr>
                 SingletonWindow<FloatTipWindow>.instance.Show("关卡未开启");
                 break;
             case 4:
-                Main.AudioManager.Play(23016);
+                Main.AudioManager.Play(SoundID.LackOfSth);
                 SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("NotEnoughDiamond"));
                 break;
         }

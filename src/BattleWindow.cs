@@ -289,7 +289,7 @@ public class BattleWindow : SingletonWindow<BattleWindow>
     //开战动画
     private void ReadyAnim()
     {
-        Main.AudioManager.Play(23010);
+        Main.AudioManager.Play(SoundID.Ready);
 
 
         Find("Mask").SetActive(true);
@@ -465,7 +465,7 @@ public class BattleWindow : SingletonWindow<BattleWindow>
     {
         m_bounsTrans.gameObject.SetActive(!isHide);
         m_dyingGo.SetActive(false);
-        Main.AudioManager.Stop(23035);
+        Main.AudioManager.Stop(SoundID.DyingElectricitySound);
     }
 
     private void OnClickContinue(GameObject go, PointerEventData data)
@@ -751,7 +751,7 @@ public class BattleWindow : SingletonWindow<BattleWindow>
     {
         base.OnClose();
         Main.AudioManager.StopBgm();
-        Main.AudioManager.Play(10101);
+        Main.AudioManager.Play(SoundID.MainBGM);
 
         Singleton<SceneMgr>.instance.Close();
         Main.Mono.StopAllCoroutines();
@@ -948,7 +948,7 @@ public class BattleWindow : SingletonWindow<BattleWindow>
         {
             if (SingletonManager<UserMgr>.instance.Gold < propBase.GoldCoin)
             {
-                Main.AudioManager.Play(23016);
+                Main.AudioManager.Play(SoundID.LackOfSth);
                 SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("NotEnoughGold"));
                 return;
             }
@@ -958,7 +958,7 @@ public class BattleWindow : SingletonWindow<BattleWindow>
             if (SingletonManager<UserMgr>.instance.Diamond < propBase.Diamond)
             {
                 Singleton<WindowFactory>.instance.CreateWindow(WindowType.BuyDiamondWindow);
-                Main.AudioManager.Play(23016);
+                Main.AudioManager.Play(SoundID.LackOfSth);
                 SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("NotEnoughDiamond"));
                 return;
             }
@@ -1032,7 +1032,7 @@ public class BattleWindow : SingletonWindow<BattleWindow>
         {
             Singleton<WindowFactory>.instance.CreateWindow(WindowType.ResultWindow, null, true, true);
             Main.AudioManager.StopBgm();
-            Main.AudioManager.Play(23005);
+            Main.AudioManager.Play(SoundID.Victory);
         }
         else
         {

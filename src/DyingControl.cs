@@ -121,7 +121,7 @@ public class DyingControl : Singleton<DyingControl>
     /// </summary>
     IEnumerator DelayToGenGlod(int count)
     {
-        Main.AudioManager.Play(21092);
+        Main.AudioManager.Play(SoundID.MonsterDeadExploreSound);
         for (int i = 0; i < 10; i++)
         {
             Singleton<EffectManager>.instance.playEffect(tblBase.DeadEffect, Singleton<SceneManager>.instance.Monster.HitEffectPoint + new Vector3(UnityEngine.Random.Range(-60, 60), UnityEngine.Random.Range(-60, 60), 0), true);
@@ -174,10 +174,10 @@ public class DyingControl : Singleton<DyingControl>
         Main.AudioManager.StopBgm();
 
         //警报音效
-        Main.AudioManager.Play(10214, false);
+        Main.AudioManager.Play(SoundID.BattleDyingBGM, false);
 
         //播放dylinging的音乐
-        Main.AudioManager.Play(23035, true);
+        Main.AudioManager.Play(SoundID.DyingElectricitySound, true);
 
 
     }

@@ -304,7 +304,7 @@ public class GoldManager : Singleton<GoldManager>
     public void GenGoldOnPointByGiftID(Vector2 bornPos,int Id)
     {
        
-        Main.AudioManager.Play(23004);
+        Main.AudioManager.Play(SoundID.Gold);
 
         GiftPackageBase package = Singleton<GiftPackageBaseManager>.instance.Find(Id);
         if (package != null)
@@ -357,7 +357,7 @@ public class GoldManager : Singleton<GoldManager>
     public void GenGoldLeftScreen(Vector2 bornPos, int num)
     {
        
-        Main.AudioManager.Play(23004);
+        Main.AudioManager.Play(SoundID.Gold);
         for (int i = 0; i < num; i++)
         {
             Gold gd = GetGold(GOLDTYPE.SMALL);
@@ -372,7 +372,7 @@ public class GoldManager : Singleton<GoldManager>
     public void GenGoldFullScreen(Vector2 bornPos, int num,GOLDTYPE type = GOLDTYPE.SMALL)
     {
       
-        Main.AudioManager.Play(23004);
+        Main.AudioManager.Play(SoundID.Gold);
         for (int i = 0; i < num; i++)
         {
             Gold gd = GetGold(type);
@@ -389,7 +389,7 @@ public class GoldManager : Singleton<GoldManager>
     public void GenMonsterDeathGold(Vector2 bornPos, int num)
     {
        
-        Main.AudioManager.Play(23004);
+        Main.AudioManager.Play(SoundID.Gold);
       
         if (num > 0 && num <= Singleton<ConstConfigBaseManager>.instance.Find(13).Param)
         {
@@ -548,7 +548,7 @@ public class GoldManager : Singleton<GoldManager>
             m_gainNum = 0;
         }
 
-        Main.AudioManager.Play(23002);
+        Main.AudioManager.Play(SoundID.EatGold);
 
         SingletonWindow<BattleWindow>.instance.SetGold();
     }

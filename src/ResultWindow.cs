@@ -72,7 +72,7 @@ public class ResultWindow : SingletonWindow<ResultWindow>
                     return;
                 }
                 Find<Image>("Panel/Conditions/Task" + idx + "/Passed").DOColor(Color.white, 0.25f);
-                Main.AudioManager.Play(23032);
+                Main.AudioManager.Play(SoundID.GetStarSound);
                 Find<RectTransform>("Panel/Conditions/Task" + idx + "/Passed").DOScale(1,0.25f).SetEase(Ease.OutCirc);
             };
         }

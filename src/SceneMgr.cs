@@ -511,7 +511,7 @@ public class SceneMgr : Singleton<SceneMgr>
 
         GameObject.Destroy(go);
 
-        Main.AudioManager.Play(23029);
+        Main.AudioManager.Play(SoundID.GoldPackageExploreSound);
     }
 
     public void Close()
