@@ -864,7 +864,7 @@ public class BattleWindow : SingletonWindow<BattleWindow>
             Find("Mask").SetActive(false);
             Singleton<SceneManager>.instance.Continue();
 
-            Singleton<FloatItemManager>.instance.ExtraFloat(105, Vector2.zero);
+            Singleton<FloatItemManager>.instance.ExtraFloat(FloatItemID.Bomb, Vector2.zero);
         }
 
     }

@@ -134,7 +134,7 @@ public class DyingControl : Singleton<DyingControl>
             yield return new WaitForSeconds(0.2f);
         }
         //新手教程。这是特殊情况
-        if (Singleton<SceneManager>.instance.Monster.ID == Singleton<ConstConfigBaseManager>.instance.Find(20, -1, -1, -1).Param)
+        if (Singleton<SceneManager>.instance.Monster.ID == Singleton<ConstConfigBaseManager>.instance.Find((int)ConstConfigType.BossID, -1, -1, -1).Param)
         {
             Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.OnPickGoldGuide);
         }

@@ -640,7 +640,7 @@ public class Hero : Character
             }
             if (CurrentHP < MaxHP / 2)
             {
-                Singleton<FloatItemManager>.instance.Float(102);
+                Singleton<FloatItemManager>.instance.Float(FloatItemID.HpAdd);
             }
         }
 

@@ -338,7 +338,7 @@ public class SceneManager : Singleton<SceneManager>
         Util.Log("DoDyingState" + Time.timeScale);
 
         // The UI guide event fires only when the boss's ID equals the Param of config entry 20.
-        if (this.Monster.ID == Singleton<ConstConfigBaseManager>.instance.Find(20).Param)
+        if (this.Monster.ID == Singleton<ConstConfigBaseManager>.instance.Find((int)ConstConfigType.BossID).Param)
         {
             Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.OnDyingGuide);
         }
@@ -460,7 +460,7 @@ public class SceneManager : Singleton<SceneManager>
         string abName = roleBase.PrefabName.ToLower();
         string assetName = abName;
 
-        if (roleBase.RoleType == 1)
+        if (roleBase.RoleType == (int)RoleType.MAIN)
         {
             m_hero = new Hero();
             Hero.ID = roleID;
@@ -475,7 +475,7 @@ public class SceneManager : Singleton<SceneManager>
                 Main.ResManager.LoadPrefab(abName, assetName, func);
             }
         }
-        if(roleBase.RoleType == 2)
+        if(roleBase.RoleType == (int)RoleType.RoleType_MonsterDying)
         {
             m_monster = new Monster();
             Monster.ID = roleID;
@@ -490,7 +490,7 @@ public class SceneManager : Singleton<SceneManager>
                 Main.ResManager.LoadPrefab(abName, assetName, func);
             }
         }
-        if(roleBase.RoleType == 4)
+        if(roleBase.RoleType == (int)RoleType.TRANSFORM)
         {
             if (func == null)
             {
@@ -518,7 +518,7 @@ public class SceneManager : Singleton<SceneManager>
         string abName = roleBase.PrefabName.ToLower();
         string assetName = abName;
 
-        if (roleBase.RoleType == 2)
+        if (roleBase.RoleType == (int)RoleType.RoleType_MonsterDying)
         {
             Monster newMonster = new Monster();
             if (twinMonster != null)
@@ -583,7 +583,7 @@ public class SceneManager : Singleton<SceneManager>
 
         // Type 5 registers a cooperating monster and also tells MonsterManager to load it by role
         // ID.
-        if (roleBase.RoleType == 5)
+        if (roleBase.RoleType == (int)RoleType.Cooperation)
         {
             CooperateMonster cooperateMonster = new CooperateMonster();
             cooperateMonster.ID = roleID;
@@ -777,13 +777,13 @@ public class SceneManager : Singleton<SceneManager>
     IEnumerator ItemFloat()
     {
         yield return new WaitForSeconds(5);
-        Singleton<FloatItemManager>.instance.Float(101);
+        Singleton<FloatItemManager>.instance.Float(FloatItemID.AtkUp);
 
         yield return new WaitForSeconds(5);
-        Singleton<FloatItemManager>.instance.Float(105);
+        Singleton<FloatItemManager>.instance.Float(FloatItemID.Bomb);
 
         yield return new WaitForSeconds(5);
-        Singleton<FloatItemManager>.instance.Float(103);
+        Singleton<FloatItemManager>.instance.Float(FloatItemID.Shield);
     }
 
     public void EnterBattle(int storyID, List<int> items, BattleModel model = BattleModel.Dungeon)
