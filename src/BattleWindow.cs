@@ -662,7 +662,7 @@ public class BattleWindow : SingletonWindow<BattleWindow>
                 float yScale = Singleton<PanelManager>.instance.RefHeight / Screen.height;
                 if (SceneManager.instance.IsDyingState)
                 {
-                    m_hero.MoveFollowFinger((Vector3)new Vector3(Input.GetTouch(0).position.x * xScale, Input.GetTouch(0).position.y * yScale) - new Vector3(Singleton<PanelManager>.instance.RefWidth / 2, Singleton<PanelManager>.instance.RefHeight / 2));
+                    m_hero.MoveFollowFinger(new Vector3(Input.GetTouch(0).position.x * xScale, Input.GetTouch(0).position.y * yScale) - new Vector3(Singleton<PanelManager>.instance.RefWidth / 2, Singleton<PanelManager>.instance.RefHeight / 2));
                 }
                 else
                 {

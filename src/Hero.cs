@@ -671,7 +671,7 @@ public class Hero : Character
         m_skillTrans.localScale = Vector3.one;
         m_skillTrans.localEulerAngles = Vector3.zero;
         //变形角色需要设置另外设置缩放
-        m_skillTrans.Find("Skeleton").localScale = new Vector3((float)transformRoleBase.Scale, (float)transformRoleBase.Scale);
+        m_skillTrans.Find("Skeleton").localScale = new Vector3(transformRoleBase.Scale, transformRoleBase.Scale);
         m_skillTrans.gameObject.tag = m_trans.gameObject.tag;
         Singleton<CharacterManager>.instance.TagTheCollider2d(m_skillTrans.gameObject, m_skillTrans.gameObject.tag);
 

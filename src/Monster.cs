@@ -218,8 +218,7 @@ public class Monster : Character
         bool isDead = Singleton<MonsterManager>.instance.GetCurMonsterHp().curHp <= 0;
         if (isDead == true)
         {
-            bool s = Singleton<MonsterManager>.instance.CheckMonsterBothDead();
-            if (s == false)
+            if (Singleton<MonsterManager>.instance.CheckMonsterBothDead() == false)
             {
                 return;
             }
@@ -408,7 +407,7 @@ public class Monster : Character
     public override void OnLoad(UnityEngine.Object[] objs)
     {
         base.OnLoad(objs);
-        m_trans.localPosition = (Vector3)Singleton<MonsterManager>.instance.GetCurStateBornPos();
+        m_trans.localPosition = Singleton<MonsterManager>.instance.GetCurStateBornPos();
     }
 
 

@@ -78,18 +78,18 @@ public class ResultWindow : SingletonWindow<ResultWindow>
         }
 
         float myfloat = 0f;
-        var getter = new DG.Tweening.Core.DOGetter<float>(delegate
+        DG.Tweening.Core.DOGetter<float> getter = delegate
         {
             return myfloat;
-        });
-        var setter = new DG.Tweening.Core.DOSetter<float>(delegate (float x) {
+        };
+        DG.Tweening.Core.DOSetter<float> setter = delegate (float x) {
             if (m_gameObject == null)
             {
                 return;
             }
             int n = Mathf.RoundToInt(x);
             Find<Text>("Panel/Gold/Text").text = n.ToString();
-        });
+        };
         DOTween.To(getter, setter, Singleton<GoldManager>.instance.GoldNum, 0.8f);
     }
 

@@ -986,8 +986,6 @@ public class SceneManager : Singleton<SceneManager>
                 {
                     (sobj as Monster).isAlive = false;
                 }
-                SceneObject obj = m_sceneObjList[i];
-                obj = null;
                 // An object whose prefab has not loaded yet has no GameObject and no cache entry.
                 if (sobj.m_gameObject != null)
                 {
@@ -1013,7 +1011,7 @@ public class SceneManager : Singleton<SceneManager>
         if (chracter != null)
         {
             Singleton<SkillManager>.instance.OnCharaterDestory(chracter);
-            Destory((SceneObject)chracter);
+            Destory(chracter);
         }
     }
 

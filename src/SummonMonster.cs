@@ -219,7 +219,7 @@ public class SummonMonster : Monster
                 int index = monsterBase.BackSkillIDList.IndexOf(skillID);
                 if (index == monsterBase.BackSkillIDList.Count - 1)
                 {
-                    Singleton<SceneManager>.instance.Destory((SceneObject)this);
+                    Singleton<SceneManager>.instance.Destory(this);
                     Singleton<SkillManager>.instance.OnCharaterDestory(this);
                 }
                 else if (index != -1)
@@ -238,7 +238,7 @@ public class SummonMonster : Monster
         // this is not this monster's m_hp.
         if (state == State.StateSuffixState)
         {
-            Singleton<SceneManager>.instance.Destory((SceneObject)this);
+            Singleton<SceneManager>.instance.Destory(this);
             Singleton<SkillManager>.instance.OnCharaterDestory(this);
         }
         else

@@ -163,7 +163,7 @@ public class TwinMonster : Monster
         yield return new WaitForSeconds(time);
         if (state == State.StateSuffixState)
         {
-            Singleton<SceneManager>.instance.Destory((SceneObject)this);
+            Singleton<SceneManager>.instance.Destory(this);
             Singleton<SkillManager>.instance.OnCharaterDestory(this);
         }
         else
@@ -247,7 +247,7 @@ public class TwinMonster : Monster
                 if (index == monsterBase.BackSkillIDList.Count - 1)
                 {
                     // The last back skill destroys the twin and tells SkillManager it is gone.
-                    Singleton<SceneManager>.instance.Destory((SceneObject)this);
+                    Singleton<SceneManager>.instance.Destory(this);
                     Singleton<SkillManager>.instance.OnCharaterDestory(this);
                 }
                 else if (index != -1)
