@@ -43,7 +43,7 @@ public class SceneManager : Singleton<SceneManager>
     public List<SummonMonster> mSummonMonsterList = new List<SummonMonster>();
 
     private int m_heroSorting;
-    private int m_monsterStoring;
+    private int m_monsterSorting;
 
     private int m_twinMonsterSorting;
 
@@ -90,8 +90,8 @@ public class SceneManager : Singleton<SceneManager>
 
     public int MonsterSortingOrder
     {
-        get { return m_monsterStoring; }
-        set { m_monsterStoring = value; }
+        get { return m_monsterSorting; }
+        set { m_monsterSorting = value; }
     }
 
     public int TwinMonsterSortingOrder
