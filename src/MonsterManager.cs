@@ -24,7 +24,7 @@ public class MonsterManager : Singleton<MonsterManager>
 
 
     int m_curStateIndex = 1;
-    int m_curActionID = 0;
+    int m_curActionIndex = 0;
     List<int> m_CooperateMonsterIDList = new List<int>();
     public int maxHp = 0;
     public int curHp = 0;
@@ -55,7 +55,7 @@ public class MonsterManager : Singleton<MonsterManager>
         m_otherMonsterHp.Clear();
 
         m_curStateIndex = 0;
-        m_curActionID = 0;
+        m_curActionIndex = 0;
         curHp = 0;
         maxHp = 0;
         for (int i = 0; i < Singleton<MonsterStateBaseManager>.instance.Size; i++)
@@ -143,22 +143,22 @@ public class MonsterManager : Singleton<MonsterManager>
     public void LoadNextMonster()
     {
         m_curStateIndex++;
-        m_curActionID = 0;
+        m_curActionIndex = 0;
 
         if (m_monsterStateList[m_curStateIndex].Count > 1)
         {
-            m_curActionID = UnityEngine.Random.Range(0, m_monsterStateList[m_curStateIndex].Count);
+            m_curActionIndex = UnityEngine.Random.Range(0, m_monsterStateList[m_curStateIndex].Count);
         }
 
         if (m_curStateIndex == 1)
         {
-            Singleton<SceneManager>.instance.LoadRole(m_monsterStateList[m_curStateIndex][m_curActionID].bossID);
+            Singleton<SceneManager>.instance.LoadRole(m_monsterStateList[m_curStateIndex][m_curActionIndex].bossID);
         }
         else
         {
             if (m_monsterStateList[m_curStateIndex][0].bossID != m_monsterStateList[m_curStateIndex - 1][0].bossID)
             {
-                Singleton<SceneManager>.instance.LoadRole(m_monsterStateList[m_curStateIndex][m_curActionID].bossID);
+                Singleton<SceneManager>.instance.LoadRole(m_monsterStateList[m_curStateIndex][m_curActionIndex].bossID);
             }
         }
 
@@ -177,12 +177,12 @@ public class MonsterManager : Singleton<MonsterManager>
 
     public int GetCurActionIndex()
     {
-        return m_curActionID;
+        return m_curActionIndex;
     }
 
     public Vector2 GetCurStateBornPos()
     {
-        return new Vector2(m_monsterStateList[m_curStateIndex][m_curActionID].BornPos[0], m_monsterStateList[m_curStateIndex][m_curActionID].BornPos[1]);
+        return new Vector2(m_monsterStateList[m_curStateIndex][m_curActionIndex].BornPos[0], m_monsterStateList[m_curStateIndex][m_curActionIndex].BornPos[1]);
     }
 
     public Vector2 GetMonsterBornPos(int bossId)
@@ -204,7 +204,7 @@ public class MonsterManager : Singleton<MonsterManager>
         {
             return null;
         }
-        return m_monsterStateList[stateIdx][m_curActionID];
+        return m_monsterStateList[stateIdx][m_curActionIndex];
     }
 
 
@@ -290,10 +290,10 @@ public class MonsterManager : Singleton<MonsterManager>
     public void Relife(int health)
     {
         m_curStateIndex = m_monsterStateList.Count;
-        m_curActionID = 0;
+        m_curActionIndex = 0;
         if (m_monsterStateList[m_curStateIndex].Count > 1)
         {
-            m_curActionID = UnityEngine.Random.Range(0, m_monsterStateList[m_curStateIndex].Count);
+            m_curActionIndex = UnityEngine.Random.Range(0, m_monsterStateList[m_curStateIndex].Count);
         }
         curHp = health;
         m_mainMonsterHp[m_curStateIndex].curHp = health;
