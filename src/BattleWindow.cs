@@ -432,13 +432,13 @@ public class BattleWindow : SingletonWindow<BattleWindow>
             m_bounsTweener2.Pause();
 
         }
-        int randNo140 = UnityEngine.Random.Range(0, m_hitContentPos.Count);
-        while (m_lastHitCountIndex == randNo140)
+        int hitPosIndex = UnityEngine.Random.Range(0, m_hitContentPos.Count);
+        while (m_lastHitCountIndex == hitPosIndex)
         {
-            randNo140 = UnityEngine.Random.Range(0, m_hitContentPos.Count);
+            hitPosIndex = UnityEngine.Random.Range(0, m_hitContentPos.Count);
         }
-        m_bounsTrans.transform.localPosition = m_hitContentPos[randNo140];
-        m_lastHitCountIndex = randNo140;
+        m_bounsTrans.transform.localPosition = m_hitContentPos[hitPosIndex];
+        m_lastHitCountIndex = hitPosIndex;
         m_bounsTrans.transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
         Find("bounbg").GetComponent<Image>().color = Color.white;
         Find("bounbg/HitCountTxt").GetComponent<Text>().color = Color.white;
@@ -822,13 +822,13 @@ public class BattleWindow : SingletonWindow<BattleWindow>
 
     }
 
-    public void ShowRelive(int time)
+    public void ShowRelive(int reliveCount)
     {
         Singleton<SceneManager>.instance.Pause();
         Find("UI/Relive").SetActive(true);
         Singleton<WindowFactory>.instance.CreateWindow(WindowType.TitleWindow);
         Find("Mask").SetActive(true);
-        if (!SingletonManager<UserMgr>.instance.Paid && time > 0)
+        if (!SingletonManager<UserMgr>.instance.Paid && reliveCount > 0)
         {
             Find<Button>("UI/Relive/Sure").interactable = false;
             Find<Text>("UI/Relive/Text").text = string.Format(Util.GetContent("Die"));
@@ -838,7 +838,7 @@ public class BattleWindow : SingletonWindow<BattleWindow>
             Find<Button>("UI/Relive/Sure").interactable = true;
             int relivePropID = PropID.StoryRelive[Mathf.Min(SceneManager.instance.ReliveCount, PropID.StoryRelive.Count - 1)];
             PropBase propBase = Singleton<PropBaseManager>.instance.Find(relivePropID, -1, -1, -1);
-            if (time < 1)
+            if (reliveCount < 1)
             {
                 Find<Text>("UI/Relive/Text").text = string.Format(Util.GetContent("GoldRelive"), propBase.GoldCoin) + (SingletonManager<UserMgr>.instance.Paid ? string.Empty : Util.GetContent("OnlyRelive").Replace("\\n", "\n"));
             }
