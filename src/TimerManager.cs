@@ -248,11 +248,11 @@ public class Timer
     /// <summary>Counts real time, so the timer runs on while the game is paused (timeScale 0).</summary>
     public bool unscaled;
 
-    public Timer(float interval1, int loopCount1, Action callback, Action finishCallbakcFunc = null)
+    public Timer(float interval, int loops, Action callback, Action finishCallbakcFunc = null)
     {
-        m_interval = interval1;
-        m_loopCount = loopCount1;
-        loopCount = loopCount1;
+        m_interval = interval;
+        m_loopCount = loops;
+        loopCount = loops;
         m_callbackAction = callback;
         m_finishCallBackAction = finishCallbakcFunc;
         isRunning = false;
@@ -316,11 +316,11 @@ public class FixedUpdateTimer
     public float m_interval;
     public float m_curTime;
 
-    public FixedUpdateTimer(float interval1, int loopCount1, Action callback, Action finishCallbakcFunc = null)
+    public FixedUpdateTimer(float interval, int loops, Action callback, Action finishCallbakcFunc = null)
     {
-        m_interval = interval1;
-        m_loopCount = loopCount1;
-        loopCount = loopCount1;
+        m_interval = interval;
+        m_loopCount = loops;
+        loopCount = loops;
         m_callbackAction = callback;
         m_finishCallBackAction = finishCallbakcFunc;
         isRunning = false;
