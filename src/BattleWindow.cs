@@ -289,7 +289,7 @@ public class BattleWindow : SingletonWindow<BattleWindow>
     //开战动画
     private void ReadyAnim()
     {
-        Main.AudioManager.Play(23010);
+        Main.AudioManager.Play(SoundID.Ready);
 
 
         Find("Mask").SetActive(true);
@@ -432,13 +432,13 @@ public class BattleWindow : SingletonWindow<BattleWindow>
             m_bounsTweener2.Pause();
 
         }
-        int randNo140 = UnityEngine.Random.Range(0, m_hitContentPos.Count);
-        while (m_lastHitCountIndex == randNo140)
+        int hitPosIndex = UnityEngine.Random.Range(0, m_hitContentPos.Count);
+        while (m_lastHitCountIndex == hitPosIndex)
         {
-            randNo140 = UnityEngine.Random.Range(0, m_hitContentPos.Count);
+            hitPosIndex = UnityEngine.Random.Range(0, m_hitContentPos.Count);
         }
-        m_bounsTrans.transform.localPosition = m_hitContentPos[randNo140];
-        m_lastHitCountIndex = randNo140;
+        m_bounsTrans.transform.localPosition = m_hitContentPos[hitPosIndex];
+        m_lastHitCountIndex = hitPosIndex;
         m_bounsTrans.transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
         Find("bounbg").GetComponent<Image>().color = Color.white;
         Find("bounbg/HitCountTxt").GetComponent<Text>().color = Color.white;
@@ -465,7 +465,7 @@ public class BattleWindow : SingletonWindow<BattleWindow>
     {
         m_bounsTrans.gameObject.SetActive(!isHide);
         m_dyingGo.SetActive(false);
-        Main.AudioManager.Stop(23035);
+        Main.AudioManager.Stop(SoundID.DyingElectricitySound);
     }
 
     private void OnClickContinue(GameObject go, PointerEventData data)
@@ -662,7 +662,7 @@ public class BattleWindow : SingletonWindow<BattleWindow>
                 float yScale = Singleton<PanelManager>.instance.RefHeight / Screen.height;
                 if (SceneManager.instance.IsDyingState)
                 {
-                    m_hero.MoveFollowFinger((Vector3)new Vector3(Input.GetTouch(0).position.x * xScale, Input.GetTouch(0).position.y * yScale) - new Vector3(Singleton<PanelManager>.instance.RefWidth / 2, Singleton<PanelManager>.instance.RefHeight / 2));
+                    m_hero.MoveFollowFinger(new Vector3(Input.GetTouch(0).position.x * xScale, Input.GetTouch(0).position.y * yScale) - new Vector3(Singleton<PanelManager>.instance.RefWidth / 2, Singleton<PanelManager>.instance.RefHeight / 2));
                 }
                 else
                 {
@@ -751,7 +751,7 @@ public class BattleWindow : SingletonWindow<BattleWindow>
     {
         base.OnClose();
         Main.AudioManager.StopBgm();
-        Main.AudioManager.Play(10101);
+        Main.AudioManager.Play(SoundID.MainBGM);
 
         Singleton<SceneMgr>.instance.Close();
         Main.Mono.StopAllCoroutines();
@@ -822,13 +822,13 @@ public class BattleWindow : SingletonWindow<BattleWindow>
 
     }
 
-    public void ShowRelive(int time)
+    public void ShowRelive(int reliveCount)
     {
         Singleton<SceneManager>.instance.Pause();
         Find("UI/Relive").SetActive(true);
         Singleton<WindowFactory>.instance.CreateWindow(WindowType.TitleWindow);
         Find("Mask").SetActive(true);
-        if (!SingletonManager<UserMgr>.instance.Paid && time > 0)
+        if (!SingletonManager<UserMgr>.instance.Paid && reliveCount > 0)
         {
             Find<Button>("UI/Relive/Sure").interactable = false;
             Find<Text>("UI/Relive/Text").text = string.Format(Util.GetContent("Die"));
@@ -838,7 +838,7 @@ public class BattleWindow : SingletonWindow<BattleWindow>
             Find<Button>("UI/Relive/Sure").interactable = true;
             int relivePropID = PropID.StoryRelive[Mathf.Min(SceneManager.instance.ReliveCount, PropID.StoryRelive.Count - 1)];
             PropBase propBase = Singleton<PropBaseManager>.instance.Find(relivePropID, -1, -1, -1);
-            if (time < 1)
+            if (reliveCount < 1)
             {
                 Find<Text>("UI/Relive/Text").text = string.Format(Util.GetContent("GoldRelive"), propBase.GoldCoin) + (SingletonManager<UserMgr>.instance.Paid ? string.Empty : Util.GetContent("OnlyRelive").Replace("\\n", "\n"));
             }
@@ -864,7 +864,7 @@ public class BattleWindow : SingletonWindow<BattleWindow>
             Find("Mask").SetActive(false);
             Singleton<SceneManager>.instance.Continue();
 
-            Singleton<FloatItemManager>.instance.ExtraFloat(105, Vector2.zero);
+            Singleton<FloatItemManager>.instance.ExtraFloat(FloatItemID.Bomb, Vector2.zero);
         }
 
     }
@@ -948,7 +948,7 @@ public class BattleWindow : SingletonWindow<BattleWindow>
         {
             if (SingletonManager<UserMgr>.instance.Gold < propBase.GoldCoin)
             {
-                Main.AudioManager.Play(23016);
+                Main.AudioManager.Play(SoundID.LackOfSth);
                 SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("NotEnoughGold"));
                 return;
             }
@@ -958,7 +958,7 @@ public class BattleWindow : SingletonWindow<BattleWindow>
             if (SingletonManager<UserMgr>.instance.Diamond < propBase.Diamond)
             {
                 Singleton<WindowFactory>.instance.CreateWindow(WindowType.BuyDiamondWindow);
-                Main.AudioManager.Play(23016);
+                Main.AudioManager.Play(SoundID.LackOfSth);
                 SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("NotEnoughDiamond"));
                 return;
             }
@@ -1032,7 +1032,7 @@ public class BattleWindow : SingletonWindow<BattleWindow>
         {
             Singleton<WindowFactory>.instance.CreateWindow(WindowType.ResultWindow, null, true, true);
             Main.AudioManager.StopBgm();
-            Main.AudioManager.Play(23005);
+            Main.AudioManager.Play(SoundID.Victory);
         }
         else
         {

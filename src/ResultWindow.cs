@@ -72,24 +72,24 @@ public class ResultWindow : SingletonWindow<ResultWindow>
                     return;
                 }
                 Find<Image>("Panel/Conditions/Task" + idx + "/Passed").DOColor(Color.white, 0.25f);
-                Main.AudioManager.Play(23032);
+                Main.AudioManager.Play(SoundID.GetStarSound);
                 Find<RectTransform>("Panel/Conditions/Task" + idx + "/Passed").DOScale(1,0.25f).SetEase(Ease.OutCirc);
             };
         }
 
         float myfloat = 0f;
-        var getter = new DG.Tweening.Core.DOGetter<float>(delegate
+        DG.Tweening.Core.DOGetter<float> getter = delegate
         {
             return myfloat;
-        });
-        var setter = new DG.Tweening.Core.DOSetter<float>(delegate (float x) {
+        };
+        DG.Tweening.Core.DOSetter<float> setter = delegate (float x) {
             if (m_gameObject == null)
             {
                 return;
             }
             int n = Mathf.RoundToInt(x);
             Find<Text>("Panel/Gold/Text").text = n.ToString();
-        });
+        };
         DOTween.To(getter, setter, Singleton<GoldManager>.instance.GoldNum, 0.8f);
     }
 
