@@ -53,7 +53,7 @@ public class Aniamal : IDisposable
         {
             mats[i].shader = ss;
         }
-        Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.FeedLoadOver, new object[] { });
+        Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.FeedLoadOver);
     }
         
 

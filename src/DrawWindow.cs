@@ -40,7 +40,7 @@ public class DrawWindow : SingletonWindow<DrawWindow>, IActivity
     {
         base.OnShow(param);
 
-        Singleton<WindowFactory>.instance.CreateWindow(WindowType.TitleWindow, null, true, new object[0]);
+        Singleton<WindowFactory>.instance.CreateWindow(WindowType.TitleWindow, null, true);
         m_ctype = CostType.None;
         m_flower = new Flower(Find("Flower/Face"), Find("Flower/Hand"), Find("Flower/Hand2"),Find("Flower/Petals"));
         m_isGameing = false;
@@ -209,7 +209,7 @@ public class DrawWindow : SingletonWindow<DrawWindow>, IActivity
         {
             m_flower.DropOver();
             SingletonWindow<ActivityWindow>.instance.GameOver(ActivityType.Draw, 0);
-            Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.OnActivityEnd, new object[] {ActivityType.Draw, m_resultStr});
+            Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.OnActivityEnd, ActivityType.Draw, m_resultStr);
             if (m_noGain)
             {
                 Main.AudioManager.Play(25021, false, null);

@@ -109,7 +109,7 @@ public class EatWindow : SingletonWindow<EatWindow>, IActivity
                     m_winnerIdx = i;
                 }
             }
-            Find<RectTransform>("first").anchoredPosition = new Vector2(Convert.ToInt32(m_fireOffsetx[m_winnerIdx]), -133);
+            Find<RectTransform>("first").anchoredPosition = new Vector2(m_fireOffsetx[m_winnerIdx], -133);
             if (m_countDown < 0)
             {
                 Main.AudioManager.Play(25027, false, null);

@@ -104,7 +104,7 @@ public class FlapWindow : SingletonWindow<FlapWindow>, IActivity {
 		{
 			Main.AudioManager.StopBgm();
 			Main.AudioManager.Play(0x61AC, false);
-			m_positionTweener = Find<RectTransform>("bird").DOAnchorPosY(-820f, 0.6f).SetEase(Ease.Linear) as Tweener;
+			m_positionTweener = Find<RectTransform>("bird").DOAnchorPosY(-820f, 0.6f).SetEase(Ease.Linear);
 		}
 		else
 		{
@@ -114,7 +114,7 @@ public class FlapWindow : SingletonWindow<FlapWindow>, IActivity {
 			{
 				Main.AudioManager.Play(0x61AC, false);
 				Find<Spine.Unity.SkeletonAnimation>("bird").state.TimeScale = 0f;
-				this.m_positionTweener = (Find<RectTransform>("bird").DOAnchorPosY(-820f, 0.6f).SetEase(Ease.Linear) as Tweener);
+				this.m_positionTweener = Find<RectTransform>("bird").DOAnchorPosY(-820f, 0.6f).SetEase(Ease.Linear);
 				Find<RectTransform>("bird").DOLocalRotate(new Vector3(0f, 0f, -90f), 0.2f, RotateMode.Fast);
 			}, null);
 			timer.Start();
@@ -143,10 +143,7 @@ public class FlapWindow : SingletonWindow<FlapWindow>, IActivity {
 			Singleton<WindowManager>.instance.CloseWindow(WindowType.TitleWindow);
 			if (propBase.Diamond > SingletonManager<UserMgr>.instance.Diamond)
 			{
-				SingletonWindow<FloatTipWindow>.instance.Show(new object[]
-				{
-					Util.GetContent("NotEnoughDiamond")
-				});
+				SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("NotEnoughDiamond"));
 				GameOver();
 			}
 			else
@@ -175,7 +172,7 @@ public class FlapWindow : SingletonWindow<FlapWindow>, IActivity {
 		Find<RectTransform>("Score").localScale = Vector2.one;
 		if (m_score != 0)
 		{
-			(Find<RectTransform>("Score").DOScale(1.5f, 0.1f).SetEase(Ease.InCubic) as Tweener).onComplete = delegate
+			Find<RectTransform>("Score").DOScale(1.5f, 0.1f).SetEase(Ease.InCubic).onComplete = delegate
 			{
 				Find<RectTransform>("Score").DOScale(1f, 0.1f).SetEase(Ease.OutCubic);
 			};
@@ -196,7 +193,7 @@ public class FlapWindow : SingletonWindow<FlapWindow>, IActivity {
 
 	public override void RegistEvents()
 	{
-		RegistEvent(UIEventType.OnSuccessBuyGood, new EventManager.VoidHandle(OnSuccessBuyGood));
+		RegistEvent(UIEventType.OnSuccessBuyGood, OnSuccessBuyGood);
 		base.RegistEvents();
 	}
 
@@ -256,7 +253,7 @@ public class FlapWindow : SingletonWindow<FlapWindow>, IActivity {
 			{
 				this.m_rotationTweener.Kill(false);
 			}
-			this.m_rotationTweener = (this.Find<RectTransform>("bird").DOLocalRotate(new Vector3(0f, 0f, -90f), 0.8f, RotateMode.Fast).SetEase(Ease.Linear) as Tweener);
+			this.m_rotationTweener = this.Find<RectTransform>("bird").DOLocalRotate(new Vector3(0f, 0f, -90f), 0.8f, RotateMode.Fast).SetEase(Ease.Linear);
 		}
 		if (this.m_riseSpeed == Vector2.zero)
 		{

@@ -44,7 +44,7 @@ public class Food : IDisposable
         Image img = m_gameObject.AddComponent<Image>();
         img.sprite = sprite;
         m_rt.sizeDelta = new Vector2(sprite.rect.width, sprite.rect.height);
-        Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.FeedLoadOver, new object[] { });
+        Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.FeedLoadOver);
     }
 
     public void Dispose()

@@ -293,7 +293,7 @@ public class Vegetable : IDisposable
                {
                        return;
                }
-               if(null == (UnityEngine.Object)m_transform)
+               if(null == m_transform)
                {
                        return;
                }
