@@ -34,8 +34,7 @@ public class ServiceTime : Singleton<ServiceTime>
             long nowTick = System.DateTime.Now.ToUniversalTime().Ticks;
             // A tick is 100 ns, so 30 s of client time adds 300,000,000 ticks and raises the
             // result by 30.
-            int result =  (int)((m_startServiceTime + nowTick - m_startClientTime - 621355968000000000) / 10000000);
-            return result;
+            return (int)((m_startServiceTime + nowTick - m_startClientTime - 621355968000000000) / 10000000);
         }
     }
 
