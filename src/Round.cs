@@ -6,7 +6,7 @@ public class Round
 {
     private List<Hat> m_hatList = new List<Hat>();
     private float m_moveDuring;
-    private int m_swapTime;
+    private int m_swapCount;
     private int m_moveOverCount;
     private Action m_roundOver;
 
@@ -14,11 +14,11 @@ public class Round
     private Timer waitToDecline;
     private Timer toSwap;
 
-    public Round(int swapTime, float moveSpeed, List<Hat> list, Action callback)
+    public Round(int swapCount, float moveDuring, List<Hat> list, Action callback)
     {
         m_hatList = list;
-        m_moveDuring = moveSpeed;
-        m_swapTime = swapTime;
+        m_moveDuring = moveDuring;
+        m_swapCount = swapCount;
         m_roundOver = callback;
         EventManager.instance.RegistEvent(UIEventType.HatMoveOver, SearchWindow.instance, StepMoveOver);
     }
@@ -102,8 +102,8 @@ public class Round
     }
     public void SwapOver()
     {
-        m_swapTime--;
-        if (m_swapTime > 0)
+        m_swapCount--;
+        if (m_swapCount > 0)
         {
             SwapHat();
         }
