@@ -44,8 +44,8 @@ public class FlapWindow : SingletonWindow<FlapWindow>, IActivity {
 			gameObject.transform.localEulerAngles = Vector3.zero;
 			m_pipeLst.Add(gameObject);
 		}
-		int num = UnityEngine.Random.Range(-20, 180);
-		gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector2(840f, num);
+		int posY = UnityEngine.Random.Range(-20, 180);
+		gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector2(840f, posY);
 		gameObject.SetActive(true);
 	}
 
@@ -135,8 +135,8 @@ public class FlapWindow : SingletonWindow<FlapWindow>, IActivity {
 		m_riseSpeed = Vector2.zero;
 		m_dropSpeed = Vector2.zero;
 		m_genPipeTimer.Stop();
-		int num = PropID.ActivityRelive[Mathf.Min(m_reliveNum, PropID.ActivityRelive.Count - 1)];
-		PropBase propBase = Singleton<PropBaseManager>.instance.Find(num, -1, -1, -1);
+		int propid = PropID.ActivityRelive[Mathf.Min(m_reliveNum, PropID.ActivityRelive.Count - 1)];
+		PropBase propBase = Singleton<PropBaseManager>.instance.Find(propid, -1, -1, -1);
 		Singleton<WindowFactory>.instance.CreateWindow(WindowType.TitleWindow, null);
 		Util.ShowConfirmAndCancleWindow(string.Format(Util.GetContent("Activity_Tip1"), propBase.Diamond), delegate
 		{
@@ -148,7 +148,7 @@ public class FlapWindow : SingletonWindow<FlapWindow>, IActivity {
 			}
 			else
 			{
-				SingletonManager<MarketMgr>.instance.ReqBuy(num, 2, 1);
+				SingletonManager<MarketMgr>.instance.ReqBuy(propid, 2, 1);
 			}
 		}, delegate
 		{
@@ -217,12 +217,12 @@ public class FlapWindow : SingletonWindow<FlapWindow>, IActivity {
 	public override void OnFixedUpdate()
 	{
 		base.OnFixedUpdate();
-		float num = 300f * Time.deltaTime;
+		float step = 300f * Time.deltaTime;
 		if (!this.m_gaming)
 		{
 			return;
 		}
-		this.m_backGround.anchoredPosition -= new Vector2(num, 0f);
+		this.m_backGround.anchoredPosition -= new Vector2(step, 0f);
 		if (this.m_backGround.anchoredPosition.x < -640f)
 		{
 			this.m_backGround.anchoredPosition = new Vector2(2300f, 0f);
@@ -234,7 +234,7 @@ public class FlapWindow : SingletonWindow<FlapWindow>, IActivity {
 				if (this.m_pipeLst[i].activeSelf)
 				{
 					RectTransform component = this.m_pipeLst[i].GetComponent<RectTransform>();
-					component.anchoredPosition -= new Vector2(num, 0f);
+					component.anchoredPosition -= new Vector2(step, 0f);
 					if (component.anchoredPosition.x < -800f)
 					{
 						this.m_pipeLst[i].SetActive(false);
