@@ -145,7 +145,7 @@ public class FeedWindow : SingletonWindow<FeedWindow>, IActivity
         Find("Go").SetActive(false);
         Find("Clear").SetActive(false);
         Find<Text>("Score").text = "0";
-        m_clearUnitPrice = Singleton<PropBaseManager>.instance.Find(130, -1, -1, -1).Diamond;
+        m_clearUnitPrice = Singleton<PropBaseManager>.instance.Find(PropID.FeedClear, -1, -1, -1).Diamond;
         Find<Text>("Clear/Num").text = 0 + string.Empty;
         base.OnShow(param);
     }
@@ -170,7 +170,7 @@ public class FeedWindow : SingletonWindow<FeedWindow>, IActivity
     private void OnSuccessBuyGood(object[] param)
     {
         var propid = System.Convert.ToInt32(param[0]);
-        if(propid != 130)
+        if(propid != PropID.FeedClear)
             return;
 
         //清除
@@ -188,7 +188,7 @@ public class FeedWindow : SingletonWindow<FeedWindow>, IActivity
                 return;
             }
             //请求消除
-            SingletonManager<MarketMgr>.instance.ReqBuy(130,2,m_pathwayList.Count);
+            SingletonManager<MarketMgr>.instance.ReqBuy(PropID.FeedClear,2,m_pathwayList.Count);
         });
     }
     private void OnClickGo(GameObject go, UnityEngine.EventSystems.PointerEventData data)
