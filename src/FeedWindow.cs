@@ -188,7 +188,7 @@ public class FeedWindow : SingletonWindow<FeedWindow>, IActivity
                 return;
             }
             //请求消除
-            SingletonManager<MarketMgr>.instance.ReqBuy(PropID.FeedClear,2,m_pathwayList.Count);
+            SingletonManager<MarketMgr>.instance.ReqBuy(PropID.FeedClear,(int)EnumPayType.Money,m_pathwayList.Count);
         });
     }
     private void OnClickGo(GameObject go, UnityEngine.EventSystems.PointerEventData data)

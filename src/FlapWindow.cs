@@ -148,7 +148,7 @@ public class FlapWindow : SingletonWindow<FlapWindow>, IActivity {
 			}
 			else
 			{
-				SingletonManager<MarketMgr>.instance.ReqBuy(propid, 2, 1);
+				SingletonManager<MarketMgr>.instance.ReqBuy(propid, (int)EnumPayType.Money, 1);
 			}
 		}, delegate
 		{

@@ -327,7 +327,7 @@ public class PickWindow : SingletonWindow<PickWindow>, IActivity
                 }
                 else
                 {
-                    SingletonManager<MarketMgr>.instance.ReqBuy(propid, 2, 1);
+                    SingletonManager<MarketMgr>.instance.ReqBuy(propid, (int)EnumPayType.Money, 1);
                 }
                 
             }, () =>
