@@ -339,11 +339,11 @@ public class ActivityMgr : SingletonManager<ActivityMgr>
                 Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.OnDrawRespone);
                 break;
             case 2:
-                Main.AudioManager.Play(23016);
+                Main.AudioManager.Play(SoundID.LackOfSth);
                 SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("NotEnoughGold"));
                 break;
             case 3:
-                Main.AudioManager.Play(23016);
+                Main.AudioManager.Play(SoundID.LackOfSth);
                 SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("NotEnoughDiamond"));
                 break;
     

@@ -129,7 +129,7 @@ public class ActivityWindow : SingletonWindow<ActivityWindow>
         Refresh();
         RefreshRank();
         Main.AudioManager.StopBgm();
-        Main.AudioManager.Play(10213);
+        Main.AudioManager.Play(SoundID.ActivityBGM);
         Input.multiTouchEnabled = false;
         SwitchTab(m_type);
         // The main window is closed while this one is open and recreated in OnClose.
@@ -196,7 +196,7 @@ public class ActivityWindow : SingletonWindow<ActivityWindow>
         }
         Input.multiTouchEnabled = false;
         Main.AudioManager.StopBgm();
-        Main.AudioManager.Play(10101);
+        Main.AudioManager.Play(SoundID.MainBGM);
         Singleton<WindowFactory>.instance.CreateWindow(WindowType.MainWindow);
         base.OnClose();
     }
@@ -330,22 +330,22 @@ public class ActivityWindow : SingletonWindow<ActivityWindow>
         // The result panel opens inside a Timer callback, not at once.
         var time = new Timer(1, 1, () =>
         {
-            Main.AudioManager.Play(23011, false, null);
+            Main.AudioManager.Play(SoundID.SmallGameOver, false, null);
             Find("Result").SetActive(true);
             string s = Find<Text>("Result/Info/Gain").text;
             // The extra sound depends on the Gain text containing these words; text without them
             // gets only the first sound.
             if (s.Contains("Diamond"))
             {
-                Main.AudioManager.Play(23025, false, null);
+                Main.AudioManager.Play(SoundID.GetDiamondSound, false, null);
             }
             else if (s.Contains("Gold"))
             {
-                Main.AudioManager.Play(23024, false, null);
+                Main.AudioManager.Play(SoundID.GetGoldSound, false, null);
             }
             else if (s.Contains("Strength"))
             {
-                Main.AudioManager.Play(23023, false, null);
+                Main.AudioManager.Play(SoundID.GetStrengthSound, false, null);
             }
         });
         time.Start();
@@ -622,7 +622,7 @@ public class ActivityWindow : SingletonWindow<ActivityWindow>
     }
     public void OnClickOK(GameObject go, PointerEventData data)
     {
-        Main.AudioManager.Play(23034);
+        Main.AudioManager.Play(SoundID.SmallGameGain);
         // Ends the round in the game window, then Acting false brings back Close and the title bar
         // and slides the panel home.
         m_actInterface.Over();

@@ -144,7 +144,7 @@ public class DrawWindow : SingletonWindow<DrawWindow>, IActivity
     {
         if (SingletonManager<UserMgr>.instance.Diamond < 10)
         {
-            Main.AudioManager.Play(23016, false, null);
+            Main.AudioManager.Play(SoundID.LackOfSth, false, null);
             SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("NotEnoughDiamond"));
             return;
         }
@@ -172,7 +172,7 @@ public class DrawWindow : SingletonWindow<DrawWindow>, IActivity
         {
             return;
         }
-        Main.AudioManager.Play(25000, false, null);
+        Main.AudioManager.Play(SoundID.DrawPetal, false, null);
         GameObject target = go;
         target.GetComponent<Image>().raycastTarget = false;
         target.GetComponent<Canvas>().sortingOrder = SingletonWindow<DrawWindow>.instance.SortingOrder + 4;
@@ -212,11 +212,11 @@ public class DrawWindow : SingletonWindow<DrawWindow>, IActivity
             Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.OnActivityEnd, ActivityType.Draw, m_resultStr);
             if (m_noGain)
             {
-                Main.AudioManager.Play(25021, false, null);
+                Main.AudioManager.Play(SoundID.PetalWrong, false, null);
             }
             else
             {
-                Main.AudioManager.Play(25020, false, null);
+                Main.AudioManager.Play(SoundID.PetalRight, false, null);
             }
         }
     }
@@ -249,7 +249,7 @@ public class DrawWindow : SingletonWindow<DrawWindow>, IActivity
         m_isGameing = true;
         m_dropNum = 0;
         Main.AudioManager.StopBgm();
-        Main.AudioManager.Play(10200, false, null);
+        Main.AudioManager.Play(SoundID.DrawBGM, false, null);
         Find("Btns").SetActive(false);
     }
 
@@ -259,7 +259,7 @@ public class DrawWindow : SingletonWindow<DrawWindow>, IActivity
         m_ctype = CostType.None;
         m_isGameing = false;
         Main.AudioManager.StopBgm();
-        Main.AudioManager.Play(10213, false, null);
+        Main.AudioManager.Play(SoundID.ActivityBGM, false, null);
         m_flower.Restart();
         RegisterPetals();
     }

@@ -112,7 +112,7 @@ public class EatWindow : SingletonWindow<EatWindow>, IActivity
             Find<RectTransform>("first").anchoredPosition = new Vector2(m_fireOffsetx[m_winnerIdx], -133);
             if (m_countDown < 0)
             {
-                Main.AudioManager.Play(25027, false, null);
+                Main.AudioManager.Play(SoundID.EatTimeOut, false, null);
                 Main.AudioManager.StopBgm();
                 Find<RectTransform>("UI/Eating/TimeOut").localScale = Vector2.one * 10;
                 Find("UI/Eating/TimeOut").SetActive(true);
@@ -141,12 +141,12 @@ public class EatWindow : SingletonWindow<EatWindow>, IActivity
                         }
                         if(m_winnerIdx == 0)
                         {
-                            Main.AudioManager.Play(25011, false, null);
-                            Main.AudioManager.Play(25009, false, null);
+                            Main.AudioManager.Play(SoundID.EatBrag, false, null);
+                            Main.AudioManager.Play(SoundID.EatVictory, false, null);
                         }
                         else
                         {
-                            Main.AudioManager.Play(25010, false, null);
+                            Main.AudioManager.Play(SoundID.EatDefeat, false, null);
                         }
                     };
                 };
@@ -229,7 +229,7 @@ public class EatWindow : SingletonWindow<EatWindow>, IActivity
             return;
         }
         m_pressIdx = 1;
-        Main.AudioManager.Play(25008, false, null);
+        Main.AudioManager.Play(SoundID.EatClick, false, null);
         Play(1, true);
     }
 
@@ -244,7 +244,7 @@ public class EatWindow : SingletonWindow<EatWindow>, IActivity
             return;
         }
         m_pressIdx = 2;
-        Main.AudioManager.Play(25008, false, null);
+        Main.AudioManager.Play(SoundID.EatClick, false, null);
         Play(1, false);
     }
 
@@ -277,14 +277,14 @@ public class EatWindow : SingletonWindow<EatWindow>, IActivity
     {
         OnClickStart(null, null);
         Main.AudioManager.StopBgm();
-        Main.AudioManager.Play(10208, false, null);
+        Main.AudioManager.Play(SoundID.EatBGM, false, null);
         Input.multiTouchEnabled = true;
     }
 
     public void Over()
     {
         Main.AudioManager.StopBgm();
-        Main.AudioManager.Play(10213, false, null);
+        Main.AudioManager.Play(SoundID.ActivityBGM, false, null);
         Input.multiTouchEnabled = false;
     }
 

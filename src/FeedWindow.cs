@@ -202,7 +202,7 @@ public class FeedWindow : SingletonWindow<FeedWindow>, IActivity
             ReadyToGo();
         });
         delayToGO.Start();
-        Main.AudioManager.Play(25023);
+        Main.AudioManager.Play(SoundID.FeedBeginRun);
     }
     private int m_loadNum = 8;
     private void OnFeedLoadOver(object[] param)
@@ -330,7 +330,7 @@ public class FeedWindow : SingletonWindow<FeedWindow>, IActivity
         m_vector2IndexPath.Add(vec2[0], newPath);
         m_vector2IndexPath.Add(vec2[1], newPath);
         pathway.Add(newPath);
-        Main.AudioManager.Play(25022);
+        Main.AudioManager.Play(SoundID.FeedDraw);
 
         Find<Text>("Clear/Num").text = m_pathwayList.Count * m_clearUnitPrice + string.Empty;
     }
@@ -461,11 +461,11 @@ public class FeedWindow : SingletonWindow<FeedWindow>, IActivity
             Main.AudioManager.StopBgm();
             if (m_isRoundSuccess)
             {
-                Main.AudioManager.Play(25025);
+                Main.AudioManager.Play(SoundID.FeedRight);
             }
             else
             {
-                Main.AudioManager.Play(25024);
+                Main.AudioManager.Play(SoundID.FeedWrong);
             }
             m_state = GameState.Checking;
             CheckResult();
@@ -606,7 +606,7 @@ public class FeedWindow : SingletonWindow<FeedWindow>, IActivity
     private void NextRound()
     {
         Main.AudioManager.StopBgm();
-        Main.AudioManager.Play(10212);
+        Main.AudioManager.Play(SoundID.FeedBGM);
 
         m_score++;
         if (m_score != 0)
@@ -715,7 +715,7 @@ public class FeedWindow : SingletonWindow<FeedWindow>, IActivity
         Find<Text>("Score").text = "0";
         Clear();
         Main.AudioManager.StopBgm();
-        Main.AudioManager.Play(10213);
+        Main.AudioManager.Play(SoundID.ActivityBGM);
     }
 
     #endregion

@@ -103,16 +103,16 @@ public class FlapWindow : SingletonWindow<FlapWindow>, IActivity {
 		if (gameObject.name.Equals("ground"))
 		{
 			Main.AudioManager.StopBgm();
-			Main.AudioManager.Play(0x61AC, false);
+			Main.AudioManager.Play(SoundID.BirdDrop, false);
 			m_positionTweener = Find<RectTransform>("bird").DOAnchorPosY(-820f, 0.6f).SetEase(Ease.Linear);
 		}
 		else
 		{
 			Main.AudioManager.StopBgm();
-			Main.AudioManager.Play(0x61AD, false);
+			Main.AudioManager.Play(SoundID.BirdCollide, false);
 			Timer timer = new Timer(0.6f, 1, delegate
 			{
-				Main.AudioManager.Play(0x61AC, false);
+				Main.AudioManager.Play(SoundID.BirdDrop, false);
 				Find<Spine.Unity.SkeletonAnimation>("bird").state.TimeScale = 0f;
 				this.m_positionTweener = Find<RectTransform>("bird").DOAnchorPosY(-820f, 0.6f).SetEase(Ease.Linear);
 				Find<RectTransform>("bird").DOLocalRotate(new Vector3(0f, 0f, -90f), 0.2f, RotateMode.Fast);
@@ -245,7 +245,7 @@ public class FlapWindow : SingletonWindow<FlapWindow>, IActivity {
 		}
 		if (Input.GetMouseButtonDown(0))
 		{
-			Main.AudioManager.Play(0x61AB, false);
+			Main.AudioManager.Play(SoundID.ClickBird, false);
 			this.m_riseSpeed = new Vector2(0f, 800f);
 			this.m_dropSpeed = Vector2.zero;
 			this.Find<RectTransform>("bird").localEulerAngles = new Vector3(0f, 0f, 30f);
@@ -291,7 +291,7 @@ public class FlapWindow : SingletonWindow<FlapWindow>, IActivity {
 
 	public void OnClickStart(GameObject go, PointerEventData data)
 	{
-		Main.AudioManager.Play(0x27E1, false);
+		Main.AudioManager.Play(SoundID.FlapBGM, false);
 		this.ClearPipe();
 		this.RecycleGen();
 		this.Find<RectTransform>("bird").anchoredPosition = new Vector2(-135f, 58f);
@@ -328,6 +328,6 @@ public class FlapWindow : SingletonWindow<FlapWindow>, IActivity {
 	public void Over()
 	{
 		Main.AudioManager.StopBgm();
-		Main.AudioManager.Play(0x27E5, false);
+		Main.AudioManager.Play(SoundID.ActivityBGM, false);
 	}
 }

@@ -170,16 +170,16 @@ public class Flower
             m_faceSkel.state.SetAnimation(0, "Yes", false);
             m_leftHandSkel.state.SetAnimation(0, "Yes", false);
             m_rightHandSkel.state.SetAnimation(0, "Yes", false);
-            Main.AudioManager.Stop(25002);
-            Main.AudioManager.Play(25001, false, null);
+            Main.AudioManager.Stop(SoundID.PetalUnlove);
+            Main.AudioManager.Play(SoundID.PetalLove, false, null);
         }
         else
         {
             m_faceSkel.state.SetAnimation(0, "No", false);
             m_leftHandSkel.state.SetAnimation(0,"No", false);
             m_rightHandSkel.state.SetAnimation(0, "No", false);
-            Main.AudioManager.Stop(25001);
-            Main.AudioManager.Play(25002, false, null);
+            Main.AudioManager.Stop(SoundID.PetalLove);
+            Main.AudioManager.Play(SoundID.PetalUnlove, false, null);
         }
         m_curIsLove = !m_curIsLove;
     }
@@ -193,13 +193,13 @@ public class Flower
     {
         if (m_result)
         {
-            Main.AudioManager.Play(25029, false, null);
+            Main.AudioManager.Play(SoundID.FlowerSmile, false, null);
             m_faceSkel.state.SetAnimation(0, "Win", true);
             m_leftHandSkel.state.SetAnimation(0, "Win", true);
         }
         else
         {
-            Main.AudioManager.Play(25028, false, null);
+            Main.AudioManager.Play(SoundID.FlowerCry, false, null);
             m_faceSkel.state.SetAnimation(0, "Lose", true);
             m_rightHandSkel.state.SetAnimation(0, "Lose", true);
         }

@@ -99,7 +99,7 @@ public class Hat : IDisposable
     public void Move(HatPos dest, bool isfront, float time)
     {
         if (dest == m_pos) { return; }
-        Main.AudioManager.Play(25018);
+        Main.AudioManager.Play(SoundID.SearchHatMove);
         float destX = 0;
         float destY = 0;
         float destScale = 1;

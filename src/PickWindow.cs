@@ -237,7 +237,7 @@ public class PickWindow : SingletonWindow<PickWindow>, IActivity
 
     private void OnStart(int cauliscore = 0, int tomatoscore = 0, int count = 0)
     {
-        Main.AudioManager.Play(10201);
+        Main.AudioManager.Play(SoundID.PickBGM);
         for (int i = 0; i < m_vegetableLst.Count; i++)
         {
             m_vegetableLst[i].Dispose();
@@ -303,7 +303,7 @@ public class PickWindow : SingletonWindow<PickWindow>, IActivity
 
     public void GameOver()
     {
-        Main.AudioManager.Play(25026);
+        Main.AudioManager.Play(SoundID.FruitFail);
         m_isPlaying = false;
         genTimer.Stop();
         for (int i = 0; i < m_vegetableLst.Count; i++)
@@ -380,6 +380,6 @@ public class PickWindow : SingletonWindow<PickWindow>, IActivity
         m_vegetableLst.Clear();
         m_vegetableDict.Clear();
         Main.AudioManager.StopBgm();
-        Main.AudioManager.Play(10213);
+        Main.AudioManager.Play(SoundID.ActivityBGM);
     }
 }

@@ -118,13 +118,13 @@ public class SearchWindow : SingletonWindow<SearchWindow>, IActivity
         m_round.Go();
         this.Find<Text>("TotalRound/Text").text = m_roundIdx + "";
         Main.AudioManager.StopBgm();
-        Main.AudioManager.Play(10211);
+        Main.AudioManager.Play(SoundID.SearchBGM);
 
     }
     private void RoundOver()
     {
         Main.AudioManager.StopBgm();
-        Main.AudioManager.Play(10200);
+        Main.AudioManager.Play(SoundID.DrawBGM);
 
         m_eyeGo.SetActive(true);
         m_isCanChose = true;
@@ -185,7 +185,7 @@ public class SearchWindow : SingletonWindow<SearchWindow>, IActivity
         }
 
         Main.AudioManager.StopBgm();
-        Main.AudioManager.Play(25019);
+        Main.AudioManager.Play(SoundID.SearchClick);
 
         m_isCanChose = false;
         int num = Convert.ToInt32(go.name);
@@ -203,11 +203,11 @@ public class SearchWindow : SingletonWindow<SearchWindow>, IActivity
 
              if (clickHat.IsKitsShow(m_findIdx))
              {
-                 Main.AudioManager.Play(25020);
+                 Main.AudioManager.Play(SoundID.SearchRight);
              }
              else
              {
-                 Main.AudioManager.Play(25021);
+                 Main.AudioManager.Play(SoundID.SearchWrong);
              }
              waitNextTimer.Start();
          });
@@ -297,7 +297,7 @@ public class SearchWindow : SingletonWindow<SearchWindow>, IActivity
         Find("TotalRound").SetActive(false);
         Find("Tip").SetActive(false);
         Main.AudioManager.StopBgm();
-        Main.AudioManager.Play(10213);
+        Main.AudioManager.Play(SoundID.ActivityBGM);
 
     }
 }

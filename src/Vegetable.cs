@@ -253,7 +253,7 @@ public class Vegetable : IDisposable
                        || (m_type == VegetableType.Tomato && IsInCauliArea(m_transform.anchoredPosition)))
                {
                        Main.AudioManager.StopBgm();
-                       Main.AudioManager.Play(25007);
+                       Main.AudioManager.Play(SoundID.FruitBurst);
                        m_transform.Find("Drop").gameObject.SetActive(false);
                        SingletonWindow<PickWindow>.instance.GameOver();
                        return;
@@ -261,7 +261,7 @@ public class Vegetable : IDisposable
                else if ((m_type == VegetableType.Cauli && IsInCauliArea(m_transform.anchoredPosition))
                        || (m_type == VegetableType.Tomato && IsInTomatoArea(m_transform.anchoredPosition)))
                {
-                       Main.AudioManager.Play(25006);
+                       Main.AudioManager.Play(SoundID.FruitDrop);
                        m_skelGo.SetActive(false);
                        if(m_type == VegetableType.Cauli)
                        {
@@ -300,7 +300,7 @@ public class Vegetable : IDisposable
                m_bornTime += Time.deltaTime;
                if(m_bornTime > ALIVETIME)
                {
-                       Main.AudioManager.Play(25007);
+                       Main.AudioManager.Play(SoundID.FruitBurst);
                        m_transform.Find("Drop").gameObject.SetActive(false);
                        m_skel.state.SetAnimation(1, "Boom", false);
                        m_warnTweener.Kill();
