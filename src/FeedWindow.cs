@@ -145,7 +145,7 @@ public class FeedWindow : SingletonWindow<FeedWindow>, IActivity
         Find("Go").SetActive(false);
         Find("Clear").SetActive(false);
         Find<Text>("Score").text = "0";
-        m_clearUnitPrice = Singleton<PropBaseManager>.instance.Find(130, -1, -1, -1).Diamond;
+        m_clearUnitPrice = Singleton<PropBaseManager>.instance.Find(PropID.FeedClear, -1, -1, -1).Diamond;
         Find<Text>("Clear/Num").text = 0 + string.Empty;
         base.OnShow(param);
     }
@@ -170,7 +170,7 @@ public class FeedWindow : SingletonWindow<FeedWindow>, IActivity
     private void OnSuccessBuyGood(object[] param)
     {
         var propid = System.Convert.ToInt32(param[0]);
-        if(propid != 130)
+        if(propid != PropID.FeedClear)
             return;
 
         //清除
@@ -188,7 +188,7 @@ public class FeedWindow : SingletonWindow<FeedWindow>, IActivity
                 return;
             }
             //请求消除
-            SingletonManager<MarketMgr>.instance.ReqBuy(130,2,m_pathwayList.Count);
+            SingletonManager<MarketMgr>.instance.ReqBuy(PropID.FeedClear,(int)EnumPayType.Money,m_pathwayList.Count);
         });
     }
     private void OnClickGo(GameObject go, UnityEngine.EventSystems.PointerEventData data)
@@ -202,7 +202,7 @@ public class FeedWindow : SingletonWindow<FeedWindow>, IActivity
             ReadyToGo();
         });
         delayToGO.Start();
-        Main.AudioManager.Play(25023);
+        Main.AudioManager.Play(SoundID.FeedBeginRun);
     }
     private int m_loadNum = 8;
     private void OnFeedLoadOver(object[] param)
@@ -330,7 +330,7 @@ public class FeedWindow : SingletonWindow<FeedWindow>, IActivity
         m_vector2IndexPath.Add(vec2[0], newPath);
         m_vector2IndexPath.Add(vec2[1], newPath);
         pathway.Add(newPath);
-        Main.AudioManager.Play(25022);
+        Main.AudioManager.Play(SoundID.FeedDraw);
 
         Find<Text>("Clear/Num").text = m_pathwayList.Count * m_clearUnitPrice + string.Empty;
     }
@@ -461,11 +461,11 @@ public class FeedWindow : SingletonWindow<FeedWindow>, IActivity
             Main.AudioManager.StopBgm();
             if (m_isRoundSuccess)
             {
-                Main.AudioManager.Play(25025);
+                Main.AudioManager.Play(SoundID.FeedRight);
             }
             else
             {
-                Main.AudioManager.Play(25024);
+                Main.AudioManager.Play(SoundID.FeedWrong);
             }
             m_state = GameState.Checking;
             CheckResult();
@@ -606,7 +606,7 @@ public class FeedWindow : SingletonWindow<FeedWindow>, IActivity
     private void NextRound()
     {
         Main.AudioManager.StopBgm();
-        Main.AudioManager.Play(10212);
+        Main.AudioManager.Play(SoundID.FeedBGM);
 
         m_score++;
         if (m_score != 0)
@@ -715,7 +715,7 @@ public class FeedWindow : SingletonWindow<FeedWindow>, IActivity
         Find<Text>("Score").text = "0";
         Clear();
         Main.AudioManager.StopBgm();
-        Main.AudioManager.Play(10213);
+        Main.AudioManager.Play(SoundID.ActivityBGM);
     }
 
     #endregion

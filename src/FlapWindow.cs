@@ -44,8 +44,8 @@ public class FlapWindow : SingletonWindow<FlapWindow>, IActivity {
 			gameObject.transform.localEulerAngles = Vector3.zero;
 			m_pipeLst.Add(gameObject);
 		}
-		int num = UnityEngine.Random.Range(-20, 180);
-		gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector2(840f, num);
+		int posY = UnityEngine.Random.Range(-20, 180);
+		gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector2(840f, posY);
 		gameObject.SetActive(true);
 	}
 
@@ -103,18 +103,18 @@ public class FlapWindow : SingletonWindow<FlapWindow>, IActivity {
 		if (gameObject.name.Equals("ground"))
 		{
 			Main.AudioManager.StopBgm();
-			Main.AudioManager.Play(0x61AC, false);
-			m_positionTweener = Find<RectTransform>("bird").DOAnchorPosY(-820f, 0.6f).SetEase(Ease.Linear) as Tweener;
+			Main.AudioManager.Play(SoundID.BirdDrop, false);
+			m_positionTweener = Find<RectTransform>("bird").DOAnchorPosY(-820f, 0.6f).SetEase(Ease.Linear);
 		}
 		else
 		{
 			Main.AudioManager.StopBgm();
-			Main.AudioManager.Play(0x61AD, false);
+			Main.AudioManager.Play(SoundID.BirdCollide, false);
 			Timer timer = new Timer(0.6f, 1, delegate
 			{
-				Main.AudioManager.Play(0x61AC, false);
+				Main.AudioManager.Play(SoundID.BirdDrop, false);
 				Find<Spine.Unity.SkeletonAnimation>("bird").state.TimeScale = 0f;
-				this.m_positionTweener = (Find<RectTransform>("bird").DOAnchorPosY(-820f, 0.6f).SetEase(Ease.Linear) as Tweener);
+				this.m_positionTweener = Find<RectTransform>("bird").DOAnchorPosY(-820f, 0.6f).SetEase(Ease.Linear);
 				Find<RectTransform>("bird").DOLocalRotate(new Vector3(0f, 0f, -90f), 0.2f, RotateMode.Fast);
 			}, null);
 			timer.Start();
@@ -135,23 +135,20 @@ public class FlapWindow : SingletonWindow<FlapWindow>, IActivity {
 		m_riseSpeed = Vector2.zero;
 		m_dropSpeed = Vector2.zero;
 		m_genPipeTimer.Stop();
-		int num = PropID.ActivityRelive[Mathf.Min(m_reliveNum, PropID.ActivityRelive.Count - 1)];
-		PropBase propBase = Singleton<PropBaseManager>.instance.Find(num, -1, -1, -1);
+		int propid = PropID.ActivityRelive[Mathf.Min(m_reliveNum, PropID.ActivityRelive.Count - 1)];
+		PropBase propBase = Singleton<PropBaseManager>.instance.Find(propid, -1, -1, -1);
 		Singleton<WindowFactory>.instance.CreateWindow(WindowType.TitleWindow, null);
 		Util.ShowConfirmAndCancleWindow(string.Format(Util.GetContent("Activity_Tip1"), propBase.Diamond), delegate
 		{
 			Singleton<WindowManager>.instance.CloseWindow(WindowType.TitleWindow);
 			if (propBase.Diamond > SingletonManager<UserMgr>.instance.Diamond)
 			{
-				SingletonWindow<FloatTipWindow>.instance.Show(new object[]
-				{
-					Util.GetContent("NotEnoughDiamond")
-				});
+				SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("NotEnoughDiamond"));
 				GameOver();
 			}
 			else
 			{
-				SingletonManager<MarketMgr>.instance.ReqBuy(num, 2, 1);
+				SingletonManager<MarketMgr>.instance.ReqBuy(propid, (int)EnumPayType.Money, 1);
 			}
 		}, delegate
 		{
@@ -175,7 +172,7 @@ public class FlapWindow : SingletonWindow<FlapWindow>, IActivity {
 		Find<RectTransform>("Score").localScale = Vector2.one;
 		if (m_score != 0)
 		{
-			(Find<RectTransform>("Score").DOScale(1.5f, 0.1f).SetEase(Ease.InCubic) as Tweener).onComplete = delegate
+			Find<RectTransform>("Score").DOScale(1.5f, 0.1f).SetEase(Ease.InCubic).onComplete = delegate
 			{
 				Find<RectTransform>("Score").DOScale(1f, 0.1f).SetEase(Ease.OutCubic);
 			};
@@ -196,7 +193,7 @@ public class FlapWindow : SingletonWindow<FlapWindow>, IActivity {
 
 	public override void RegistEvents()
 	{
-		RegistEvent(UIEventType.OnSuccessBuyGood, new EventManager.VoidHandle(OnSuccessBuyGood));
+		RegistEvent(UIEventType.OnSuccessBuyGood, OnSuccessBuyGood);
 		base.RegistEvents();
 	}
 
@@ -220,12 +217,12 @@ public class FlapWindow : SingletonWindow<FlapWindow>, IActivity {
 	public override void OnFixedUpdate()
 	{
 		base.OnFixedUpdate();
-		float num = 300f * Time.deltaTime;
+		float step = 300f * Time.deltaTime;
 		if (!this.m_gaming)
 		{
 			return;
 		}
-		this.m_backGround.anchoredPosition -= new Vector2(num, 0f);
+		this.m_backGround.anchoredPosition -= new Vector2(step, 0f);
 		if (this.m_backGround.anchoredPosition.x < -640f)
 		{
 			this.m_backGround.anchoredPosition = new Vector2(2300f, 0f);
@@ -237,7 +234,7 @@ public class FlapWindow : SingletonWindow<FlapWindow>, IActivity {
 				if (this.m_pipeLst[i].activeSelf)
 				{
 					RectTransform component = this.m_pipeLst[i].GetComponent<RectTransform>();
-					component.anchoredPosition -= new Vector2(num, 0f);
+					component.anchoredPosition -= new Vector2(step, 0f);
 					if (component.anchoredPosition.x < -800f)
 					{
 						this.m_pipeLst[i].SetActive(false);
@@ -248,7 +245,7 @@ public class FlapWindow : SingletonWindow<FlapWindow>, IActivity {
 		}
 		if (Input.GetMouseButtonDown(0))
 		{
-			Main.AudioManager.Play(0x61AB, false);
+			Main.AudioManager.Play(SoundID.ClickBird, false);
 			this.m_riseSpeed = new Vector2(0f, 800f);
 			this.m_dropSpeed = Vector2.zero;
 			this.Find<RectTransform>("bird").localEulerAngles = new Vector3(0f, 0f, 30f);
@@ -256,7 +253,7 @@ public class FlapWindow : SingletonWindow<FlapWindow>, IActivity {
 			{
 				this.m_rotationTweener.Kill(false);
 			}
-			this.m_rotationTweener = (this.Find<RectTransform>("bird").DOLocalRotate(new Vector3(0f, 0f, -90f), 0.8f, RotateMode.Fast).SetEase(Ease.Linear) as Tweener);
+			this.m_rotationTweener = this.Find<RectTransform>("bird").DOLocalRotate(new Vector3(0f, 0f, -90f), 0.8f, RotateMode.Fast).SetEase(Ease.Linear);
 		}
 		if (this.m_riseSpeed == Vector2.zero)
 		{
@@ -294,7 +291,7 @@ public class FlapWindow : SingletonWindow<FlapWindow>, IActivity {
 
 	public void OnClickStart(GameObject go, PointerEventData data)
 	{
-		Main.AudioManager.Play(0x27E1, false);
+		Main.AudioManager.Play(SoundID.FlapBGM, false);
 		this.ClearPipe();
 		this.RecycleGen();
 		this.Find<RectTransform>("bird").anchoredPosition = new Vector2(-135f, 58f);
@@ -331,6 +328,6 @@ public class FlapWindow : SingletonWindow<FlapWindow>, IActivity {
 	public void Over()
 	{
 		Main.AudioManager.StopBgm();
-		Main.AudioManager.Play(0x27E5, false);
+		Main.AudioManager.Play(SoundID.ActivityBGM, false);
 	}
 }
