@@ -8,8 +8,8 @@ using Spine;
 public class CGWindow : SingletonWindow<CGWindow>
 {
     private List<string> m_animName = new List<string>() { "1","2","3","4" };
-    private List<int>    m_soundPre = new List<int>() { 24000, 24002, 24004, 24006 };
-    private List<int>    m_soundFollow = new List<int>() { 24001, 24003, 24005 };
+    private List<int>    m_soundPre = new List<int>() { SoundID.CG1_1, SoundID.CG2_1, SoundID.CG3_1, SoundID.CG4_1 };
+    private List<int>    m_soundFollow = new List<int>() { SoundID.CG1_2, SoundID.CG2_2, SoundID.CG3_2 };
     private List<float> m_followTime = new List<float>() { 1.6f, 0.6f, 0.1f };
 
     private Timer m_playFollowTimer;

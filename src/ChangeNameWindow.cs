@@ -96,7 +96,7 @@ public class ChangeNameWindow : SingletonWindow<ChangeNameWindow>
         }
         if (SingletonManager<UserMgr>.instance.Diamond < needDiamond)
         {
-            Main.AudioManager.Play(23016, false, null);
+            Main.AudioManager.Play(SoundID.LackOfSth, false, null);
             //无足够的钻石
             SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("NotEnoughDiamond"));
             Singleton<WindowFactory>.instance.CreateWindow(WindowType.BuyDiamondWindow);

@@ -27,7 +27,7 @@ public class CreateRoleWindow : SingletonWindow<CreateRoleWindow>
     {
         Util.OutBounceEffect(m_gameObject.transform);
         SingletonManager<LoginMgr>.instance.ToRandomName();
-        Main.AudioManager.Play(23036, false, null);
+        Main.AudioManager.Play(SoundID.CreateRoleEnter, false, null);
         base.OnShow(param);
     }
 
@@ -37,7 +37,7 @@ public class CreateRoleWindow : SingletonWindow<CreateRoleWindow>
         
         UIEventListener random = Register(Find("Panel/Random"),true);
         random.onClick = OnRandom;
-        random.ClickButtnSound = 23015;
+        random.ClickButtnSound = SoundID.randomBtnSound;
 
         RegistEvent(UIEventType.OnCreatedRole, OnCreatedRole);
         RegistEvent(UIEventType.OnRandomName, OnRandomName);

@@ -82,8 +82,8 @@ this.Find("Force").SetActive(false);
 		public override void OnClose()
 {
 Util.Log("guide ! Close!", new object[0]);
-Main.AudioManager.Stop(0x59F7);
-Main.AudioManager.Stop(0x59F6);
+Main.AudioManager.Stop(SoundID.GuildClickSound);
+Main.AudioManager.Stop(SoundID.GuideSlideSound);
 base.OnClose();
 		}
 
@@ -164,7 +164,7 @@ this.m_updateFunc = new UnityEngine.Events.UnityAction(this.CommonUpdate);
 }
 else
 {
-Main.AudioManager.Play(0x59F6, true);
+Main.AudioManager.Play(SoundID.GuideSlideSound, true);
 }
 if (!string.IsNullOrEmpty(step.btnName))
 {
@@ -216,7 +216,7 @@ this.arrowRt.localScale = Vector3.one * f;
 if (!this.isPlayGuideClickSound)
 {
 this.isPlayGuideClickSound = true;
-Main.AudioManager.Play(0x59F7, true);
+Main.AudioManager.Play(SoundID.GuildClickSound, true);
 }
 		}
 
@@ -259,8 +259,8 @@ this.m_curForceStep = 0;
 this.Find("Force").SetActive(false);
 Singleton<SceneManager>.instance.Continue(false);
 this.isPlayGuideClickSound = false;
-Main.AudioManager.Stop(0x59F7);
-Main.AudioManager.Stop(0x59F6);
+Main.AudioManager.Stop(SoundID.GuildClickSound);
+Main.AudioManager.Stop(SoundID.GuideSlideSound);
 		}
 
 		public void OverSlideStep()

@@ -21,7 +21,7 @@ public class LoginWindow : SingletonWindow<LoginWindow>
 
     public override void OnInit()
     {
-        Main.AudioManager.Play(10100, false);
+        Main.AudioManager.Play(SoundID.LoginBGM, false);
 
         this.m_loginPanelRt = this.Find<RectTransform>("logPanel");
         this.m_loginPanelRt.anchoredPosition = new Vector2(0, 663.5f);
@@ -115,7 +115,7 @@ public class LoginWindow : SingletonWindow<LoginWindow>
     {
         yield return new WaitForSeconds(0.3f);
 
-        Main.AudioManager.Play(23012, false);
+        Main.AudioManager.Play(SoundID.LoginPanel_FallDown, false);
 
         var mode = Ease.OutBack;
         var time = 1f;

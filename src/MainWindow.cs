@@ -74,7 +74,7 @@ public class MainWindow : SingletonWindow<MainWindow>
         RefreshRedPoint();
 
         Main.AudioManager.StopBgm();
-        Main.AudioManager.Play(10101, false);
+        Main.AudioManager.Play(SoundID.MainBGM, false);
 
         SetHeadIcon();
         SetSkillIcon();
@@ -433,7 +433,7 @@ public class MainWindow : SingletonWindow<MainWindow>
         }
 
         Find<RectTransform>("Woman").localEulerAngles = new Vector2(0, 180);
-        Main.AudioManager.Play(20104, false);
+        Main.AudioManager.Play(SoundID.DogSound, false);
         Find<RectTransform>("Woman").DOAnchorPosX(-754, 15).SetEase(DG.Tweening.Ease.Linear).onComplete = delegate
         {
             float time = UnityEngine.Random.Range(5, 6);
@@ -462,7 +462,7 @@ public class MainWindow : SingletonWindow<MainWindow>
             return;
         }
 
-        Main.AudioManager.Play(20103, false);
+        Main.AudioManager.Play(SoundID.CarSound, false);
         Find<RectTransform>("Bus").anchoredPosition = new Vector2(960.5f, -305);
         Find<RectTransform>("Bus").DOAnchorPosX(-960.5f, 2).SetEase(DG.Tweening.Ease.Linear).onComplete = delegate
         {
@@ -493,7 +493,7 @@ public class MainWindow : SingletonWindow<MainWindow>
         }
 
         Find<SkeletonAnimation>("Bird").state.SetAnimation(1, "Play1", false);
-        Main.AudioManager.Play(20101, false);
+        Main.AudioManager.Play(SoundID.BirdFlyIn, false);
         float time = UnityEngine.Random.Range(15, 20);
         var t = new Timer(time, 1, delegate
         {
@@ -520,7 +520,7 @@ public class MainWindow : SingletonWindow<MainWindow>
         }
 
         Find<SkeletonAnimation>("Bird").state.SetAnimation(1, "Play2", false);
-        Main.AudioManager.Play(20102, false);
+        Main.AudioManager.Play(SoundID.BirdFlyOut, false);
         float time = UnityEngine.Random.Range(10, 12);
         var t = new Timer(time, 1, delegate
         {

@@ -94,11 +94,11 @@ public class MarketMgr : SingletonManager<MarketMgr>
                 SingletonWindow<FloatTipWindow>.instance.Show("购买道具失败");
                 break;
             case 2://钻石不足
-                Main.AudioManager.Play(23016, false, null);
+                Main.AudioManager.Play(SoundID.LackOfSth, false, null);
                 SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("NotEnoughDiamond"));
                 break;
             case 4://金币不足
-                Main.AudioManager.Play(23016, false, null);
+                Main.AudioManager.Play(SoundID.LackOfSth, false, null);
                 SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("NotEnoughGold"));
                 break;
         }
@@ -131,11 +131,11 @@ public class MarketMgr : SingletonManager<MarketMgr>
                 SingletonWindow<FloatTipWindow>.instance.Show("兑换失败");
                 break;
             case 2:
-                Main.AudioManager.Play(23016, false, null);
+                Main.AudioManager.Play(SoundID.LackOfSth, false, null);
                 SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("NotEnoughDiamond"));
                 break;
             case 3:
-                Main.AudioManager.Play(23016, false, null);
+                Main.AudioManager.Play(SoundID.LackOfSth, false, null);
                 SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("NotEnoughGold"));
                 break;
         }

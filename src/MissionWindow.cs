@@ -52,7 +52,7 @@ public class MissionWindow : SingletonWindow<MissionWindow>
                m_closeBtn = Find("CloseBtn");
                UIEventListener event1 = Register(m_getRewardBtn);
                event1.onClick = OnClickGetRewardBtn;
-               event1.ClickButtnSound = 23022;
+               event1.ClickButtnSound = SoundID.GetMissionRewardSound;
                Register(m_gotoBtn).onClick = OnClickGotoBtn;
                Register(m_closeBtn).onClick = (GameObject, data) => {
                        Close();   
@@ -81,7 +81,7 @@ public class MissionWindow : SingletonWindow<MissionWindow>
                Util.DisActiveTouch();
                Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.HideMissionBtn, false);
                ShowTaskInfo(null);
-               Main.AudioManager.Play(23012);
+               Main.AudioManager.Play(SoundID.MissionPanelShowSound);
                base.OnShow(param);
                m_gameObject.transform.localPosition = new Vector3(0, 720, 0);
                m_gameObject.transform.DOMoveY(0, 1f).SetEase(Ease.OutBounce).SetUpdate(true).onComplete = () => {

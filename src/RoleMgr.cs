@@ -161,7 +161,7 @@ public class RoleMgr : SingletonManager<RoleMgr>
                 SingletonManager<UserMgr>.instance.RefreshUserInfo();
                 break;
             case 1:
-                Main.AudioManager.Play(23016, false, null);
+                Main.AudioManager.Play(SoundID.LackOfSth, false, null);
                 Util.ShowComfirmWindow("余额不足", null);
                 break;
             case 2:

@@ -341,7 +341,7 @@ public class SelectRoleWindow : SingletonWindow<SelectRoleWindow>
         if (!SingletonManager<UserMgr>.instance.IsRoleUnlock(m_selected))
         {
             SingletonWindow<FloatTipWindow>.instance.Show("请先解锁角色");
-            Main.AudioManager.Play(23018);
+            Main.AudioManager.Play(SoundID.LockedSound);
             m_selected = oldSelect;
             return;
         }
@@ -372,7 +372,7 @@ public class SelectRoleWindow : SingletonWindow<SelectRoleWindow>
             m_buyType = (int)MoneyType.Gold;
             if (SingletonManager<UserMgr>.instance.Gold < detail.GoldCoinPrice)
             {
-                Main.AudioManager.Play(23016);
+                Main.AudioManager.Play(SoundID.LackOfSth);
                 SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("NotEnoughGold"));
                 return;
             }
@@ -383,7 +383,7 @@ public class SelectRoleWindow : SingletonWindow<SelectRoleWindow>
             m_buyType = (int)MoneyType.Diamond;
             if (SingletonManager<UserMgr>.instance.Diamond < detail.DiamondPrice)
             {
-                Main.AudioManager.Play(23016);
+                Main.AudioManager.Play(SoundID.LackOfSth);
                 SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("NotEnoughDiamond"));
                 return;
             }

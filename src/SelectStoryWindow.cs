@@ -444,13 +444,13 @@ public class SelectStoryWindow : SingletonWindow<SelectStoryWindow>
         Util.Log("SelectID:" + m_selectID + " boss:" + m_data.BossID + " RoleID:" + SingletonManager<UserMgr>.instance.SelectRole);
         if (m_data.Energy > SingletonManager<UserMgr>.instance.Strength)
         {
-            Main.AudioManager.Play(23016);
+            Main.AudioManager.Play(SoundID.LackOfSth);
             SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("NotEnoughStrength"));
             return;
         }
         if (m_totalUsedGold > SingletonManager<UserMgr>.instance.Gold)
         {
-            Main.AudioManager.Play(23016);
+            Main.AudioManager.Play(SoundID.LackOfSth);
             SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("NotEnoughGold"));
             return;
         }

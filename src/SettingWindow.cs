@@ -18,9 +18,9 @@ public class SettingWindow : SingletonWindow<SettingWindow>
         m_slowSwitch = Find<Toggle>("SlowDown/SlowDownCheckBox");
         m_leftSwitch = Find<Toggle>("BattleBtnSite/Left");
         m_rightSwitch = Find<Toggle>("BattleBtnSite/Right");
-        m_slowSwitch.onValueChanged.AddListener((a) => { Main.AudioManager.Play(23026);});
-        m_leftSwitch.onValueChanged.AddListener((a) => { Main.AudioManager.Play(23026); });
-        m_rightSwitch.onValueChanged.AddListener((a) => { Main.AudioManager.Play(23026); });
+        m_slowSwitch.onValueChanged.AddListener((a) => { Main.AudioManager.Play(SoundID.CheckBoxSound);});
+        m_leftSwitch.onValueChanged.AddListener((a) => { Main.AudioManager.Play(SoundID.CheckBoxSound); });
+        m_rightSwitch.onValueChanged.AddListener((a) => { Main.AudioManager.Play(SoundID.CheckBoxSound); });
         base.OnInit();
     }
 

@@ -328,7 +328,7 @@ public class SkillWindow : SingletonWindow<SkillWindow>
         go.GetComponent<Toggle>().isOn = true;
 
         RefreshSkills();
-        Main.AudioManager.Play(23013, false, null);
+        Main.AudioManager.Play(SoundID.SelectRoleTipSound, false, null);
     }
 
     void OnClickBuy(GameObject go, PointerEventData data)
@@ -377,7 +377,7 @@ public class SkillWindow : SingletonWindow<SkillWindow>
         Find("Panel/Skills/2").transform.localScale = Vector3.one;
         m_selectTween = go.transform.DOShakeScale(1.0f, 0.2f, 10, 90, true);
 
-        Main.AudioManager.Play(23014, false, null);
+        Main.AudioManager.Play(SoundID.SelectSkillTipSound, false, null);
 
         int idx = Convert.ToInt32(go.name) - 1;
         Util.Log("idx" + idx);
@@ -387,7 +387,7 @@ public class SkillWindow : SingletonWindow<SkillWindow>
 
         if (SingletonManager<SkillMgr>.instance.GetSkillLevel(skillid) == -1)
         {
-            Main.AudioManager.Play(23018, false, null);
+            Main.AudioManager.Play(SoundID.LockedSound, false, null);
             SingletonWindow<FloatTipWindow>.instance.Show("请先购买技能");
             return;
         }
@@ -432,7 +432,7 @@ public class SkillWindow : SingletonWindow<SkillWindow>
             {
                 if (SingletonManager<UserMgr>.instance.Diamond < nextupgradeBase.Diamond)
                 {
-                    Main.AudioManager.Play(23016, false, null);
+                    Main.AudioManager.Play(SoundID.LackOfSth, false, null);
                     SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("NotEnoughDiamond"));
                     Singleton<WindowFactory>.instance.CreateWindow(WindowType.BuyDiamondWindow, null, true);
                     return;
@@ -442,7 +442,7 @@ public class SkillWindow : SingletonWindow<SkillWindow>
             {
                 if (SingletonManager<UserMgr>.instance.Gold < nextupgradeBase.GoldCoin)
                 {
-                    Main.AudioManager.Play(23016, false, null);
+                    Main.AudioManager.Play(SoundID.LackOfSth, false, null);
                     SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("NotEnoughGold"));
                     return;
                 }
@@ -456,7 +456,7 @@ public class SkillWindow : SingletonWindow<SkillWindow>
             {
                 if (SingletonManager<UserMgr>.instance.Diamond < nextupgradeBase.Diamond)
                 {
-                    Main.AudioManager.Play(23016, false, null);
+                    Main.AudioManager.Play(SoundID.LackOfSth, false, null);
                     SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("NotEnoughDiamond"));
                     Singleton<WindowFactory>.instance.CreateWindow(WindowType.BuyDiamondWindow, null, true);
                     return;
@@ -466,7 +466,7 @@ public class SkillWindow : SingletonWindow<SkillWindow>
             {
                 if (SingletonManager<UserMgr>.instance.Gold < nextupgradeBase.GoldCoin)
                 {
-                    Main.AudioManager.Play(23016, false, null);
+                    Main.AudioManager.Play(SoundID.LackOfSth, false, null);
                     SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("NotEnoughGold"));
                     return;
                 }

@@ -122,7 +122,7 @@ public class StoryWindow : SingletonWindow<StoryWindow>
                     if (!m_soundStateDic[bgRt])
                     {
                         m_soundStateDic[bgRt] = true;
-                        Main.AudioManager.Play(23028);
+                        Main.AudioManager.Play(SoundID.SlidePanelSound);
                     }
                 }
                 if (bgRt.localScale.x <= 0.8f)

@@ -155,7 +155,7 @@ public class UserMgr : SingletonManager<UserMgr>
                 Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.OnUserDataChanged);
                 break;
             case 1:
-                Main.AudioManager.Play(23016);
+                Main.AudioManager.Play(SoundID.LackOfSth);
                 SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("NotEnoughDiamond"));
                 break;
             case 2:
