@@ -27,13 +27,13 @@ public class ChangeNameWindow : SingletonWindow<ChangeNameWindow>
             if (m_changeNameType == ChangeNameType.RoleName)
             {
                 Find<Text>("Panel/InputField/Placeholder").text = Util.GetContent("ChangeUserName");
-                Find<Text>("Panel/Enter/DiamondIcon/priceTxt").text = Singleton<PropBaseManager>.instance.Find(106).Diamond.ToString();
+                Find<Text>("Panel/Enter/DiamondIcon/priceTxt").text = Singleton<PropBaseManager>.instance.Find(PropID.ChangeUserName).Diamond.ToString();
             
             }
             else
             {
                 Find<Text>("Panel/InputField/Placeholder").text = Util.GetContent("ChangeUnionName");
-                Find<Text>("Panel/Enter/DiamondIcon/priceTxt").text = Singleton<PropBaseManager>.instance.Find(107).Diamond.ToString();
+                Find<Text>("Panel/Enter/DiamondIcon/priceTxt").text = Singleton<PropBaseManager>.instance.Find(PropID.ChangeUnionName).Diamond.ToString();
             }
           
         }
@@ -52,12 +52,12 @@ public class ChangeNameWindow : SingletonWindow<ChangeNameWindow>
         string currncyValue = "0";
         if (m_changeNameType == ChangeNameType.RoleName)
         {
-            PropBase pb = Singleton<PropBaseManager>.instance.Find(106);
+            PropBase pb = Singleton<PropBaseManager>.instance.Find(PropID.ChangeUserName);
             currncyValue = pb!=null? pb.Diamond.ToString():"50";
         }
         else
         {
-            PropBase pb = Singleton<PropBaseManager>.instance.Find(107);
+            PropBase pb = Singleton<PropBaseManager>.instance.Find(PropID.ChangeUnionName);
             currncyValue = pb!=null ?pb.Diamond.ToString(): "50";
         }
         Find<Text>("Panel/Enter/DiamondIcon/priceTxt").text = currncyValue;
@@ -86,12 +86,12 @@ public class ChangeNameWindow : SingletonWindow<ChangeNameWindow>
         int needDiamond = 0 ;
         if (m_changeNameType == ChangeNameType.RoleName)
         {
-            PropBase pb = Singleton<PropBaseManager>.instance.Find(106);
+            PropBase pb = Singleton<PropBaseManager>.instance.Find(PropID.ChangeUserName);
             needDiamond = pb.Diamond;
         }
         else
         {
-            PropBase pb = Singleton<PropBaseManager>.instance.Find(107);
+            PropBase pb = Singleton<PropBaseManager>.instance.Find(PropID.ChangeUnionName);
             needDiamond = pb.Diamond ;
         }
         if (SingletonManager<UserMgr>.instance.Diamond < needDiamond)

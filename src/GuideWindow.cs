@@ -135,7 +135,7 @@ this.DoStep(nextStep);
 Util.Log("ToDoStep" + step.ID, new object[0]);
 if (step.ID == 4)
 {
-Singleton<FloatItemManager>.instance.ExtraFloat(101, step.btnPosition);
+Singleton<FloatItemManager>.instance.ExtraFloat(FloatItemID.AtkUp, step.btnPosition);
 }
 this.m_accTime = 0f;
 this.m_curForceStep = step.ID;

@@ -71,7 +71,7 @@ public class MissionWindow : SingletonWindow<MissionWindow>
                        Close();
                        return;
                }
-               if (SingletonManager<MissionMgr>.instance.taskInfo.TaskState == 2)
+               if (SingletonManager<MissionMgr>.instance.taskInfo.TaskState == (int)TaskEntityState.HaveReceivedMission)
                {
                        SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("FinishAllMission"));
                        Util.ActiveTouch();
@@ -108,7 +108,7 @@ public class MissionWindow : SingletonWindow<MissionWindow>
                RegistEvent(UIEventType.GetNewMission, ShowTaskInfo);
 
                RegistEvent(UIEventType.UpdateMissionProgress, (a) => {
-                       if (SingletonManager<MissionMgr>.instance.taskInfo.TaskState == 1)
+                       if (SingletonManager<MissionMgr>.instance.taskInfo.TaskState == (int)TaskEntityState.CompleteMission)
                        {
                                m_getRewardBtn.SetActive(true);
                                m_gotoBtn.SetActive(false);
@@ -131,7 +131,7 @@ public class MissionWindow : SingletonWindow<MissionWindow>
 
                m_getRewardBtn.SetActive(false);
                m_gotoBtn.SetActive(false);
-               if (SingletonManager<MissionMgr>.instance.taskInfo.TaskState == 1)
+               if (SingletonManager<MissionMgr>.instance.taskInfo.TaskState == (int)TaskEntityState.CompleteMission)
                {
                        m_getRewardBtn.SetActive(true);
                }

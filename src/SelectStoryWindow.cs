@@ -154,7 +154,7 @@ public class SelectStoryWindow : SingletonWindow<SelectStoryWindow>
         }
 
         Find("Panel/Mode/Elite/Point").SetActive(false);
-        if (m_data.Type == 1 && m_selectID != 0)
+        if (m_data.Type == (int)ROD_PASS_TYPE.ROD_PASS_TYPE_ORDINARY && m_selectID != 0)
         {
             int eliteID = SingletonManager<StoryMgr>.instance.GetEliteID(m_selectID);
             if (SingletonManager<StoryMgr>.instance.IsStoryOpen(eliteID))
@@ -217,11 +217,11 @@ public class SelectStoryWindow : SingletonWindow<SelectStoryWindow>
                 obj.transform.Find("Text").GetComponent<Text>().text = string.Format("×{0}", price);
             }
             string desc = data.Desc;
-            if (data.FuncType == 1 || data.FuncType == 4 || data.FuncType == 3)
+            if (data.FuncType == (int)FloatItem.FloatItemType.AtkUp || data.FuncType == (int)FloatItem.FloatItemType.Iron || data.FuncType == (int)FloatItem.FloatItemType.Shield)
             {
                 desc = string.Format(data.Desc, data.FuncTime);
             }
-            else if (data.FuncType == 2)
+            else if (data.FuncType == (int)FloatItem.FloatItemType.HpAdd)
             {
                 desc = string.Format(data.Desc, data.FuncValue);
             }

@@ -147,7 +147,7 @@ public class SkillWindow : SingletonWindow<SkillWindow>
             Transform tran;
             int roleID = Convert.ToInt32(roleList[i]);
             RoleBase roleBase = Singleton<RoleBaseManager>.instance.Find(roleID, -1, -1, -1);
-            if(roleBase.RoleType == 4)
+            if(roleBase.RoleType == (int)RoleType.TRANSFORM)
             {
                 continue;
             }
