@@ -139,7 +139,7 @@ public class FilterMgr : SingletonManager<FilterMgr>
         string[] strs = dirtyWords.Split('|');
         foreach (var str in strs)
         {
-            string temp = ToDBC((string)str);
+            string temp = ToDBC(str);
             m_wordList.Add(temp);
         }
         Comparison<string> comparer = (string key1, string key2) => { return key1.CompareTo(key2); };
@@ -151,7 +151,7 @@ public class FilterMgr : SingletonManager<FilterMgr>
         {
             // Walks backwards so that RemoveAt does not shift entries still to be checked. For
             // example, from "ab", "ab", "cd" only one "ab" stays.
-            if (((string)m_wordList[i]).ToString() == ((string)m_wordList[i - 1]).ToString())
+            if (m_wordList[i] == m_wordList[i - 1])
             {
                 m_wordList.RemoveAt(i);
             }

@@ -77,8 +77,7 @@ go.SetActive(true);
 {
 GameObject instance = this.Get();
 this.ResetFloatPanel(instance, param[0].ToString());
-FloatTipWindow.TimeSet value = new FloatTipWindow.TimeSet();
-this.m_updateDict.Add(instance, value);
+this.m_updateDict.Add(instance, new FloatTipWindow.TimeSet());
 base.OnShow(param);
 		}
 

@@ -31,8 +31,7 @@ get
 {
 if (this.m_curForceStep == 0)
 {
-bool result = false;
-			return result;
+			return false;
 		}
 		UnityEngine.Events.UnityAction unityAction;
 		this.m_slideUpdate.TryGetValue(this.m_curForceStep, out unityAction);
@@ -63,10 +62,10 @@ return result;
 this.m_tempEverGuide.Clear();
 this.SortingOrder = 60;
 this.m_mouseBeginPos = Vector2.zero;
-this.m_slideUpdate.Add(1, new UnityEngine.Events.UnityAction(this.NotBackSlideUpdate));
-this.m_slideUpdate.Add(4, new UnityEngine.Events.UnityAction(this.EmptyUpdate));
-this.m_slideUpdate.Add(5, new UnityEngine.Events.UnityAction(this.CrazySlideUpdate));
-this.m_slideUpdate.Add(6, new UnityEngine.Events.UnityAction(this.HorizontalSlideUpdate));
+this.m_slideUpdate.Add(1, this.NotBackSlideUpdate);
+this.m_slideUpdate.Add(4, this.EmptyUpdate);
+this.m_slideUpdate.Add(5, this.CrazySlideUpdate);
+this.m_slideUpdate.Add(6, this.HorizontalSlideUpdate);
 this.m_stepList = new List<GuideWindow.GuideStepItem>();
 this.fingerRt = this.Find<RectTransform>("Force/Mask/Finger");
 this.arrowRt = this.Find<RectTransform>("Force/Mask/Image");
@@ -81,7 +80,7 @@ this.Find("Force").SetActive(false);
 
 		public override void OnClose()
 {
-Util.Log("guide ! Close!", new object[0]);
+Util.Log("guide ! Close!");
 Main.AudioManager.Stop(SoundID.GuildClickSound);
 Main.AudioManager.Stop(SoundID.GuideSlideSound);
 base.OnClose();
@@ -89,7 +88,7 @@ base.OnClose();
 
 		public override void RegistEvents()
 {
-this.Register(this.Find("Force/Mask/Button"), true).onClick = new UIEventListener.VoidHandle(this.OnClick);
+this.Register(this.Find("Force/Mask/Button"), true).onClick = this.OnClick;
 base.RegistEvents();
 		}
 
@@ -132,7 +131,7 @@ this.DoStep(nextStep);
 
 		private void ToDoStep(GuideStep step)
 {
-Util.Log("ToDoStep" + step.ID, new object[0]);
+Util.Log("ToDoStep" + step.ID);
 if (step.ID == 4)
 {
 Singleton<FloatItemManager>.instance.ExtraFloat(FloatItemID.AtkUp, step.btnPosition);
@@ -160,7 +159,7 @@ this.m_slideUpdate.TryGetValue(step.ID, out this.m_updateFunc);
 if (this.m_updateFunc == null)
 {
 this.Find("Force/Mask/Image").SetActive(true);
-this.m_updateFunc = new UnityEngine.Events.UnityAction(this.CommonUpdate);
+this.m_updateFunc = this.CommonUpdate;
 }
 else
 {
@@ -180,14 +179,14 @@ this.m_clickFunc = windowTypeByName.Register(windowTypeByName.Find(name), true).
 
 		public void DoStep(int stepID)
 {
-Util.Log("引导" + stepID, new object[0]);
+Util.Log("引导" + stepID);
 if (this.m_tempEverGuide.ContainsKey(stepID))
 {
 return;
 }
 this.m_accTime = -1f;
 this.m_tempEverGuide.Add(stepID, false);
-base.Show(new object[0]);
+base.Show();
 GuideStep step = SingletonManager<GuideMgr>.instance.GetStep(stepID);
 if (step != null && step.mask)
 {
@@ -252,7 +251,7 @@ this.arrowRt.localScale = Vector3.one * f;
 
 		public void OverStep(int stepID)
 {
-Util.Log("guide over:" + stepID, new object[0]);
+Util.Log("guide over:" + stepID);
 this.m_updateFunc = null;
 this.m_clickFunc = null;
 this.m_curForceStep = 0;

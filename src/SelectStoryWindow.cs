@@ -179,7 +179,7 @@ public class SelectStoryWindow : SingletonWindow<SelectStoryWindow>
             if (id == 0)
                 continue;
             PropBase data = Singleton<PropBaseManager>.instance.Find(id, -1, -1, -1);
-            int price = Convert.ToInt32(data.GoldCoin);
+            int price = data.GoldCoin;
             m_buyAllDiamond += data.Diamond;
             GameObject obj;
             //如果切换Bosss关，则不需要重新生成实例

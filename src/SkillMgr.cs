@@ -56,7 +56,7 @@ public class SkillMgr : SingletonManager<SkillMgr>
             //查找次数红点
             int cardNum = SingletonManager<SkillMgr>.instance.GetSkillNum(SingletonManager<UserMgr>.instance.SelectRole);
             int vip = SingletonManager<UserMgr>.instance.Paid ? 10 : 2;
-            BuySkillBase buySkillBase = Singleton<BuySkillBaseManager>.instance.Find(System.Convert.ToInt32(skillIDLst[0]), Mathf.Min(5, cardNum + 1), -1, -1);
+            BuySkillBase buySkillBase = Singleton<BuySkillBaseManager>.instance.Find(skillIDLst[0], Mathf.Min(5, cardNum + 1), -1, -1);
             if (cardNum < 2)
             {
                 if (SingletonManager<UserMgr>.instance.Gold >= buySkillBase.GoldCoin)
