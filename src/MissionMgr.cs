@@ -14,8 +14,8 @@ public class MissionMgr : SingletonManager<MissionMgr>
 
     public bool IsShowMissionWindow = false;
 
-    public bool IsGuilding = false;
-    private int m_guildCount;
+    public bool IsGuiding = false;
+    private int m_guideCount;
 
     public string targetWindowName;
 
@@ -71,14 +71,14 @@ public class MissionMgr : SingletonManager<MissionMgr>
         return taskInfo.Forward;
     }
 
-    public void Guild(string windowName)
+    public void Guide(string windowName)
     {
-        if (!SingletonManager<MissionMgr>.instance.IsGuilding)
+        if (!SingletonManager<MissionMgr>.instance.IsGuiding)
         {
-            m_guildCount = 0;
+            m_guideCount = 0;
             Timer t = new Timer(0.5f, 1, () =>
                 {
-                    DoGuild(taskInfo.Forward.Split('|')[0]);
+                    DoGuide(taskInfo.Forward.Split('|')[0]);
                 });
             t.Start();
             if (taskInfo.Forward.Split('|').Length == 1)
@@ -98,7 +98,7 @@ public class MissionMgr : SingletonManager<MissionMgr>
                     tmp.Add(m_strArr[i]);
                     Timer t = new Timer(delay, 1, () =>
                     {
-                        DoGuild(tmp[0]);
+                        DoGuide(tmp[0]);
                         tmp.RemoveAt(0);
                     });
 
@@ -109,9 +109,9 @@ public class MissionMgr : SingletonManager<MissionMgr>
         }
     }
 
-    public void DoGuild(string path)
+    public void DoGuide(string path)
     {
-        m_guildCount++;
+        m_guideCount++;
         Transform trans = Singleton<PanelManager>.instance.Parent.Find(path);
         if (trans == null)
         {
@@ -127,10 +127,10 @@ public class MissionMgr : SingletonManager<MissionMgr>
             trans.gameObject.GetComponent<Toggle>().isOn = !trans.gameObject.GetComponent<Toggle>().isOn;
         }
 
-        if (m_guildCount == taskInfo.Forward.Split('|').Length)
+        if (m_guideCount == taskInfo.Forward.Split('|').Length)
         {
             Util.ActiveTouch();
-            IsGuilding = false;
+            IsGuiding = false;
         }
     }
 
@@ -203,6 +203,6 @@ public class MissionMgr : SingletonManager<MissionMgr>
     {
         taskInfo = null;
         IsShowMissionWindow = false;
-        IsGuilding = false;
+        IsGuiding = false;
     }
 }

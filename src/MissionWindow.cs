@@ -202,8 +202,8 @@ public class MissionWindow : SingletonWindow<MissionWindow>
                var targetWindow = SingletonManager<MissionMgr>.instance.GotoTargetPanel().Split('|');
                SingletonManager<MissionMgr>.instance.targetWindowName = targetWindow[0].Substring(0, targetWindow[0].IndexOf("Panel"));
                SingletonManager<MissionMgr>.instance.IsShowMissionWindow = true;
-               SingletonManager<MissionMgr>.instance.Guild(SingletonManager<MissionMgr>.instance.targetWindowName);
-               SingletonManager<MissionMgr>.instance.IsGuilding = true;
+               SingletonManager<MissionMgr>.instance.Guide(SingletonManager<MissionMgr>.instance.targetWindowName);
+               SingletonManager<MissionMgr>.instance.IsGuiding = true;
         Close();
     }
 }

@@ -110,7 +110,7 @@ public class Window
         m_isShow = true;
         OnShow(args);
         // Mission guidance goes on with the Forward paths under the window that just opened.
-        if (SingletonManager<MissionMgr>.instance.IsGuilding) SingletonManager<MissionMgr>.instance.Guild(m_gameObject.name);
+        if (SingletonManager<MissionMgr>.instance.IsGuiding) SingletonManager<MissionMgr>.instance.Guide(m_gameObject.name);
     }
 
     public void Hide()
