@@ -263,20 +263,20 @@ public class FilterMgr : SingletonManager<FilterMgr>
     /// <returns>屏蔽后</returns>
     public bool IsNameLegal(string name)
     {
-        bool isBool = false;
+        bool hasIllegalChar = false;
         // The forbidden characters are the ShellChar text plus a comma. Any one of them rejects
         // the name before the word check runs.
-        string m_legalChar = Util.GetContent("ShellChar") + ',';
-        char[] chars = m_legalChar.ToCharArray();
+        string illegalChars = Util.GetContent("ShellChar") + ',';
+        char[] chars = illegalChars.ToCharArray();
         for (int index = 0; index < chars.Length; index++)
         {
             if (name.IndexOf(chars[index]) != -1)
             {
-                isBool = true;
+                hasIllegalChar = true;
                 break;
             }
         }
-        if (isBool)
+        if (hasIllegalChar)
         {
             SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("NameIllegal"));
             return false;

@@ -83,16 +83,16 @@ base.OnShow(param);
 
 		private void CheckHide()
 {
-bool flag = true;
+bool allHidden = true;
 for (int i = 0; i < this.m_panels.Count; i++)
 {
 		if (this.m_panels[i].activeSelf)
 		{
-				flag = false;
+				allHidden = false;
 				break;
 				}
 		}
-if (flag)
+if (allHidden)
 		{
 				this.Hide();
 				}

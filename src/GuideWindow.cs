@@ -172,8 +172,8 @@ string[] array = step.btnName.Split(new char[]
 '/'
 });
 string name = step.btnName.Substring(array[0].Length + 1, step.btnName.Length - array[0].Length - 1);
-Window windowTypeByName = Singleton<WindowManager>.instance.GetWindowTypeByName(array[0]);
-this.m_clickFunc = windowTypeByName.Register(windowTypeByName.Find(name), true).onClick;
+Window window = Singleton<WindowManager>.instance.GetWindowTypeByName(array[0]);
+this.m_clickFunc = window.Register(window.Find(name), true).onClick;
 }
 		}
 

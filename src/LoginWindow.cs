@@ -31,8 +31,8 @@ public class LoginWindow : SingletonWindow<LoginWindow>
         for (var i = 0; i < 4; i++)
         {
             var path = "logPanel/Gear" + (i + 1).ToString();
-            var loginPanelRt = this.Find<RectTransform>(path);
-            this.m_gearsRt.Add(loginPanelRt);
+            var gearRt = this.Find<RectTransform>(path);
+            this.m_gearsRt.Add(gearRt);
         }
 
         this.m_regPanel = Find("regPanel");

@@ -50,9 +50,9 @@ public class MissionWindow : SingletonWindow<MissionWindow>
                m_diamondGo = Find("TaskItem/RewardGo/Diamond");
                m_diamondTxt = Find<Text>("TaskItem/RewardGo/Diamond/NumTxt");
                m_closeBtn = Find("CloseBtn");
-               UIEventListener event1 = Register(m_getRewardBtn);
-               event1.onClick = OnClickGetRewardBtn;
-               event1.ClickButtnSound = SoundID.GetMissionRewardSound;
+               UIEventListener rewardListener = Register(m_getRewardBtn);
+               rewardListener.onClick = OnClickGetRewardBtn;
+               rewardListener.ClickButtnSound = SoundID.GetMissionRewardSound;
                Register(m_gotoBtn).onClick = OnClickGotoBtn;
                Register(m_closeBtn).onClick = (GameObject, data) => {
                        Close();   

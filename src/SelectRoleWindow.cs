@@ -356,9 +356,9 @@ public class SelectRoleWindow : SingletonWindow<SelectRoleWindow>
 
         m_selectTweener = go.transform.DOShakeScale(1, 0.2f, 10, 90);
 
-        var data1 = Singleton<RoleSoundBaseManager>.instance.Find(m_selected);
-        if (data1 != null && data1.Select != 0)
-            Main.AudioManager.Play(data1.Select);
+        var roleSound = Singleton<RoleSoundBaseManager>.instance.Find(m_selected);
+        if (roleSound != null && roleSound.Select != 0)
+            Main.AudioManager.Play(roleSound.Select);
 
         SingletonManager<RoleMgr>.instance.Select(m_selected);
     }

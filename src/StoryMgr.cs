@@ -202,15 +202,15 @@ public class StoryMgr : SingletonManager<StoryMgr>
         GetHurdleLevelContract rep = Main.NetworkManager.Deserialize<GetHurdleLevelContract>(buffer);
         for (int i = 0; i < rep.OrdinaryPassInfoList.Count; i++)
         {
-            int lv = rep.OrdinaryPassInfoList[i].PassID;
-            HurdleLevelBase model = Singleton<HurdleLevelBaseManager>.instance.Find(lv, -1, -1,-1);
+            int passID = rep.OrdinaryPassInfoList[i].PassID;
+            HurdleLevelBase model = Singleton<HurdleLevelBaseManager>.instance.Find(passID, -1, -1,-1);
             if (model == null)
                 continue;
             if (model.Lv > m_curMaxLevel)
                 m_curMaxLevel = model.Lv;
-            if (m_passedInfo.ContainsKey(lv))
+            if (m_passedInfo.ContainsKey(passID))
                 continue;
-            m_passedInfo.Add(lv, rep.OrdinaryPassInfoList[i]);
+            m_passedInfo.Add(passID, rep.OrdinaryPassInfoList[i]);
         }
 
         for (int i = 0; i < rep.ElitePassInfoList.Count; i++)

@@ -20,7 +20,7 @@ public class TalkManager : Singleton<TalkManager>
     /// Maps a role id to all its non-empty lines; m_offsets keeps only the first offset seen for
     /// each role.
     /// </summary>
-    private Dictionary<int, List<string>> m_characterAna = new Dictionary<int, List<string>>();
+    private Dictionary<int, List<string>> m_roleTalks = new Dictionary<int, List<string>>();
     private Dictionary<int, Vector2> m_offsets = new Dictionary<int, Vector2>();
 
 
@@ -32,7 +32,7 @@ public class TalkManager : Singleton<TalkManager>
     public void Init()
     {
         // Filling only once keeps repeat calls from duplicating lines.
-        if (m_characterAna.Count != 0)
+        if (m_roleTalks.Count != 0)
             return;
 
         int count = Singleton<CharacterTalkBaseManager>.instance.Size;
@@ -42,11 +42,11 @@ public class TalkManager : Singleton<TalkManager>
             if (string.IsNullOrEmpty(b.chinese))
                 continue;
 
-            if (!m_characterAna.ContainsKey(b.Role))
+            if (!m_roleTalks.ContainsKey(b.Role))
             {
-                m_characterAna.Add(b.Role, new List<string>());
+                m_roleTalks.Add(b.Role, new List<string>());
             }
-            m_characterAna[b.Role].Add(b.chinese);
+            m_roleTalks[b.Role].Add(b.chinese);
 
             if (!m_offsets.ContainsKey(b.Role))
             {
@@ -59,7 +59,7 @@ public class TalkManager : Singleton<TalkManager>
     public string GetTalkContent(int id)
     {
         List<string> content;
-        m_characterAna.TryGetValue(id, out content);
+        m_roleTalks.TryGetValue(id, out content);
         if (content == null || content.Count == 0)
             return string.Empty;
         // Integer Random.Range excludes the upper bound, so any index from 0 to Count - 1 can be
