@@ -1,4 +1,4 @@
-// Issue 3: register, log in and name a new role through the game's own screens, against the server stand-in.
+// Registering, logging in and naming a new role through the game's own screens, against the server stand-in.
 using System.Text.RegularExpressions;
 using Xunit;
 
