@@ -44,7 +44,6 @@ public class SelectStoryWindow : SingletonWindow<SelectStoryWindow>
             m_itemsIconCache.Clear();
             for (int i = 0; i < objs.Length; i++)
             {
-                var sp = objs[i] as Sprite;
                 m_itemsIconCache.Add(m_itemsType[i], objs[i] as Sprite);
             }
             FilpOver(m_selectID);
