@@ -139,7 +139,7 @@ public class FilterMgr : SingletonManager<FilterMgr>
         string[] strs = dirtyWords.Split('|');
         foreach (var str in strs)
         {
-            string temp = ToDBC((string)str);
+            string temp = ToDBC(str);
             m_wordList.Add(temp);
         }
         Comparison<string> comparer = (string key1, string key2) => { return key1.CompareTo(key2); };
@@ -151,7 +151,7 @@ public class FilterMgr : SingletonManager<FilterMgr>
         {
             // Walks backwards so that RemoveAt does not shift entries still to be checked. For
             // example, from "ab", "ab", "cd" only one "ab" stays.
-            if (((string)m_wordList[i]).ToString() == ((string)m_wordList[i - 1]).ToString())
+            if (m_wordList[i] == m_wordList[i - 1])
             {
                 m_wordList.RemoveAt(i);
             }
@@ -263,20 +263,20 @@ public class FilterMgr : SingletonManager<FilterMgr>
     /// <returns>屏蔽后</returns>
     public bool IsNameLegal(string name)
     {
-        bool isBool = false;
+        bool hasIllegalChar = false;
         // The forbidden characters are the ShellChar text plus a comma. Any one of them rejects
         // the name before the word check runs.
-        string m_legalChar = Util.GetContent("ShellChar") + ',';
-        char[] chars = m_legalChar.ToCharArray();
+        string illegalChars = Util.GetContent("ShellChar") + ',';
+        char[] chars = illegalChars.ToCharArray();
         for (int index = 0; index < chars.Length; index++)
         {
             if (name.IndexOf(chars[index]) != -1)
             {
-                isBool = true;
+                hasIllegalChar = true;
                 break;
             }
         }
-        if (isBool)
+        if (hasIllegalChar)
         {
             SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("NameIllegal"));
             return false;

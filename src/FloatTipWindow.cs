@@ -77,23 +77,22 @@ go.SetActive(true);
 {
 GameObject instance = this.Get();
 this.ResetFloatPanel(instance, param[0].ToString());
-FloatTipWindow.TimeSet value = new FloatTipWindow.TimeSet();
-this.m_updateDict.Add(instance, value);
+this.m_updateDict.Add(instance, new FloatTipWindow.TimeSet());
 base.OnShow(param);
 		}
 
 		private void CheckHide()
 {
-bool flag = true;
+bool allHidden = true;
 for (int i = 0; i < this.m_panels.Count; i++)
 {
 		if (this.m_panels[i].activeSelf)
 		{
-				flag = false;
+				allHidden = false;
 				break;
 				}
 		}
-if (flag)
+if (allHidden)
 		{
 				this.Hide();
 				}

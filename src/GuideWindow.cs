@@ -31,8 +31,7 @@ get
 {
 if (this.m_curForceStep == 0)
 {
-bool result = false;
-			return result;
+			return false;
 		}
 		UnityEngine.Events.UnityAction unityAction;
 		this.m_slideUpdate.TryGetValue(this.m_curForceStep, out unityAction);
@@ -63,10 +62,10 @@ return result;
 this.m_tempEverGuide.Clear();
 this.SortingOrder = 60;
 this.m_mouseBeginPos = Vector2.zero;
-this.m_slideUpdate.Add(1, new UnityEngine.Events.UnityAction(this.NotBackSlideUpdate));
-this.m_slideUpdate.Add(4, new UnityEngine.Events.UnityAction(this.EmptyUpdate));
-this.m_slideUpdate.Add(5, new UnityEngine.Events.UnityAction(this.CrazySlideUpdate));
-this.m_slideUpdate.Add(6, new UnityEngine.Events.UnityAction(this.HorizontalSlideUpdate));
+this.m_slideUpdate.Add(1, this.NotBackSlideUpdate);
+this.m_slideUpdate.Add(4, this.EmptyUpdate);
+this.m_slideUpdate.Add(5, this.CrazySlideUpdate);
+this.m_slideUpdate.Add(6, this.HorizontalSlideUpdate);
 this.m_stepList = new List<GuideWindow.GuideStepItem>();
 this.fingerRt = this.Find<RectTransform>("Force/Mask/Finger");
 this.arrowRt = this.Find<RectTransform>("Force/Mask/Image");
@@ -81,15 +80,15 @@ this.Find("Force").SetActive(false);
 
 		public override void OnClose()
 {
-Util.Log("guide ! Close!", new object[0]);
-Main.AudioManager.Stop(0x59F7);
-Main.AudioManager.Stop(0x59F6);
+Util.Log("guide ! Close!");
+Main.AudioManager.Stop(SoundID.GuildClickSound);
+Main.AudioManager.Stop(SoundID.GuideSlideSound);
 base.OnClose();
 		}
 
 		public override void RegistEvents()
 {
-this.Register(this.Find("Force/Mask/Button"), true).onClick = new UIEventListener.VoidHandle(this.OnClick);
+this.Register(this.Find("Force/Mask/Button"), true).onClick = this.OnClick;
 base.RegistEvents();
 		}
 
@@ -132,10 +131,10 @@ this.DoStep(nextStep);
 
 		private void ToDoStep(GuideStep step)
 {
-Util.Log("ToDoStep" + step.ID, new object[0]);
+Util.Log("ToDoStep" + step.ID);
 if (step.ID == 4)
 {
-Singleton<FloatItemManager>.instance.ExtraFloat(101, step.btnPosition);
+Singleton<FloatItemManager>.instance.ExtraFloat(FloatItemID.AtkUp, step.btnPosition);
 }
 this.m_accTime = 0f;
 this.m_curForceStep = step.ID;
@@ -160,11 +159,11 @@ this.m_slideUpdate.TryGetValue(step.ID, out this.m_updateFunc);
 if (this.m_updateFunc == null)
 {
 this.Find("Force/Mask/Image").SetActive(true);
-this.m_updateFunc = new UnityEngine.Events.UnityAction(this.CommonUpdate);
+this.m_updateFunc = this.CommonUpdate;
 }
 else
 {
-Main.AudioManager.Play(0x59F6, true);
+Main.AudioManager.Play(SoundID.GuideSlideSound, true);
 }
 if (!string.IsNullOrEmpty(step.btnName))
 {
@@ -173,21 +172,21 @@ string[] array = step.btnName.Split(new char[]
 '/'
 });
 string name = step.btnName.Substring(array[0].Length + 1, step.btnName.Length - array[0].Length - 1);
-Window windowTypeByName = Singleton<WindowManager>.instance.GetWindowTypeByName(array[0]);
-this.m_clickFunc = windowTypeByName.Register(windowTypeByName.Find(name), true).onClick;
+Window window = Singleton<WindowManager>.instance.GetWindowTypeByName(array[0]);
+this.m_clickFunc = window.Register(window.Find(name), true).onClick;
 }
 		}
 
 		public void DoStep(int stepID)
 {
-Util.Log("引导" + stepID, new object[0]);
+Util.Log("引导" + stepID);
 if (this.m_tempEverGuide.ContainsKey(stepID))
 {
 return;
 }
 this.m_accTime = -1f;
 this.m_tempEverGuide.Add(stepID, false);
-base.Show(new object[0]);
+base.Show();
 GuideStep step = SingletonManager<GuideMgr>.instance.GetStep(stepID);
 if (step != null && step.mask)
 {
@@ -216,7 +215,7 @@ this.arrowRt.localScale = Vector3.one * f;
 if (!this.isPlayGuideClickSound)
 {
 this.isPlayGuideClickSound = true;
-Main.AudioManager.Play(0x59F7, true);
+Main.AudioManager.Play(SoundID.GuildClickSound, true);
 }
 		}
 
@@ -252,15 +251,15 @@ this.arrowRt.localScale = Vector3.one * f;
 
 		public void OverStep(int stepID)
 {
-Util.Log("guide over:" + stepID, new object[0]);
+Util.Log("guide over:" + stepID);
 this.m_updateFunc = null;
 this.m_clickFunc = null;
 this.m_curForceStep = 0;
 this.Find("Force").SetActive(false);
 Singleton<SceneManager>.instance.Continue(false);
 this.isPlayGuideClickSound = false;
-Main.AudioManager.Stop(0x59F7);
-Main.AudioManager.Stop(0x59F6);
+Main.AudioManager.Stop(SoundID.GuildClickSound);
+Main.AudioManager.Stop(SoundID.GuideSlideSound);
 		}
 
 		public void OverSlideStep()

@@ -50,9 +50,9 @@ public class MissionWindow : SingletonWindow<MissionWindow>
                m_diamondGo = Find("TaskItem/RewardGo/Diamond");
                m_diamondTxt = Find<Text>("TaskItem/RewardGo/Diamond/NumTxt");
                m_closeBtn = Find("CloseBtn");
-               UIEventListener event1 = Register(m_getRewardBtn);
-               event1.onClick = OnClickGetRewardBtn;
-               event1.ClickButtnSound = 23022;
+               UIEventListener rewardListener = Register(m_getRewardBtn);
+               rewardListener.onClick = OnClickGetRewardBtn;
+               rewardListener.ClickButtnSound = SoundID.GetMissionRewardSound;
                Register(m_gotoBtn).onClick = OnClickGotoBtn;
                Register(m_closeBtn).onClick = (GameObject, data) => {
                        Close();   
@@ -71,7 +71,7 @@ public class MissionWindow : SingletonWindow<MissionWindow>
                        Close();
                        return;
                }
-               if (SingletonManager<MissionMgr>.instance.taskInfo.TaskState == 2)
+               if (SingletonManager<MissionMgr>.instance.taskInfo.TaskState == (int)TaskEntityState.HaveReceivedMission)
                {
                        SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("FinishAllMission"));
                        Util.ActiveTouch();
@@ -81,7 +81,7 @@ public class MissionWindow : SingletonWindow<MissionWindow>
                Util.DisActiveTouch();
                Singleton<EventManager>.instance.NotifyUIEvent(UIEventType.HideMissionBtn, false);
                ShowTaskInfo(null);
-               Main.AudioManager.Play(23012);
+               Main.AudioManager.Play(SoundID.MissionPanelShowSound);
                base.OnShow(param);
                m_gameObject.transform.localPosition = new Vector3(0, 720, 0);
                m_gameObject.transform.DOMoveY(0, 1f).SetEase(Ease.OutBounce).SetUpdate(true).onComplete = () => {
@@ -108,7 +108,7 @@ public class MissionWindow : SingletonWindow<MissionWindow>
                RegistEvent(UIEventType.GetNewMission, ShowTaskInfo);
 
                RegistEvent(UIEventType.UpdateMissionProgress, (a) => {
-                       if (SingletonManager<MissionMgr>.instance.taskInfo.TaskState == 1)
+                       if (SingletonManager<MissionMgr>.instance.taskInfo.TaskState == (int)TaskEntityState.CompleteMission)
                        {
                                m_getRewardBtn.SetActive(true);
                                m_gotoBtn.SetActive(false);
@@ -131,7 +131,7 @@ public class MissionWindow : SingletonWindow<MissionWindow>
 
                m_getRewardBtn.SetActive(false);
                m_gotoBtn.SetActive(false);
-               if (SingletonManager<MissionMgr>.instance.taskInfo.TaskState == 1)
+               if (SingletonManager<MissionMgr>.instance.taskInfo.TaskState == (int)TaskEntityState.CompleteMission)
                {
                        m_getRewardBtn.SetActive(true);
                }
@@ -202,8 +202,8 @@ public class MissionWindow : SingletonWindow<MissionWindow>
                var targetWindow = SingletonManager<MissionMgr>.instance.GotoTargetPanel().Split('|');
                SingletonManager<MissionMgr>.instance.targetWindowName = targetWindow[0].Substring(0, targetWindow[0].IndexOf("Panel"));
                SingletonManager<MissionMgr>.instance.IsShowMissionWindow = true;
-               SingletonManager<MissionMgr>.instance.Guild(SingletonManager<MissionMgr>.instance.targetWindowName);
-               SingletonManager<MissionMgr>.instance.IsGuilding = true;
+               SingletonManager<MissionMgr>.instance.Guide(SingletonManager<MissionMgr>.instance.targetWindowName);
+               SingletonManager<MissionMgr>.instance.IsGuiding = true;
         Close();
     }
 }

@@ -341,7 +341,7 @@ public class SelectRoleWindow : SingletonWindow<SelectRoleWindow>
         if (!SingletonManager<UserMgr>.instance.IsRoleUnlock(m_selected))
         {
             SingletonWindow<FloatTipWindow>.instance.Show("请先解锁角色");
-            Main.AudioManager.Play(23018);
+            Main.AudioManager.Play(SoundID.LockedSound);
             m_selected = oldSelect;
             return;
         }
@@ -356,9 +356,9 @@ public class SelectRoleWindow : SingletonWindow<SelectRoleWindow>
 
         m_selectTweener = go.transform.DOShakeScale(1, 0.2f, 10, 90);
 
-        var data1 = Singleton<RoleSoundBaseManager>.instance.Find(m_selected);
-        if (data1 != null && data1.Select != 0)
-            Main.AudioManager.Play(data1.Select);
+        var roleSound = Singleton<RoleSoundBaseManager>.instance.Find(m_selected);
+        if (roleSound != null && roleSound.Select != 0)
+            Main.AudioManager.Play(roleSound.Select);
 
         SingletonManager<RoleMgr>.instance.Select(m_selected);
     }
@@ -372,7 +372,7 @@ public class SelectRoleWindow : SingletonWindow<SelectRoleWindow>
             m_buyType = (int)MoneyType.Gold;
             if (SingletonManager<UserMgr>.instance.Gold < detail.GoldCoinPrice)
             {
-                Main.AudioManager.Play(23016);
+                Main.AudioManager.Play(SoundID.LackOfSth);
                 SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("NotEnoughGold"));
                 return;
             }
@@ -383,7 +383,7 @@ public class SelectRoleWindow : SingletonWindow<SelectRoleWindow>
             m_buyType = (int)MoneyType.Diamond;
             if (SingletonManager<UserMgr>.instance.Diamond < detail.DiamondPrice)
             {
-                Main.AudioManager.Play(23016);
+                Main.AudioManager.Play(SoundID.LackOfSth);
                 SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("NotEnoughDiamond"));
                 return;
             }

@@ -44,7 +44,6 @@ public class SelectStoryWindow : SingletonWindow<SelectStoryWindow>
             m_itemsIconCache.Clear();
             for (int i = 0; i < objs.Length; i++)
             {
-                var sp = objs[i] as Sprite;
                 m_itemsIconCache.Add(m_itemsType[i], objs[i] as Sprite);
             }
             FilpOver(m_selectID);
@@ -154,7 +153,7 @@ public class SelectStoryWindow : SingletonWindow<SelectStoryWindow>
         }
 
         Find("Panel/Mode/Elite/Point").SetActive(false);
-        if (m_data.Type == 1 && m_selectID != 0)
+        if (m_data.Type == (int)ROD_PASS_TYPE.ROD_PASS_TYPE_ORDINARY && m_selectID != 0)
         {
             int eliteID = SingletonManager<StoryMgr>.instance.GetEliteID(m_selectID);
             if (SingletonManager<StoryMgr>.instance.IsStoryOpen(eliteID))
@@ -179,7 +178,7 @@ public class SelectStoryWindow : SingletonWindow<SelectStoryWindow>
             if (id == 0)
                 continue;
             PropBase data = Singleton<PropBaseManager>.instance.Find(id, -1, -1, -1);
-            int price = Convert.ToInt32(data.GoldCoin);
+            int price = data.GoldCoin;
             m_buyAllDiamond += data.Diamond;
             GameObject obj;
             //如果切换Bosss关，则不需要重新生成实例
@@ -217,11 +216,11 @@ public class SelectStoryWindow : SingletonWindow<SelectStoryWindow>
                 obj.transform.Find("Text").GetComponent<Text>().text = string.Format("×{0}", price);
             }
             string desc = data.Desc;
-            if (data.FuncType == 1 || data.FuncType == 4 || data.FuncType == 3)
+            if (data.FuncType == (int)FloatItem.FloatItemType.AtkUp || data.FuncType == (int)FloatItem.FloatItemType.Iron || data.FuncType == (int)FloatItem.FloatItemType.Shield)
             {
                 desc = string.Format(data.Desc, data.FuncTime);
             }
-            else if (data.FuncType == 2)
+            else if (data.FuncType == (int)FloatItem.FloatItemType.HpAdd)
             {
                 desc = string.Format(data.Desc, data.FuncValue);
             }
@@ -444,13 +443,13 @@ public class SelectStoryWindow : SingletonWindow<SelectStoryWindow>
         Util.Log("SelectID:" + m_selectID + " boss:" + m_data.BossID + " RoleID:" + SingletonManager<UserMgr>.instance.SelectRole);
         if (m_data.Energy > SingletonManager<UserMgr>.instance.Strength)
         {
-            Main.AudioManager.Play(23016);
+            Main.AudioManager.Play(SoundID.LackOfSth);
             SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("NotEnoughStrength"));
             return;
         }
         if (m_totalUsedGold > SingletonManager<UserMgr>.instance.Gold)
         {
-            Main.AudioManager.Play(23016);
+            Main.AudioManager.Play(SoundID.LackOfSth);
             SingletonWindow<FloatTipWindow>.instance.Show(Util.GetContent("NotEnoughGold"));
             return;
         }
