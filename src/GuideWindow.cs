@@ -81,7 +81,7 @@ this.Find("Force").SetActive(false);
 		public override void OnClose()
 {
 Util.Log("guide ! Close!");
-Main.AudioManager.Stop(SoundID.GuildClickSound);
+Main.AudioManager.Stop(SoundID.GuideClickSound);
 Main.AudioManager.Stop(SoundID.GuideSlideSound);
 base.OnClose();
 		}
@@ -215,7 +215,7 @@ this.arrowRt.localScale = Vector3.one * f;
 if (!this.isPlayGuideClickSound)
 {
 this.isPlayGuideClickSound = true;
-Main.AudioManager.Play(SoundID.GuildClickSound, true);
+Main.AudioManager.Play(SoundID.GuideClickSound, true);
 }
 		}
 
@@ -258,7 +258,7 @@ this.m_curForceStep = 0;
 this.Find("Force").SetActive(false);
 Singleton<SceneManager>.instance.Continue(false);
 this.isPlayGuideClickSound = false;
-Main.AudioManager.Stop(SoundID.GuildClickSound);
+Main.AudioManager.Stop(SoundID.GuideClickSound);
 Main.AudioManager.Stop(SoundID.GuideSlideSound);
 		}
 

@@ -123,7 +123,7 @@ public class SoundID
     public const int GetStarSound = 23032;//终局领取星星声音
 
     public const int GuideSlideSound = 23030;//引导界面伸缩声音
-    public const int GuildClickSound = 23031;//引导音效
+    public const int GuideClickSound = 23031;//引导音效
 
 
 
