@@ -1,11 +1,11 @@
 /*
- * Runs the hub window that hosts six mini-game windows, plus a generic lazily built singleton
- * holder used to reach shared managers. Showing the window builds one tab per game, then SwitchTab
- * opens the chosen game's window behind a spinning loader and, once it exists, keeps that window
- * as m_actInterface. Start, pause, resume, OK and close clicks flow through m_actInterface. The
- * Acting and m_pausing flags gate tab switching, the Start button and the confirm-on-leave dialog.
- * Game results come back through GameOver and then the OnActivityEnd event. That event fills the
- * result panel and, when the score beat the stored best, asks for a fresh leaderboard.
+ * Runs the hub window that hosts six mini-game windows. Showing the window builds one tab per game,
+ * then SwitchTab opens the chosen game's window behind a spinning loader and, once it exists, keeps
+ * that window as m_actInterface. Start, pause, resume, OK and close clicks flow through
+ * m_actInterface. The Acting and m_pausing flags gate tab switching, the Start button and the
+ * confirm-on-leave dialog. Game results come back through GameOver and then the OnActivityEnd
+ * event. That event fills the result panel and, when the score beat the stored best, asks for a
+ * fresh leaderboard.
  */
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 /// <summary>
-/// ConstConfig key of the guide boss whose skills raise OnBossSkillGuide (the same key DyingControl reads as 20).
+/// ConstConfig key of the guide boss whose skills raise OnBossSkillGuide (the same key DyingControl reads).
 /// </summary>
 public enum ConstConfigType
 {

@@ -1,4 +1,4 @@
-// RoleBase.RoleType, as SceneManager.LoadRole reads the raw values: 1 hero, 2 boss, 3 summon/twin,
+// RoleBase.RoleType, as SceneManager.LoadRole reads them: 1 hero, 2 boss, 3 summon/twin,
 // 4 transform skin, 5 cooperating monster.
 public enum RoleType
 {
